@@ -1,0 +1,36 @@
+using System;
+using Selnevel.VeinApp.Common.Defines;
+using Selnevel.VeinApp.Common.Utilities;
+
+namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Exceptions
+{
+    /// <summary>
+    /// DataContext が null の場合の例外クラス
+    /// </summary>
+    [System.Serializable]
+    public class DataContextNullException : System.Exception
+    {
+        /// <summary>
+        /// This type and the one of the same name in the parent namespace are separate types; a
+        /// catch for one does not catch the other.
+        /// </summary>
+        public DataContextNullException()
+        { }
+
+        public DataContextNullException(string message)
+            : base(message)
+        { }
+
+        /// <summary>
+        /// Serialization constructor required by [Serializable] so the exception can be rebuilt
+        /// after serialization.
+        /// </summary>
+        protected DataContextNullException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        { }
+
+        public DataContextNullException(string message, Exception innerException)
+            : base(message, innerException)
+        { }
+    }
+}
