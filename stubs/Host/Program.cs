@@ -1,0 +1,65 @@
+// Stand-in for the host application: loads one add-on's start class by name, initializes it,
+// then runs its command line (when options are given) or shows its view in a window.
+// Usage: Host <Calendar|CalendarPrint|DiscLabelPrint|CollagePrint|CardPrint> [option -d file]
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows;
+using Selnevel.VeinApp.Common.AddOn;
+using Selnevel.VeinApp.Common.AddOn.Defines;
+using Selnevel.VeinApp.Common.CommonClasses;
+
+namespace Selnevel.VeinApp.Host
+{
+    public static class Program
+    {
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            if (args.Length == 0)
+            {
+                Console.Error.WriteLine("usage: Host <Calendar|CalendarPrint|DiscLabelPrint|CollagePrint|CardPrint> [option -d file]");
+                return 2;
+            }
+            var isCalendar = args[0] == "Calendar";
+            var assembly = Assembly.Load(isCalendar ? "brabenor" : "Selnevel.VeinApp.FuncUnit." + args[0] + ".Main");
+            var addOnType = assembly.GetType("Selnevel.VeinApp.FuncUnit." + args[0] + ".Main." + (isCalendar ? "CalendarAddOnMain" : "AddOnMain"), true);
+            var addOn = Activator.CreateInstance(addOnType);
+
+            var ret = Call(addOn, "Initialize", new BaseUnitController());
+            Console.WriteLine("Initialize: 0x{0:X8}", ret);
+            if (args.Length > 1)
+            {
+                var option = new CommandAnalyzer { OptionF = args[1] };
+                for (var i = 2; i + 1 < args.Length; i += 2)
+                {
+                    option.Options[args[i]] = args[i + 1];
+                }
+                Console.WriteLine("ExecuteCommandLine: 0x{0:X8}", Call(addOn, "ExecuteCommandLine", option));
+                Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
+                return 0;
+            }
+
+            var application = new Application();
+            var window = new Window { Title = args[0], Width = 1024, Height = 768 };
+            var createView = addOnType.GetMethods().First(m => m.Name == "CreateView" && m.GetParameters().Length == 3);
+            var parameters = new object[] { window, isCalendar ? "CalendarView" : "EditView", null };
+            Console.WriteLine("CreateView: 0x{0:X8}", createView.Invoke(addOn, parameters));
+            var views = (Dictionary<AddOnViewType, object>)parameters[2];
+            object content;
+            if (views != null && views.TryGetValue(AddOnViewType.ContentAreaControl, out content))
+            {
+                window.Content = content;
+            }
+            window.Closed += (s, e) => Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
+            return application.Run(window);
+        }
+
+        private static uint Call(object addOn, string name, params object[] args)
+        {
+            var method = addOn.GetType().GetMethods().First(m => m.Name == name && m.GetParameters().Length == args.Length);
+            return (uint)method.Invoke(addOn, args);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host application: the controller interface the host hands to each add-on.
+namespace Selnevel.VeinApp.Common.AddOn
+{
+    public interface IBaseUnitController
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host application: the host's image control.
+using System.Windows.Controls;
+
+namespace Selnevel.VeinApp.Common.VAImages
+{
+    public class VAImage : Image
+    {
+    }
+}

@@ -1,0 +1,53 @@
+// Stand-in for the host application: the base of an edit add-on's start class.
+// CreateView builds "<the add-on's namespace>.<viewName>(IAddOnMainAccessor)", as no add-on registers its view.
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using Selnevel.VeinApp.Common.AddOn;
+using Selnevel.VeinApp.Common.AddOn.Defines;
+using Selnevel.VeinApp.Common.Defines;
+
+namespace Selnevel.VeinApp.FuncUnit.CommonEdit
+{
+    public class AddOnEditMainBase : IAddOnMainAccessor
+    {
+        public bool IsInitialized { get; private set; }
+
+        protected IBaseUnitController Controller { get; private set; }
+
+        public virtual uint Initialize(IBaseUnitController controller)
+        {
+            if (controller == null)
+            {
+                return VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnParamError);
+            }
+            Controller = controller;
+            IsInitialized = true;
+            return VAResultCode.Success(VAResultCode.Module.AddOn);
+        }
+
+        public virtual uint Uninitialize()
+        {
+            IsInitialized = false;
+            Controller = null;
+            return VAResultCode.Success(VAResultCode.Module.AddOn);
+        }
+
+        public virtual uint CreateView(Window owner, string viewName, out Dictionary<AddOnViewType, object> viewDictionary)
+        {
+            viewDictionary = new Dictionary<AddOnViewType, object>();
+            if (!IsInitialized)
+            {
+                return VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnNotInitialized);
+            }
+            var viewType = GetType().Assembly.GetType(GetType().Namespace + "." + viewName);
+            if (viewType == null || !typeof(EditViewBase).IsAssignableFrom(viewType))
+            {
+                return VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnParamError);
+            }
+            var view = (EditViewBase)Activator.CreateInstance(viewType, (IAddOnMainAccessor)this);
+            viewDictionary[AddOnViewType.ContentAreaControl] = view.CreateContent();
+            return VAResultCode.Success(VAResultCode.Module.AddOn);
+        }
+    }
+}
