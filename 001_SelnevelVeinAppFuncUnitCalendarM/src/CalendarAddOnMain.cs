@@ -1454,36 +1454,36 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
             // 更新
             foreach (var fileObj in updatedCasperObjects.UpdatedFileObjects)
             {
-                string[] changedPropNames;
-                string[] addedAssignedTags;
-                string[] removedAssignedTags;
-                updatedCasperObjects.QueryChangedProperties(fileObj, out changedPropNames, out addedAssignedTags, out removedAssignedTags);
+                string[] changedPropNames = null;
+                string[] addedAssignedTags = null;
+                string[] removedAssignedTags = null;
+                updatedCasperObjects.QueryChangedProperties(fileObj, ref changedPropNames, ref addedAssignedTags, ref removedAssignedTags);
 
-                CASPERUtility.FaceObject[] addedFaceObjs;
-                CASPERUtility.FaceObject[] removedFaceObjs;
-                CASPERUtility.EventMasterObject[] addedEventMasters;
-                CASPERUtility.EventMasterObject[] removedEventMasters;
+                CASPERUtility.FaceObject[] addedFaceObjs = null;
+                CASPERUtility.FaceObject[] removedFaceObjs = null;
+                CASPERUtility.EventMasterObject[] addedEventMasters = null;
+                CASPERUtility.EventMasterObject[] removedEventMasters = null;
                 updatedCasperObjects.QueryChangedRelativeObjects(
                     fileObj,
-                    out addedFaceObjs,
-                    out removedFaceObjs,
-                    out addedEventMasters,
-                    out removedEventMasters);
+                    ref addedFaceObjs,
+                    ref removedFaceObjs,
+                    ref addedEventMasters,
+                    ref removedEventMasters);
             }
 
             // 削除ファイル
             foreach (var fileObj in updatedCasperObjects.RemovedFileObjects)
             {
-                CASPERUtility.FaceObject[] addedFaceObjs;
-                CASPERUtility.FaceObject[] removedFaceObjs;
-                CASPERUtility.EventMasterObject[] addedEventMasters;
-                CASPERUtility.EventMasterObject[] removedEventMasters;
+                CASPERUtility.FaceObject[] addedFaceObjs = null;
+                CASPERUtility.FaceObject[] removedFaceObjs = null;
+                CASPERUtility.EventMasterObject[] addedEventMasters = null;
+                CASPERUtility.EventMasterObject[] removedEventMasters = null;
                 updatedCasperObjects.QueryChangedRelativeObjects(
                     fileObj,
-                    out addedFaceObjs,
-                    out removedFaceObjs,
-                    out addedEventMasters,
-                    out removedEventMasters);
+                    ref addedFaceObjs,
+                    ref removedFaceObjs,
+                    ref addedEventMasters,
+                    ref removedEventMasters);
             }
 
             // 大分類

@@ -7,7 +7,6 @@ using Selnevel.VeinApp.Common.Exceptions;
 
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Constants;
-using CalendarAddOnMain.Settings;
 
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
 {
@@ -163,7 +162,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
                     // The value is saved to the settings before the zoom command runs, so the
                     // command and later instances read the new position.
                     this._ZoomRatio = value;
-                    EventSettings.SliderPosition = value;
+                    CalendarAddOnMain.Settings.EventSettings.SliderPosition = value;
                     // No command is run while none is assigned, for example during construction.
                     if (zoomCommand != null)
                     {
@@ -178,28 +177,28 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
         /// </summary>
         public static double SliderMax
         {
-            get { return EventSettings.MaxSliderPosition; }
+            get { return CalendarAddOnMain.Settings.EventSettings.MaxSliderPosition; }
         }
         /// <summary>
         /// スライダー最小値
         /// </summary>
         public static double SliderMin
         {
-            get { return EventSettings.MinSliderPosition; }
+            get { return CalendarAddOnMain.Settings.EventSettings.MinSliderPosition; }
         }
         /// <summary>
         /// スライダー増減値1
         /// </summary>
         public static double SliderLargeChange
         {
-            get { return EventSettings.SliderIncrement; }
+            get { return CalendarAddOnMain.Settings.EventSettings.SliderIncrement; }
         }
         /// <summary>
         /// スライダー増減値2
         /// </summary>
         public static double SliderSmallChange
         {
-            get { return EventSettings.SliderReduction; }
+            get { return CalendarAddOnMain.Settings.EventSettings.SliderReduction; }
         }
 
         private bool _CanZoom = true;
@@ -232,7 +231,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
             ViewMode = ViewMode.ThumbnailView;
             // Value throws if no slider position is stored in the settings. zoomCommand is still
             // null here, so only the field and the settings are set.
-            ZoomRatio = (EventSettings.SliderPosition).Value;
+            ZoomRatio = (CalendarAddOnMain.Settings.EventSettings.SliderPosition).Value;
         }
 
         protected override void OnInitialize()

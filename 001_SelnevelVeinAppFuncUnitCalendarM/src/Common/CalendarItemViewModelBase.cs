@@ -8,7 +8,6 @@ using Selnevel.VeinApp.Common.CommonClasses;
 using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.Common.Exceptions;
 using Selnevel.VeinApp.CommonCustomControl.DataModel;
-using Selnevel.VeinApp.FuncUnit.Calendar.ModuleInfo;
 using Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer;
 
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common

@@ -98,7 +98,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.DataModel
                 {
                     CalendarAddOnMain.Settings.EventSettings.SortType = value;
                 }
-                else if (CurrentViewType == ViewType.CalendarMainView || CurrentViewType == ViewType.CalendarExpandView)
+                else if (CurrentViewType == ViewType.CalendarGroupView || CurrentViewType == ViewType.CalendarExpandView)
                 {
                     CalendarAddOnMain.Settings.CalendarSettings.SortType = value;
                 }
@@ -137,7 +137,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.DataModel
                 {
                     CalendarAddOnMain.Settings.EventSettings.SortOrder = value;
                 }
-                else if (CurrentViewType == ViewType.CalendarMainView || CurrentViewType == ViewType.CalendarExpandView)
+                else if (CurrentViewType == ViewType.CalendarGroupView || CurrentViewType == ViewType.CalendarExpandView)
                 {
                     CalendarAddOnMain.Settings.CalendarSettings.SortOrder = value;
                 }

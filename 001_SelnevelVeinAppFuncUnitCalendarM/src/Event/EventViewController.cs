@@ -18,7 +18,6 @@ using Selnevel.VeinApp.FuncUnit.CommonEvent.CommonClasses;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Constants;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper;
-using Selnevel.VeinApp.FuncUnit.Calendar.Main.Control;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.DataTemplateSelectors;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Model;

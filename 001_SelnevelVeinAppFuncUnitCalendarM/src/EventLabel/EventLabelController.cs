@@ -89,7 +89,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventLabel
 				// far. Later labels reach it through AddToMonthEventLabel.
 				result = new MonthEventLabelManager(DateUtil.GetMonthStartDay(year, month));
 				result.Initialize(GetEventLabels());
-				_monthManagers.Add(result);
+				int index = _monthManagers.FindIndex(manager => manager.MonthDate > result.MonthDate);
+				_monthManagers.Insert(index < 0 ? _monthManagers.Count : index, result);
 			}
 
 			return result;
@@ -181,7 +182,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventLabel
 			EventLabelSearchKeyFormatter formatter = new EventLabelSearchKeyFormatter();
 			// Display order follows the sorted order of the search key, not the order in which the
 			// labels were registered.
-			EventLabelViewModelManager[] sorted = BinarySearchTreeUtil.Sort(source, formatter);
+			EventLabelViewModelManager[] sorted = BinarySearchTreeUtil.Sort<EventLabelViewModelManager>(source, formatter);
 
 			EventOrderUtil.SetDisplayOrder(sorted.ToArray());
 		}

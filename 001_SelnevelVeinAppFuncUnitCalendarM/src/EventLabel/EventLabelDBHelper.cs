@@ -54,7 +54,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventLabel
 			EventMasterData result = new EventMasterData(eventMasterObjects[0]);
 			// The labels are sorted before merging, so each label is compared with the one built
 			// before it.
-			EventLabelViewModelManager[] temp = BinarySearchTreeUtil.Sort(eventLabels, new EventLabelSearchKeyFormatter(true));
+			EventLabelViewModelManager[] temp = BinarySearchTreeUtil.Sort<EventLabelViewModelManager>(eventLabels, new EventLabelSearchKeyFormatter(true));
 
 			EventData previous = null;
 			EventLabelViewModelManager previousLabel = null;

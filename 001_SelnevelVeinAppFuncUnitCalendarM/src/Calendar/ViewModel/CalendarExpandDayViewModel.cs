@@ -16,7 +16,6 @@ using Selnevel.VeinApp.Common.CommonClasses;
 using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.Common.Exceptions;
 using Selnevel.VeinApp.CommonCustomControl.ViewModel;
-using Selnevel.VeinApp.FuncUnit.Calendar.ModuleInfo;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Model;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper;
 using Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer;

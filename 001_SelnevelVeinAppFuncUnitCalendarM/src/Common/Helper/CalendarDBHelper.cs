@@ -27,7 +27,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
         internal static ImageData[] GetImageDatas()
         {
             var items = new List<ImageData>();
-            foreach (FileObject obj in DBHelper.CasperHelper.GetCalendarFileObjects())
+            foreach (FileObject obj in CasperHelper.GetCalendarFileObjects())
             {
                 var info = CreateImageData(obj);
                 // imagedataをリストにいれる
@@ -55,7 +55,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
         internal static ImageData[] GetImageDatas(System.DateTime[] targetDays)
         {
             var items = new List<ImageData>();
-            foreach (FileObject item in DBHelper.CasperHelper.GetCalendarFileObjects())
+            foreach (FileObject item in CasperHelper.GetCalendarFileObjects())
             {
                 bool isHit = false;
 
@@ -103,11 +103,11 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
         internal static FileInformation GetFileInformation(string path)
         {
             FileInformation fileInfo = null;
-            var fileObject = DBHelper.CasperHelper.GetFileObject(path);
+            var fileObject = CasperHelper.GetFileObject(path);
 
             if (fileObject != null)
             {
-                fileInfo = DBHelper.CasperHelper.GetFileInformation(fileObject);
+                fileInfo = CasperHelper.GetFileInformation(fileObject);
             }
 
             return fileInfo;
@@ -158,13 +158,13 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
         /// </summary>
         internal static bool ChangeRating(IList<string> targetPathList, int rate)
         {
-            var fileObjects = DBHelper.CasperHelper.GetFileObjects(targetPathList);
+            var fileObjects = CasperHelper.GetFileObjects(targetPathList);
             if (fileObjects == null || fileObjects.Length <= 0)
             {
                 return false;
             }
             var topWindow = CalendarAddOnHelper.GetCurrentMainWindow();
-            var isSucceeded = DBHelper.CasperHelper.SetRating(fileObjects, rate);
+            var isSucceeded = CasperHelper.SetRating(fileObjects, rate);
             if (!isSucceeded)
             {
                 VAMessageBox.Show(topWindow, Resources.WarningInternalError, MessageBoxImage.Hand);
@@ -180,7 +180,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
         {
             int value = 0;
             int totalRate = 0;
-            var fileObjects = DBHelper.CasperHelper.GetFileObjects(filePathList);
+            var fileObjects = CasperHelper.GetFileObjects(filePathList);
             foreach (FileObject obj in fileObjects)
             {
                 totalRate += obj.Rating;

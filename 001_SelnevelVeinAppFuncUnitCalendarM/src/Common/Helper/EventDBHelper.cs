@@ -950,9 +950,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
         /// <returns>更新されたイベントデータの配列</returns>
         private static EventObject[] DeleteEventObject(EventObject[] eventObjects, int removeId)
         {
-            // A null array passes this test with && and then throws on Length. A non-null empty
-            // array goes on and gives an empty result.
-            if (eventObjects == null && eventObjects.Length <= 0)
+            if (eventObjects == null || eventObjects.Length <= 0)
             {
                 return null;
             }
@@ -1234,6 +1232,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
                         CasperHelper.SetEventProperties(eventObject, 
                             DateTimeChanger.Updater(newStartDate), 
                             DateTimeChanger.Updater(newEndDate));
+                        eventObject.StartDate = newStartDate;
+                        eventObject.EndDate = newEndDate;
                     }
                 }
             }
@@ -1283,6 +1283,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
                             CasperHelper.SetEventProperties(objectA, 
                                 DateTimeChanger.Updater(newStartDate), 
                                 DateTimeChanger.Updater(newEndDate));
+                            objectA.StartDate = newStartDate;
+                            objectA.EndDate = newEndDate;
                         }
                         EventObject updatedEventObject = objectA;
                         list.Add(updatedEventObject);

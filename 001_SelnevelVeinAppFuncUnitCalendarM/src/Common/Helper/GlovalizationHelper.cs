@@ -31,7 +31,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
         /// <summary>
         /// リソース参照用の正規表現パターンです。
         /// </summary>
-        private static string pattern = string.Format(CultureInfo.InvariantCulture, @"{0}[a-zA-z0-9_]*{0}", DELIMITER);
+        private static string pattern = string.Format(CultureInfo.InvariantCulture, @"{0}[a-zA-Z0-9_]*{0}", DELIMITER);
 
         /// <summary>
         /// リソース参照時に使用する正規表現です。

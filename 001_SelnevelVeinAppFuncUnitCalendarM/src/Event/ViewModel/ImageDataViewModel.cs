@@ -12,14 +12,12 @@ using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Constants;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Model;
 using Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer;
-using Selnevel.VeinApp.FuncUnit.Calendar.Main.Resource;
 
 using Selnevel.VeinApp.CommonCustomControl.DataModel;
 using Selnevel.VeinApp.CommonCustomControl.Common.Constants;
 using Selnevel.VeinApp.CommonCustomControl.BitmapDirectories.ViewModel;
 using Selnevel.VeinApp.CommonCustomControl.Common.Logger;
 using Selnevel.VeinApp.CommonCustomControl.Common;
-using CalendarAddOnMain.Settings;
 
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel
 {
@@ -308,8 +306,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel
             }
             // Zoom limits come from the event settings, so thumbnails use the same range as the
             // slider in ControlViewController.
-            this.ThumbnailImageMinSize = EventSettings.MinSliderPosition;
-            this.ThumbnailImageMaxSize = EventSettings.MaxSliderPosition;
+            this.ThumbnailImageMinSize = CalendarAddOnMain.Settings.EventSettings.MinSliderPosition;
+            this.ThumbnailImageMaxSize = CalendarAddOnMain.Settings.EventSettings.MaxSliderPosition;
             
         }
 

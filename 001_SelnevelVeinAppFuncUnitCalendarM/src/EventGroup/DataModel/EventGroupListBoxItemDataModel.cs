@@ -6,7 +6,6 @@ using Selnevel.VeinApp.Common.CommonClasses;
 using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.Common.Utilities;
 using Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer;
-using Selnevel.VeinApp.FuncUnit.Calendar.Main.File;
 
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventGroup.DataModel
 {

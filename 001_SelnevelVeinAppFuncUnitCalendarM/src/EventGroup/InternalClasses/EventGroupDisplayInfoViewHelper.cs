@@ -8,14 +8,8 @@ using CalendarAddOnEvent = Selnevel.VeinApp.FuncUnit.Calendar.Main.Event;
 using CalendarAddOnEventGroup = Selnevel.VeinApp.FuncUnit.Calendar.Main.EventGroup;
 using CalendarAddOnEventModel = Selnevel.VeinApp.FuncUnit.Calendar.Main.Model;
 using CalendarAddOnProp = Selnevel.VeinApp.FuncUnit.Calendar.Main.Properties;
-using CalendarAddOnUserControl = Selnevel.VeinApp.FuncUnit.Calendar.Main.UserControl;
 using CalendarAddOnHelper = Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper;
-using CalendarAddOnViewController = Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewController;
-using CalendarAddOnInformationView = Selnevel.VeinApp.FuncUnit.Calendar.Main.InformationView;
 using CalendarAddOnDataModel = Selnevel.VeinApp.FuncUnit.Calendar.Main.DataModel;
-using CalendarAddOnCustonmControl = Selnevel.VeinApp.FuncUnit.Calendar.Main.CustomControl;
-using CalendarAddOnListener = Selnevel.VeinApp.FuncUnit.Calendar.Main.EventListener;
-using CalendarAddOnDetailView = Selnevel.VeinApp.FuncUnit.Calendar.Main.DetailView;
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventGroup.InternalClasses
 {
     internal static class EventGroupDisplayInfoViewHelper

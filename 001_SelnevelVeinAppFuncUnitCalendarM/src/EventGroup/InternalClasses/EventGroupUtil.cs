@@ -10,17 +10,9 @@ using Selnevel.VeinApp.FuncUnit.Calendar.Main.EventGroup.ViewModel;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Model;
 using CalendarAddOnCommon = Selnevel.VeinApp.FuncUnit.Calendar.Main.Common;
 using CalendarAddOnController = Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarController;
-using CalendarAddOnCustomizeControl = Selnevel.VeinApp.FuncUnit.Calendar.Main.CustomControl;
 using CalendarAddOnDataModel = Selnevel.VeinApp.FuncUnit.Calendar.Main.DataModel;
-using CalendarAddOnDetailView = Selnevel.VeinApp.FuncUnit.Calendar.Main.DetailView;
 using CalendarAddOnEventGroup = Selnevel.VeinApp.FuncUnit.Calendar.Main.EventGroup;
-using CalendarAddOnListener = Selnevel.VeinApp.FuncUnit.Calendar.Main.EventListener;
-using CalendarAddOnImaging = Selnevel.VeinApp.FuncUnit.Calendar.Main.Imaging;
-using CalendarAddOnInformationView = Selnevel.VeinApp.FuncUnit.Calendar.Main.InformationView;
-using CalendarAddOnPresenter = Selnevel.VeinApp.FuncUnit.Calendar.Main.Presenter;
 using CalendarAddOnProp = Selnevel.VeinApp.FuncUnit.Calendar.Main.Properties;
-using CalendarAddOnUserControl = Selnevel.VeinApp.FuncUnit.Calendar.Main.UserControl;
-using CalendarAddOnViewController = Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewController;
 
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventGroup.InternalClasses
 {
