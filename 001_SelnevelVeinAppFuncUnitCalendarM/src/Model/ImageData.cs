@@ -13,7 +13,6 @@ using Selnevel.VeinApp.Imaging;
 using CASPERUtility;
 using Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer;
 
-using Selnevel.VeinApp.Helper.FileEnvironment;
 
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Model
 {
