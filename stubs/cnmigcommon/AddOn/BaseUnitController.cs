@@ -3,5 +3,9 @@ namespace Selnevel.VeinApp.Common.AddOn
 {
     public class BaseUnitController : IBaseUnitController
     {
+        public uint RequestProcess(RequestParam requestParam)
+        {
+            return Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn);
+        }
     }
 }

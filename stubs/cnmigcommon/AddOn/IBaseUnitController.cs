@@ -3,5 +3,6 @@ namespace Selnevel.VeinApp.Common.AddOn
 {
     public interface IBaseUnitController
     {
+        uint RequestProcess(RequestParam requestParam);
     }
 }

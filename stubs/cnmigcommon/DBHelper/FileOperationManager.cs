@@ -5,13 +5,6 @@ using System.Windows;
 
 namespace Selnevel.VeinApp.Helper.DBHelper
 {
-    public enum FileOperationResult
-    {
-        OK,
-        Cancel,
-        Failed,
-    }
-
     public static class FileOperationManager
     {
         public static FileOperationResult RenameOperation(IList<string> targetPathList, string newFileName, Window owner, out IList<string> renamedPathList)

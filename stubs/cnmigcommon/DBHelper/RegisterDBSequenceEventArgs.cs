@@ -3,12 +3,6 @@ using System;
 
 namespace Selnevel.VeinApp.Helper.DBHelper
 {
-    public enum RegisterDBSequenceEventType
-    {
-        RegisteringAfterImportEval,
-        RegisteringNotInterruptible,
-    }
-
     public class RegisterDBSequenceEventArgs : EventArgs
     {
         public RegisterDBSequenceEventType EventType { get; set; }

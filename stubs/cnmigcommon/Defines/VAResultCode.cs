@@ -9,6 +9,10 @@ namespace Selnevel.VeinApp.Common.Defines
         {
             AddOn = 1,
             FlowManager = 2,
+            None = 0x100,
+            Common = 0x101,
+            CALENDAR_MAIN = 0x102,
+            FmSCALENDAR = 0x103,
         }
 
         public enum Result : uint
@@ -17,6 +21,14 @@ namespace Selnevel.VeinApp.Common.Defines
             AddOnParamError = 1,
             AddOnNotInitialized = 2,
             AddOnInstanceError = 3,
+            InvalidParam = 0x100,
+            BadParameter = 0x101,
+            InvalidXml = 0x102,
+            OutOfMemory = 0x103,
+            DiskFull = 0x104,
+            ApplicationFileError = 0x105,
+            CLND_MAIN_RESULT_OUTPARAM_MISSING = 0x106,
+            CLND_MAIN_RESULT_OUTPARAM_INVALID = 0x107,
         }
 
         public static uint Success(Module module)
@@ -37,6 +49,23 @@ namespace Selnevel.VeinApp.Common.Defines
         public static bool IsSuccess(uint code)
         {
             return (code & ErrorBit) == 0;
+        }
+
+        private const uint ShutdownBit = 0x40000000;
+
+        public static uint Shutdown(Module module, Result result)
+        {
+            return ShutdownBit | Error(module, result);
+        }
+
+        public static bool IsShutdown(uint code)
+        {
+            return (code & ShutdownBit) != 0;
+        }
+
+        public static Result GetResult(uint code)
+        {
+            return (Result)(code & 0xFFFF);
         }
     }
 }
