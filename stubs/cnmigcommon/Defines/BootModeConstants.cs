@@ -4,5 +4,12 @@ namespace Selnevel.VeinApp.Common.Defines
     public static class BootModeConstants
     {
         public const string LaunchOptionDisplayWorkshopCollage = "WorkshopCollage";
+        public const string LaunchOptionDisplayImage = "DisplayImage";
+        public const string LaunchOptionWorkshopCalendar = "WorkshopCalendar";
+        public const string LaunchOptionWorkshopCard = "WorkshopCard";
+        public const string LaunchOptionWorkshopCollage = "WorkshopCollage";
+        public const string LaunchOptionWorkshopDiskLabel = "WorkshopDiskLabel";
+        public const string LaunchOptionWorkshopLayout = "WorkshopLayout";
+        public const string LaunchOptionWorkshopMovie = "WorkshopMovie";
     }
 }
