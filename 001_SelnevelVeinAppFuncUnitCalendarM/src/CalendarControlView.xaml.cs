@@ -1,12 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using Selnevel.VeinApp.Functionality.Error;
-using Selnevel.VeinApp.Functionality.Log;
 using Selnevel.VeinApp.Common.Exceptions;
-using Selnevel.VeinApp.Common.Language;
 using Common = Selnevel.VeinApp.Common;
 using Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer;
-using Selnevel.VeinApp.Common.Defines.UICommonCustomControl;
 
 
 

@@ -16,10 +16,10 @@ using Selnevel.VeinApp.Helper.DBHelper;
 using Selnevel.VeinApp.Common.CommonClasses;
 using Selnevel.VeinApp.Common.Exceptions;
 using Selnevel.VeinApp.Common.AddOn;
-using Selnevel.VeinApp.CommonCustomControl.CommonControl;
 using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.Common.Utilities;
 using WaitDialogViewModel = Selnevel.VeinApp.Common.WaitDialogViewModel;
+using Constants = Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Constants;
 #endregion Using
 
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
@@ -1139,7 +1139,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
 
                         // マウス押下中はドラッグ抑止だったので
                         // 複数選択時に選択済みのアイテムを選択状態で押下したら単一選択にしたいので再選択
-                        UpdateSelectedItems(this.currentMouseDownItem, isDownShift, isDownCtrl);
+                        UpdateSelectedItems(this.currentMouseDownItem, isDownShift, isDownCtrl, false);
                     }
                     finally
                     {

@@ -3,6 +3,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
     using System;
     using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Controls.Primitives;
     using System.Windows.Input;
     using System.Windows.Media;
     using Selnevel.VeinApp.Common.CommonClasses;
@@ -193,7 +194,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
             // that has thumbnails; non-day items are skipped.
             for (var i = this.VisivleRange.First - 1; i >= 0; i--)
             {
-                var item = itemsControl.Items[i] as Calendar.ViewModel.CalendarExpandDayViewModel;
+                var item = itemsControl.Items[i] as Main.Calendar.ViewModel.CalendarExpandDayViewModel;
                 if (item == null)
                 {
                     continue;
@@ -216,7 +217,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
             // Stops before the last index because the last item is already kept above.
             for (var i = this.VisivleRange.Last + 1; i < itemsControl.Items.Count - 1; i++)
             {
-                var item = itemsControl.Items[i] as Calendar.ViewModel.CalendarExpandDayViewModel;
+                var item = itemsControl.Items[i] as Main.Calendar.ViewModel.CalendarExpandDayViewModel;
                 if (item == null)
                 {
                     continue;

@@ -10,16 +10,12 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
     using System.Windows.Input;
 
     using Selnevel.VeinApp.Common;
-    using Selnevel.VeinApp.Common.Abstracts;
     using Selnevel.VeinApp.Common.AddOn;
     using Selnevel.VeinApp.Common.CommonClasses;
     using Selnevel.VeinApp.Common.Defines;
     using Selnevel.VeinApp.Common.Exceptions;
-    using Selnevel.VeinApp.Common.Log;
-    using Selnevel.VeinApp.Common.Properties;
     using Selnevel.VeinApp.Common.Utilities;
     using Selnevel.VeinApp.Common.VAControls;
-    using Selnevel.VeinApp.CommonCustomControl.CommonControl;
     using Selnevel.VeinApp.CommonCustomControl.ViewModel;
     using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common;
     using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper;
@@ -185,7 +181,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
             CommandBinding commandBinding = new CommandBinding();
             // This binding must stay first in CommandBindings, because OnPreviewKeyDown reads it
             // by index.
-            commandBinding.Command = CommandManager.RelayCommand;
+            commandBinding.Command = Main.CommandManager.RelayCommand;
             CommandBindings.Add(commandBinding);
         }
 

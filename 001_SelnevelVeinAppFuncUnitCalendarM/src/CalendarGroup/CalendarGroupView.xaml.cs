@@ -383,9 +383,9 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
                 {
                     CalendarGroupViewModel viewModel = this.DataContext as CalendarGroupViewModel;
                     // CanExecute is checked first, so a refused change runs nothing.
-                    if (viewModel != null && viewModel.ChangeDispCommand.CanExecute(null))
+                    if (viewModel != null && viewModel.DispChangeCommand.CanExecute(null))
                     {
-                        viewModel.ChangeDispCommand.Execute(null);
+                        viewModel.DispChangeCommand.Execute(null);
                     }
                 }
             }

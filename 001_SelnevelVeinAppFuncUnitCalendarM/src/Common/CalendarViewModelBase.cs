@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using Selnevel.VeinApp.Common.CommonClasses;
 using Selnevel.VeinApp.Common.Exceptions;
-using Selnevel.VeinApp.Common.ViewModels;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Command;
 
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common

@@ -59,7 +59,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common
                     }
                     else
                     {
-                        var oneDay = items.Items[index] as Calendar.ViewModel.CalendarExpandDayViewModel;
+                        var oneDay = items.Items[index] as Main.Calendar.ViewModel.CalendarExpandDayViewModel;
 
                         if (oneDay != null)
                         {
@@ -94,7 +94,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common
         {
             // The target is either a day or a month; anything else leaves exeIndex at 0 and
             // scrolls to the first item.
-            var oneDay = target as Calendar.ViewModel.CalendarExpandDayViewModel;
+            var oneDay = target as Main.Calendar.ViewModel.CalendarExpandDayViewModel;
             var onMonth = target as CalendarGroup.CalendarGroupMonthViewModel;
             var items = ItemsControl.GetItemsOwner(panel);
             // Starts at 0, so a day or month that is not found also scrolls to the first item; the
@@ -105,7 +105,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common
             {
                 for (var index = 0; index < items.Items.Count; index++)
                 {
-                    var oneDayViewModel = items.Items[index] as Calendar.ViewModel.CalendarExpandDayViewModel;
+                    var oneDayViewModel = items.Items[index] as Main.Calendar.ViewModel.CalendarExpandDayViewModel;
 
                     // Any item of another type stops the whole jump, so the day list must hold
                     // only day view models.

@@ -846,7 +846,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event
             {
                 // Runs on every mouse move, even an early return, so that command CanExecute
                 // states are refreshed after each selection or drag change.
-                CommandManager.InvalidateRequerySuggested();
+                System.Windows.Input.CommandManager.InvalidateRequerySuggested();
             }
         }
 

@@ -2150,7 +2150,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event
                 //サムネイルのサイズを取得する
                 Size imageSize = CalenderCommonUtil.GetThumbnailSize();
                 //ドラッグ中のボックスを作成する
-                this.DragGhost = CommonEventFoctory.CreateDragGhost(MouseScreenPosition, selectedItem, imageSize, dragCount);
+                this.DragGhost = CommonEventFoctory.CreateDragGhost(MouseScreenPosition.Value, selectedItem, imageSize, dragCount);
                 // The ghost is shown at the mouse screen position taken from the drag data, sized
                 // to the thumbnail size.
                 this.DragGhost.Show();

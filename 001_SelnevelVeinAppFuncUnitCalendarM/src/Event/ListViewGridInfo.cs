@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
-using Selnevel.VeinApp.CommonCustomControl.CommonControl;
 using Selnevel.VeinApp.Common.Utilities;
 using Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer;
 

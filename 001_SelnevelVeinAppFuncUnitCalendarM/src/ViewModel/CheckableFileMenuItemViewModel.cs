@@ -8,7 +8,6 @@ using Selnevel.VeinApp.Common.Exceptions;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.DataModel;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.DataTemplateSelectors;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Properties;
-using Selnevel.VeinApp.Common.ClassLibrary;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Constants;
 

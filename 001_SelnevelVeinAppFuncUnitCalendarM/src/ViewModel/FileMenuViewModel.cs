@@ -7,7 +7,6 @@ using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.Common.Exceptions;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Constants;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Properties;
-using Selnevel.VeinApp.Common.ClassLibrary;
 using System.ComponentModel;
 using Selnevel.VeinApp.Common.Interface;
 

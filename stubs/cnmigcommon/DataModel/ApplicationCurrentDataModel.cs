@@ -9,14 +9,14 @@ namespace Selnevel.VeinApp.Common.DataModel
 {
     public class ApplicationCurrentDataModel : DataModelBase
     {
-        private List<Tuple<string, object>> informationData;
+        private IList<Tuple<string, object>> informationData;
 
         public ApplicationCurrentDataModel()
         {
             VATreeViewDataModel = new VATreeViewDataModel();
         }
 
-        public List<Tuple<string, object>> InformationData
+        public IList<Tuple<string, object>> InformationData
         {
             get { return informationData; }
             set
@@ -27,5 +27,23 @@ namespace Selnevel.VeinApp.Common.DataModel
         }
 
         public VATreeViewDataModel VATreeViewDataModel { get; private set; }
+
+        /// <summary>An object an add-on keeps across its screens (the last screen's type).</summary>
+        public object TransitHoldObject { get; set; }
+
+        private ApplicationSettingDataModel applicationSettingDataModel;
+
+        public ApplicationSettingDataModel ApplicationSettingDataModel
+        {
+            get
+            {
+                if (applicationSettingDataModel == null)
+                {
+                    applicationSettingDataModel = new ApplicationSettingDataModel();
+                }
+
+                return applicationSettingDataModel;
+            }
+        }
     }
 }

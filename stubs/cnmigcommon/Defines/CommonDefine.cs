@@ -9,5 +9,8 @@ namespace Selnevel.VeinApp.Common.Defines
         public const string AddOnThumbnailGroupViewTypeEventGroup = "EventGroup";
         public const string InfoViewTimeFormat = "HH:mm:ss";
         public const string InfoViewFileSizeUnit = " bytes";
+        public const string DragSourceDataAddOnName = "DragSourceDataAddOnName";
+        public const string DragSourceDataViewName = "DragSourceDataViewName";
+        public const string DragSourceDataParamPathList = "DragSourceDataParamPathList";
     }
 }

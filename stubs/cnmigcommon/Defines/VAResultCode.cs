@@ -13,6 +13,9 @@ namespace Selnevel.VeinApp.Common.Defines
             Common = 0x101,
             CALENDAR_MAIN = 0x102,
             FmSCALENDAR = 0x103,
+            _Calendar = 0x110,
+            VAModuleBase = 0x111,
+            ExpandCalendar = 0x112,
         }
 
         public enum Result : uint
@@ -29,6 +32,22 @@ namespace Selnevel.VeinApp.Common.Defines
             ApplicationFileError = 0x105,
             CLND_MAIN_RESULT_OUTPARAM_MISSING = 0x106,
             CLND_MAIN_RESULT_OUTPARAM_INVALID = 0x107,
+            _OK = 0x110,
+            _ParameterError = 0x111,
+            _Exception_Reentry = 0x112,
+            _UnhandledException = 0x113,
+            _IsNotInitialized = 0x114,
+            _IsInitialized = 0x115,
+            _FailedToGetDataModel = 0x116,
+            _Exception_IO = 0x117,
+            InvalidOutParam = 0x118,
+            INVALID_PARAM = 0x119,
+            UNMATCHED_PARAM = 0x11A,
+            NullPointer = 0x11B,
+            Failed = 0x11C,
+            CreatedView = 0x11D,
+            ChangedView = 0x11E,
+            VA_CALENDAR_EVENT_NAME_INCLUDE_ONLY_WITESPACE = 0x11F,
         }
 
         public static uint Success(Module module)

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Selnevel.VeinApp.Common.Defines;
 
 namespace Selnevel.VeinApp.Common.Utilities
 {
@@ -12,6 +13,39 @@ namespace Selnevel.VeinApp.Common.Utilities
         public static bool IsSupportFileEx(FileInfo fileInfo)
         {
             return fileInfo.Exists && supportedExtensions.Contains(fileInfo.Extension.ToLowerInvariant());
+        }
+
+        /// <summary>A name (event, folder) must hold more than white space and no character a file name may not hold.</summary>
+        public static uint ValidateAddOnCommonName(string name)
+        {
+            if (string.IsNullOrWhiteSpace(name))
+            {
+                return VAResultCode.Error(VAResultCode.Module.Common, VAResultCode.Result.VA_CALENDAR_EVENT_NAME_INCLUDE_ONLY_WITESPACE);
+            }
+
+            return ValidateFileName(name);
+        }
+
+        public static string TrimAddOnCommonName(string name)
+        {
+            return name == null ? null : name.Trim();
+        }
+
+        /// <summary>A file name must not be empty nor hold a character that file names may not hold.</summary>
+        public static uint ValidateFileName(string name)
+        {
+            if (string.IsNullOrWhiteSpace(name) || name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+            {
+                return VAResultCode.Error(VAResultCode.Module.Common, VAResultCode.Result.InvalidParam);
+            }
+
+            return VAResultCode.Success(VAResultCode.Module.Common);
+        }
+
+        /// <summary>Drops leading and trailing white space and trailing dots, which Windows drops from file names.</summary>
+        public static string TrimFileName(string name)
+        {
+            return name == null ? null : name.Trim().TrimEnd('.');
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
             }
         }
 
-        public string UniqueKey { get; private set; }
+        public string UniqueKey { get; set; }
 
         public VAThumbnailImage VAThumbnailImage
         {

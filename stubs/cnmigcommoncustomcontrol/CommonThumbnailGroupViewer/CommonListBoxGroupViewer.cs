@@ -37,7 +37,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
 
         protected IList selectedItems;
 
-        protected object lastSelectedItem;
+        protected ListBoxItemViewModel lastSelectedItem;
 
         private object pendingJumpTarget;
 
@@ -85,6 +85,12 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
         public Dictionary<ListBoxItemViewModel, ListViewItemRect> ChildBoundsTable { get; private set; }
 
         public bool IsBeginDraggingSelection { get; set; }
+
+        /// <summary>The scrolling panel of the groups.</summary>
+        public IScrollInfo Panel
+        {
+            get { return this.ListBoxGroupViewerItemsPanel as IScrollInfo; }
+        }
 
         public ListBox TargetListBox { get; set; }
 

@@ -121,7 +121,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
             return new Size(availableSize.Width, this.ThumbnailListBoxMargin.Top + this.HeaderHeight + this.ThumbnailPanelHeight + this.ThumbnailListBoxMargin.Bottom);
         }
 
-        protected int CalculateChildrenPerRow(Size availableSize)
+        public int CalculateChildrenPerRow(Size availableSize)
         {
             double width = 0;
             foreach (ListBoxItemViewModel item in this.ThumbnailViewItemViewModels)
@@ -134,7 +134,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
             return width <= 0 || double.IsInfinity(space) ? Math.Max(this.ThumbnailViewItemViewModels.Count, 1) : Math.Max((int)(space / width), 1);
         }
 
-        protected int CalculateChildrenLineCount(Size availableSize)
+        public int CalculateChildrenLineCount(Size availableSize)
         {
             int perRow = this.CalculateChildrenPerRow(availableSize);
             return (this.ThumbnailViewItemViewModels.Count + perRow - 1) / perRow;

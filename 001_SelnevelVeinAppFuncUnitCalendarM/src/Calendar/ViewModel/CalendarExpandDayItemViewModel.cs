@@ -1,13 +1,11 @@
 using System.IO;
 using System.Windows;
 using System.Windows.Input;
-using Selnevel.VeinApp.Common.Constants;
-using Selnevel.VeinApp.Common.DataAccess;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Common;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Model;
 using Selnevel.VeinApp.FuncUnit.Calendar.Main.Properties;
-using Selnevel.VeinApp.FuncUnit.CommonEvent.CommonDetailViewer.View;
 using CASPERUtility;
+using Constants = Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Constants;
 
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar.ViewModel
 {

@@ -14,10 +14,6 @@ using Selnevel.VeinApp.FuncUnit.Calendar.Main.Model;
 using Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer;
 
 using Selnevel.VeinApp.CommonCustomControl.DataModel;
-using Selnevel.VeinApp.CommonCustomControl.Common.Constants;
-using Selnevel.VeinApp.CommonCustomControl.BitmapDirectories.ViewModel;
-using Selnevel.VeinApp.CommonCustomControl.Common.Logger;
-using Selnevel.VeinApp.CommonCustomControl.Common;
 
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel
 {

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using _2ViewModelBase = Selnevel.VeinApp.Common.CommonClasses.ViewModelBase;
 using _2UIElementViewModel = Selnevel.VeinApp.Common.CommonClasses.UIElementViewModel;
 using _2FileMenuItemViewModel = Selnevel.VeinApp.Common.CommonClasses.FileMenuItemViewModel;
-using _2CommandManager = Selnevel.VeinApp.Common.CommonClasses.CommandManager;
+using _2CommandManager = Selnevel.VeinApp.FuncUnit.Calendar.Main.CommandManager;
 using CalendarResource = Selnevel.VeinApp.FuncUnit.Calendar.Main.Properties.Resources;
 using _2Constants = Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Constants.MyGestures;
 

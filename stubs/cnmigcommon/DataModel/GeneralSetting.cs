@@ -1,0 +1,8 @@
+// Stand-in for the host application: general settings (whether thumbnails show their file names).
+namespace Selnevel.VeinApp.Common.DataModel
+{
+    public class GeneralSetting
+    {
+        public bool DisplayFileName { get; set; }
+    }
+}
