@@ -4,7 +4,6 @@ using System.Windows.Controls;
 
 using CommonCustomControl = Selnevel.VeinApp.Common.CommonControl;
 using Selnevel.VeinApp.Common.Exceptions;
-using Selnevel.VeinApp.FuncUnit.DBHelper;
 using Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer;
 namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
 {
