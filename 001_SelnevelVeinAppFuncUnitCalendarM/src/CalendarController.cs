@@ -2426,7 +2426,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
             }
 
             IList<string> filePathList = null;
-            if (param.GetDataPresent(WorkerParamFormatEventId))
+            if (param.GetDataPresent(WorkerParamFormatFilePathList))
             {
                 filePathList = param.GetData(WorkerParamFormatFilePathList) as IList<string>;
             }

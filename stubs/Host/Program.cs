@@ -27,6 +27,8 @@ namespace Selnevel.VeinApp.Host
             var addOnType = assembly.GetType("Selnevel.VeinApp.FuncUnit." + args[0] + ".Main." + (isCalendar ? "CalendarAddOnMain" : "AddOnMain"), true);
             var addOn = Activator.CreateInstance(addOnType);
 
+            // The application exists before Initialize: an add-on merges its resource dictionaries into it.
+            var application = new Application();
             var ret = Call(addOn, "Initialize", new BaseUnitController());
             Console.WriteLine("Initialize: 0x{0:X8}", ret);
             if (args.Length > 1)
@@ -41,16 +43,30 @@ namespace Selnevel.VeinApp.Host
                 return 0;
             }
 
-            var application = new Application();
             var window = new Window { Title = args[0], Width = 1024, Height = 768 };
             var createView = addOnType.GetMethods().First(m => m.Name == "CreateView" && m.GetParameters().Length == 3);
-            var parameters = new object[] { window, isCalendar ? "CalendarView" : "EditView", null };
+            var parameters = new object[] { window, isCalendar ? "Calendar" : "EditView", null };
             Console.WriteLine("CreateView: 0x{0:X8}", createView.Invoke(addOn, parameters));
             var views = (Dictionary<AddOnViewType, object>)parameters[2];
             object content;
             if (views != null && views.TryGetValue(AddOnViewType.ContentAreaControl, out content))
             {
                 window.Content = content;
+            }
+
+            // An add-on that hands a main view model (the calendar) shows it above its control bar; the
+            // view comes from the add-on's DataTemplates.
+            object mainViewModel;
+            if (views != null && views.TryGetValue(AddOnViewType.AddOnMainViewModel, out mainViewModel))
+            {
+                var panel = new System.Windows.Controls.DockPanel();
+                var controlBar = window.Content;
+                window.Content = null;
+                var bar = new System.Windows.Controls.ContentControl { Content = controlBar };
+                System.Windows.Controls.DockPanel.SetDock(bar, System.Windows.Controls.Dock.Bottom);
+                panel.Children.Add(bar);
+                panel.Children.Add(new System.Windows.Controls.ContentControl { Content = mainViewModel });
+                window.Content = panel;
             }
             window.Closed += (s, e) => Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
             return application.Run(window);

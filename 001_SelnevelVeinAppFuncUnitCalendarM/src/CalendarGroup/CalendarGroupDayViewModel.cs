@@ -272,7 +272,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
                 {
                     // 画像ソースプロパティの変更通知を行う.
                     // DayModelのDayImageDataListの変更に合わせて下記を実施する
-                    OnPropertyChanged("ImageSource");
+                    OnPropertyChanged("RepresentativeImagePath");
                     OnPropertyChanged("ImageNumber");
 
                     // テンプレート切り替えの為、及びサムネイル位置、リソースを切り替える為に、レイアウト情報を更新する
