@@ -29,7 +29,8 @@ namespace Selnevel.VeinApp.Host
 
             // The application exists before Initialize: an add-on merges its resource dictionaries into it.
             var application = new Application();
-            var ret = Call(addOn, "Initialize", new BaseUnitController());
+            var controller = new BaseUnitController();
+            var ret = Call(addOn, "Initialize", controller);
             Console.WriteLine("Initialize: 0x{0:X8}", ret);
             if (args.Length > 1)
             {
@@ -45,29 +46,46 @@ namespace Selnevel.VeinApp.Host
 
             var window = new Window { Title = args[0], Width = 1024, Height = 768 };
             var createView = addOnType.GetMethods().First(m => m.Name == "CreateView" && m.GetParameters().Length == 3);
-            var parameters = new object[] { window, isCalendar ? "Calendar" : "EditView", null };
-            Console.WriteLine("CreateView: 0x{0:X8}", createView.Invoke(addOn, parameters));
-            var views = (Dictionary<AddOnViewType, object>)parameters[2];
-            object content;
-            if (views != null && views.TryGetValue(AddOnViewType.ContentAreaControl, out content))
-            {
-                window.Content = content;
-            }
 
-            // An add-on that hands a main view model (the calendar) shows it above its control bar; the
-            // view comes from the add-on's DataTemplates.
-            object mainViewModel;
-            if (views != null && views.TryGetValue(AddOnViewType.AddOnMainViewModel, out mainViewModel))
+            // An add-on that hands a main view model (the calendar) shows it above its control bar; the view
+            // comes from the add-on's DataTemplates.
+            var bar = new System.Windows.Controls.ContentControl();
+            var main = new System.Windows.Controls.ContentControl();
+            var panel = new System.Windows.Controls.DockPanel();
+            System.Windows.Controls.DockPanel.SetDock(bar, System.Windows.Controls.Dock.Bottom);
+            panel.Children.Add(bar);
+            panel.Children.Add(main);
+
+            // Shows one view of the add-on in the window; the add-on also asks for this (DisplayView)
+            // when it switches its own screens.
+            Func<string, string, uint> showView = (addOnName, viewName) =>
             {
-                var panel = new System.Windows.Controls.DockPanel();
-                var controlBar = window.Content;
-                window.Content = null;
-                var bar = new System.Windows.Controls.ContentControl { Content = controlBar };
-                System.Windows.Controls.DockPanel.SetDock(bar, System.Windows.Controls.Dock.Bottom);
-                panel.Children.Add(bar);
-                panel.Children.Add(new System.Windows.Controls.ContentControl { Content = mainViewModel });
+                var parameters = new object[] { window, viewName, null };
+                var result = (uint)createView.Invoke(addOn, parameters);
+                Console.WriteLine("CreateView({0}): 0x{1:X8}", viewName, result);
+                var views = (Dictionary<AddOnViewType, object>)parameters[2];
+                object content = null;
+                object mainViewModel = null;
+                if (views != null)
+                {
+                    views.TryGetValue(AddOnViewType.ContentAreaControl, out content);
+                    views.TryGetValue(AddOnViewType.AddOnMainViewModel, out mainViewModel);
+                }
+
+                if (mainViewModel == null)
+                {
+                    window.Content = content;
+                    return result;
+                }
+
+                bar.Content = null;
+                bar.Content = content;
+                main.Content = mainViewModel;
                 window.Content = panel;
-            }
+                return result;
+            };
+            controller.ViewDisplayer = showView;
+            showView(args[0], isCalendar ? "Calendar" : "EditView");
             window.Closed += (s, e) => Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
             return application.Run(window);
         }

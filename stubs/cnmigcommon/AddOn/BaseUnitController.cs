@@ -9,6 +9,9 @@ namespace Selnevel.VeinApp.Common.AddOn
             return Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn);
         }
 
+        /// <summary>What shows a view (add-on name, view name) for the host; set by stubs/Host.</summary>
+        public System.Func<string, string, uint> ViewDisplayer { get; set; }
+
         private readonly Selnevel.VeinApp.Common.DataModel.ApplicationCurrentDataModel currentDataModel = new Selnevel.VeinApp.Common.DataModel.ApplicationCurrentDataModel();
 
         /// <summary>
@@ -25,6 +28,12 @@ namespace Selnevel.VeinApp.Common.AddOn
                     break;
                 case "GetButtonItemDictionaries":
                     requestParam.OutParam = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+                    break;
+                case "DisplayView":
+                    // The host shows the named view of the named add-on; its result is the answer.
+                    requestParam.OutParam = ViewDisplayer == null || requestParam.InParams == null || requestParam.InParams.Count < 2
+                        ? Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn)
+                        : ViewDisplayer((string)requestParam.InParams[0].Item2, (string)requestParam.InParams[1].Item2);
                     break;
                 case "GetTreeRootItems":
                     requestParam.OutParam = new System.Collections.Generic.List<Selnevel.VeinApp.Common.Interface.ITreeItemInfo>();
