@@ -1,5 +1,5 @@
 // Stand-in for the host application: the items panel of a group viewer. It stacks the groups
-// vertically (all realized), sizes each group by its ListBoxViewModel, records where each group lies
+// vertically (the viewer turns virtualization off, so all are realized), sizes each group by its ListBoxViewModel, records where each group lies
 // (ChildrenRectTable, in scroll coordinates) and scrolls a jump target into view.
 using System;
 using System.Collections.Generic;
@@ -18,7 +18,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
             this.ChildrenRectTable = new Dictionary<int, Rect>();
             this.JumpIndex = -1;
             this.SelectedIndex = -1;
-            VirtualizingPanel.SetIsVirtualizing(this, false);
             this.Loaded += (s, e) => this.OnLoaded(s, e);
             this.Unloaded += (s, e) => this.OnUnloaded(s, e);
         }
