@@ -1811,7 +1811,7 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
             month = this.makeCalendarYears.AddMonths(1).Month;
 
             // 月末データを取得
-            int daySum = DateTime.DaysInMonth(year, month);
+            int daySum = this.DaysInMonth;
 
             if (daySum < day)
             {
@@ -2138,12 +2138,12 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
             else if (week.CompareTo(DayOfWeek.Saturday) == 0)
             {
                 // 上記に外れて優先度が上がるのが、土曜日の色
-                styleElement = this.cpxElement.AnalyzeDayStyleElement(styleElement, this.ManagedData.SaturdayTextColor, false, day.ToString(CultureInfo.InvariantCulture), this.cpxElement.AppParamInfo.DefaultSundayColor);
+                styleElement = this.cpxElement.AnalyzeDayStyleElement(styleElement, this.ManagedData.SaturdayTextColor, false, day.ToString(CultureInfo.InvariantCulture), this.cpxElement.AppParamInfo.DefaultSaturdayColor);
             }
             else if (week.CompareTo(DayOfWeek.Sunday) == 0)
             {
                 // 上記に外れて優先度が上がるのが、日曜日の色
-                styleElement = this.cpxElement.AnalyzeDayStyleElement(styleElement, this.ManagedData.SundayTextColor, false, day.ToString(CultureInfo.InvariantCulture), this.cpxElement.AppParamInfo.DefaultSaturdayColor);
+                styleElement = this.cpxElement.AnalyzeDayStyleElement(styleElement, this.ManagedData.SundayTextColor, false, day.ToString(CultureInfo.InvariantCulture), this.cpxElement.AppParamInfo.DefaultSundayColor);
             }
             else
             {
@@ -2206,7 +2206,7 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
                 else if (dayOfWeek.CompareTo(DayOfWeek.Saturday) == 0)
                 {
                     weekStr = this.GetSaturdayWeek();
-                    returnElement = this.cpxElement.AnalyzeWeekStyleElement(styleElement, this.cpxElement.AppParamInfo.DefaultSundayColor, weekStr, this.cpxElement, this.ManagedData.SaturdayTextColor);
+                    returnElement = this.cpxElement.AnalyzeWeekStyleElement(styleElement, this.cpxElement.AppParamInfo.DefaultSaturdayColor, weekStr, this.cpxElement, this.ManagedData.SaturdayTextColor);
                 }
             }
             catch (ArgumentOutOfRangeException)

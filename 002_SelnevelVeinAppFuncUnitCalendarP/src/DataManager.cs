@@ -10,14 +10,11 @@ using System.Windows;
 using System.Xml.Serialization;
 using Selnevel.VeinApp.Common.AddOn.Defines;
 using Selnevel.VeinApp.Common.Defines;
-using Selnevel.VeinApp.Common.UiDefines;
-using Selnevel.VeinApp.Common.UiDefines.Controls;
 using Selnevel.VeinApp.FuncUnit.CalendarPrint.Main.Properties;
 using Selnevel.VeinApp.FuncUnit.CommonEdit;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.ButtonView;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Commands;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Dialog;
-using Selnevel.VeinApp.FuncUnit.CommonEdit.EditData;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Helper;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Project;
@@ -938,7 +935,7 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
             if (workManager != null)
             {
                 // 強制的に書き出し
-                workManager.WriteCalendarPageData(calendarPrintSettingData, this.ReadHolidaySettingData(), this.PageManager, cpxFilePath, pageIdList);
+                workManager.WriteCalendarPageData(calendarPrintSettingData, this.ReadHolidaySettingData(), this.PageManager, base.ProjectSavePath, pageIdList);
             }
         }
 

@@ -8,17 +8,11 @@ using System.Collections;
 
 using Selnevel.VeinApp.FuncUnit.CommonEdit;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
-using Selnevel.VeinApp.FuncUnit.CommonEdit.XControl;
-using Selnevel.VeinApp.FuncUnit.CommonEdit.XControlManager;
-using Selnevel.VeinApp.FuncUnit.CommonEdit.CompareMode;
 
 using Selnevel.VeinApp.FuncUnit.CalendarPrint.Main.Properties;
 using Selnevel.VeinApp.Common.Defines;
-using Selnevel.VeinApp.FuncUnit.CommonEdit.Base;
-using Selnevel.VeinApp.Common.Framework;
 using Selnevel.VeinApp.Helper.Template;
 using Selnevel.VeinApp.Helper;
-using Selnevel.VeinApp.FuncUnit.CommonEdit.DataManager;
 
 namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
 {
@@ -203,10 +197,17 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
         /// <summary>
         /// ページ作業領域管理データを作成する。
         /// </summary>
-        /// <returns>ページ作業領域管理データ。</returns>
-        private WorkManager CreateWorkManager()
+        /// <param name="parent">データ管理</param>
+        /// <param name="addOnPath">アドオンのパス</param>
+        /// <returns>初期化結果</returns>
+        public override bool Initialize(DataManagerBase parent, string addOnPath)
         {
-            return new CalendarWorkManager(this);
+            this.CreateWorkManager = () =>
+            {
+                return new CalendarWorkManager(this);
+            };
+
+            return base.Initialize(parent, addOnPath);
         }
     }
 }

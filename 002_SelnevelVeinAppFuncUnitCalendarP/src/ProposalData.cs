@@ -14,12 +14,8 @@ using Selnevel.VeinApp.FuncUnit.CommonEdit.Project;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Helper;
 
 using Selnevel.VeinApp.FuncUnit.CalendarPrint.Main.Properties;
-using Selnevel.VeinApp.Common.Auth;
-using Selnevel.VeinApp.Common.Controls;
-using Selnevel.VeinApp.Common.Utility;
-using Selnevel.VeinApp.Common.VAPropertys;
+using Selnevel.VeinApp.Common.Utilities;
 using Selnevel.VeinApp.Common.VAImages;
-using MessageBox = Selnevel.VeinApp.Common.Controls.VAMessageBox;
 using Selnevel.VeinApp.FuncUnit.CalendarPrint.Main;
 using Selnevel.VeinApp.Common.Defines;
 #endregion
@@ -69,6 +65,7 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
                         manager.CalendarWorkCpxUpdate(calendarSetDataInfo, vapPath, imagePaths);            // ここでリソースのカレンダーから決められた期間のみを抽出する
                         manager.CreateCalendarDetailSettingFileData(ref calendarSetDataInfo);
                         manager.SaveDetailSettings(calendarSetDataInfo);
+                        manager.Uninitialize();
                     }
                     catch
                     {
@@ -193,11 +190,11 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
 
             if (!options.TryGetValue("-d", out dataDirPath))
             {
-                return Defines.VAResultCode.Error((Defines.VAResultCode.Module)Constant.ModuleID, (Defines.VAResultCode.Result)Defines.BaseVAResultCode.InvalidParam);  // 無効なパラメータ（コンバートデータへのパスが指定されていない）
+                return VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnParamError);  // 無効なパラメータ（コンバートデータへのパスが指定されていない）
             }
             if (!File.Exists(dataDirPath))  // 出力先ファイル（コンバートデータファイル）へのパス
             {
-                return Defines.VAResultCode.Error((Defines.VAResultCode.Module)Constant.ModuleID, (Defines.VAResultCode.Result)Defines.BaseVAResultCode.InvalidParam);  // 無効なパラメータ（指定ファイルパスが存在しない）
+                return VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnParamError);  // 無効なパラメータ（指定ファイルパスが存在しない）
             }
 
             try
@@ -208,14 +205,14 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
                 proposalPath = GetProposalFile(dataDirPath);
                 if (!Directory.Exists(proposalPath))
                 {
-                    return Defines.VAResultCode.Error((Defines.VAResultCode.Module)Constant.ModuleID, (Defines.VAResultCode.Result)Defines.BaseVAResultCode.FileNotExist);      // 提案書フォルダのパスを取得できなかった
+                    return VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnInstanceError);      // 提案書フォルダのパスを取得できなかった
                 }
 
-                return Defines.VAResultCode.Success((Defines.VAResultCode.Module)Constant.ModuleID, (Defines.VAResultCode.Result)Defines.BaseVAResultCode.NormalExit);          // 成功終了
+                return VAResultCode.Success(VAResultCode.Module.AddOn, VAResultCode.Result.Success);          // 成功終了
             }
             catch (Exception)
             {
-                return Defines.VAResultCode.Error((Defines.VAResultCode.Module)Constant.ModuleID, (Defines.VAResultCode.Result)Defines.BaseVAResultCode.FileNotExist);      // 提案書フォルダのパスを取得できなかった
+                return VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnInstanceError);      // 提案書フォルダのパスを取得できなかった
             }
         }
 

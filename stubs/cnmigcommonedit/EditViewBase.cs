@@ -59,5 +59,10 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             var manager = new ProjectManager(resourceSelector, addOnMainAccessor) { ProjectRootDirectory = folder };
             return DataManager != null && DataManager.Initialize(addOnMainAccessor, manager);
         }
+
+        public virtual bool CreateWork(System.Collections.Generic.IList<object> paramList)
+        {
+            return false;
+        }
     }
 }

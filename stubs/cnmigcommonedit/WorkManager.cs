@@ -1,4 +1,15 @@
 // Stand-in for the host application: lays the pages out from their templates.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Selnevel.VeinApp.Common.AddOn.Defines;
+using Selnevel.VeinApp.Common.Defines;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
+using Selnevel.VeinApp.Helper.Template;
+
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 {
     public class WorkManager
@@ -6,6 +17,117 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         protected virtual string OnLayoutInfoHack(string baseLayoutInfoXml, int pageIndex)
         {
             return baseLayoutInfoXml;
+        }
+
+        /// <summary>
+        /// The page works read or made, by page id.
+        /// </summary>
+        public Dictionary<string, PageData> AllPageData { get; } = new Dictionary<string, PageData>();
+
+        public string CurrentFolderPath { get; set; }
+
+        /// <summary>
+        /// The edited works that SaveWorks writes, by page id.
+        /// </summary>
+        protected Dictionary<string, XElement> saveWorkDataList = new Dictionary<string, XElement>();
+
+        private static int pageSequence;
+
+        private static string PageFolder(string folderPath)
+        {
+            return Path.Combine(folderPath, AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Page));
+        }
+
+        /// <summary>
+        /// Reads every page work of the project folder; true when there was any.
+        /// </summary>
+        public bool CreateAllWorkData(string folderPath)
+        {
+            AllPageData.Clear();
+            var folder = PageFolder(folderPath);
+            if (Directory.Exists(folder))
+            {
+                foreach (var file in Directory.GetFiles(folder, "*.xml").OrderBy(f => f, StringComparer.Ordinal))
+                {
+                    var id = Path.GetFileNameWithoutExtension(file);
+                    AllPageData[id] = new PageData { PageId = id, PageWorkDataPath = file };
+                }
+            }
+            return AllPageData.Count > 0;
+        }
+
+        /// <summary>
+        /// Writes each design as a new page work of the folder and returns the new pages' ids.
+        /// </summary>
+        public uint GetExistPageIdList(string resultFolderPath, IList<string> pageDesignXmlList, out IList<string> workPageIdList)
+        {
+            workPageIdList = new List<string>();
+            var folder = PageFolder(resultFolderPath);
+            Directory.CreateDirectory(folder);
+            foreach (var design in pageDesignXmlList)
+            {
+                var id = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "_" + (++pageSequence).ToString("00000", CultureInfo.InvariantCulture);
+                var path = Path.Combine(folder, id + ".xml");
+                File.WriteAllText(path, design);
+                AllPageData[id] = new PageData { PageId = id, PageWorkDataPath = path };
+                workPageIdList.Add(id);
+            }
+            return VAResultCode.Success(VAResultCode.Module.FormEdit, VAResultCode.Result.Success);
+        }
+
+        public virtual uint CreateNewPageWork(string cpxFilePath, string resultFolderPath, out IList<string> workPageIdList)
+        {
+            return GetExistPageIdList(resultFolderPath, TemplateUtility.CreateDesignXmlList(cpxFilePath), out workPageIdList);
+        }
+
+        public virtual uint CreateNewPageWork(string cpxFilePath, string resultFolderPath, IList<string> imagePathList, Category category, Situation situation, FlowType flowType, out IList<string> workPageIdList)
+        {
+            var designs = TemplateUtility.CreateDesignXmlList(cpxFilePath, category, situation, flowType);
+            return GetExistPageIdList(resultFolderPath, ExecuteAutoLayoutForMultiplePage(designs, resultFolderPath, imagePathList, category, situation, flowType), out workPageIdList);
+        }
+
+        /// <summary>
+        /// Places the photos on the pages: the stand-in has no auto layout and returns the designs as they are.
+        /// </summary>
+        public IList<string> ExecuteAutoLayoutForMultiplePage(IList<string> pageDesignXmlList, string resultFolderPath, IList<string> imagePathList, Category category, Situation situation, FlowType flowType)
+        {
+            return pageDesignXmlList;
+        }
+
+        public uint AddPageWork(string cpxFilePath, string resultFolderPath, int pageIndex, out IList<string> workPageIdList)
+        {
+            return CreateNewPageWork(cpxFilePath, resultFolderPath, out workPageIdList);
+        }
+
+        public void DeletePageWork(string pageId)
+        {
+            PageData page;
+            if (AllPageData.TryGetValue(pageId, out page))
+            {
+                File.Delete(page.PageWorkDataPath);
+                AllPageData.Remove(pageId);
+            }
+        }
+
+        public XElement CombineRenderElementToWork(string pageWorkDataPath)
+        {
+            return File.Exists(pageWorkDataPath) ? XElement.Load(pageWorkDataPath) : null;
+        }
+
+        /// <summary>
+        /// Writes the edited works of the given pages to their work files.
+        /// </summary>
+        public void SaveWorks(string folderPath, IList<string> pageIdList)
+        {
+            foreach (var id in pageIdList)
+            {
+                XElement work;
+                PageData page;
+                if (saveWorkDataList.TryGetValue(id, out work) && work != null && AllPageData.TryGetValue(id, out page))
+                {
+                    work.Save(page.PageWorkDataPath);
+                }
+            }
         }
     }
 }

@@ -345,6 +345,15 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main.Properties {
         }
         
         /// <summary>
+        ///   「祝日設定」 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string HolidaySettingTitle {
+            get {
+                return ResourceManager.GetString("HolidaySettingTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   「日付設定」 に類似しているローカライズされた文字列を検索します。
         /// </summary>
         public static string HolidaySettingTitleDateSetting {
@@ -431,6 +440,24 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main.Properties {
         public static string HolidaySettingYearsPeriod {
             get {
                 return ResourceManager.GetString("HolidaySettingYearsPeriod", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   「日付」 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ListTitleHolidayDate {
+            get {
+                return ResourceManager.GetString("ListTitleHolidayDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   「祝日名」 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ListTitleHolidayName {
+            get {
+                return ResourceManager.GetString("ListTitleHolidayName", resourceCulture);
             }
         }
         

@@ -9,6 +9,8 @@ namespace Selnevel.VeinApp.Common.Defines
         {
             AddOn = 1,
             FlowManager = 2,
+            FuncApp_Common = 0x20,
+            FormEdit = 0x21,
         }
 
         public enum Result : uint
@@ -17,6 +19,8 @@ namespace Selnevel.VeinApp.Common.Defines
             AddOnParamError = 1,
             AddOnNotInitialized = 2,
             AddOnInstanceError = 3,
+            OK = 0x201,
+            FailedFile = 0x202,
         }
 
         public static uint Success(Module module)

@@ -36,5 +36,22 @@ namespace Selnevel.VeinApp.Helper.Template
             var span = TimeSpan.FromDays(days % daysOfMonth);
             return new TimeFormat(0, (int)(days / daysOfMonth), span.Days, span.Hours, span.Minutes, span.Seconds);
         }
+
+        /// <summary>
+        /// The page designs of a template: here the template (cpx) itself is the design of one page.
+        /// </summary>
+        public static IList<string> CreateDesignXmlList(string cpxFilePath)
+        {
+            if (string.IsNullOrEmpty(cpxFilePath) || !File.Exists(cpxFilePath))
+            {
+                throw new ArgumentException("template not found", "cpxFilePath");
+            }
+            return new List<string> { File.ReadAllText(cpxFilePath) };
+        }
+
+        public static IList<string> CreateDesignXmlList(string cpxFilePath, Category category, Situation situation, FlowType flowType)
+        {
+            return CreateDesignXmlList(cpxFilePath);
+        }
     }
 }

@@ -23,5 +23,11 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.ButtonView
         PrintPreview = 1 << 13,
         CarryOver = 1 << 14,
         WorkShop = 1 << 15,
+        PageUpDown = 1 << 16,
+        LayoutEdit = 1 << 17,
+        PropertyEdit = 1 << 18,
+        PageCopy = 1 << 19,
+        PageAdd = 1 << 20,
+        DetailSetting = 1 << 21,
     }
 }

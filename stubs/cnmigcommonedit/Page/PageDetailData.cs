@@ -4,5 +4,17 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
     public class PageDetailData
     {
         public string PageId { get; set; }
+
+        public PageDetailData()
+        {
+        }
+
+        public PageDetailData(string pageId, string pageLayout, int pageScrollBarH, int pageScrollBarV, bool fitScaleFlg, int nowScale)
+        {
+            PageId = pageId;
+            PageLayout = pageLayout;
+        }
+
+        public string PageLayout { get; set; }
     }
 }

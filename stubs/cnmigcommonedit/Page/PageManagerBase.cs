@@ -1,6 +1,7 @@
 // Stand-in for the host application: the pages of an edit screen.
 // State of WPF types is kept in object fields so that derived classes load under Mono.
 using System;
+using System.Collections.Generic;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
 {
@@ -14,7 +15,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             set { currentPage = value; }
         }
 
-        public PageDataBase ManagedData { get; set; }
+        public PageDataBase ManagedData { get; set; } = new PageDataBase();
 
         public DataManagerBase DataManager { get; private set; }
 
@@ -32,6 +33,43 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
                 WorkManager = CreateWorkManager();
             }
             return true;
+        }
+
+        private string resultFolderPath;
+
+        /// <summary>
+        /// The folder of the page works: the project's folder unless the host sets another.
+        /// </summary>
+        public string ResultFolderPath
+        {
+            get { return resultFolderPath ?? (DataManager == null ? null : DataManager.ProjectSavePath); }
+            set { resultFolderPath = value; }
+        }
+
+        public string SelectCategory { get; set; }
+
+        public CreateNewPageWorkDelegate CreateNewPageWorkMethod { get; set; }
+
+        public virtual IList<string> SortPageId(IList<string> pageIdList)
+        {
+            return pageIdList;
+        }
+
+        /// <summary>
+        /// Lays the current page out anew from the given template.
+        /// </summary>
+        public virtual void ChangePageLayout(string layoutPath, int undoNumber, IList<string> imagePathList)
+        {
+            DefaultLayoutPath = layoutPath;
+            foreach (var detail in ManagedData.DetailData)
+            {
+                WorkManager.DeletePageWork(detail.PageId);
+            }
+            ManagedData.DetailData.Clear();
+        }
+
+        public void RedrawPageThumbnail(string pageId)
+        {
         }
     }
 }

@@ -1,0 +1,28 @@
+// Stand-in for the host application: theme helpers. The theme of a folder (or of the folder holding a
+// file) is the "theme.xml" file in it: <theme SubCategory="Cal_1M" DisableEdit="..."/>.
+using System.IO;
+using System.Xml.Linq;
+
+namespace Selnevel.VeinApp.Helper.Template
+{
+    public static class ThemeUtility
+    {
+        public const string ThemeFileName = "theme.xml";
+
+        public static ThemeInfo GetTargetThemeInfo(string path)
+        {
+            if (string.IsNullOrEmpty(path))
+            {
+                return null;
+            }
+            var folder = File.Exists(path) ? Path.GetDirectoryName(path) : path;
+            var file = Path.Combine(folder, ThemeFileName);
+            if (!File.Exists(file))
+            {
+                return null;
+            }
+            var root = XDocument.Load(file).Root;
+            return new ThemeInfo { SubCategory = (string)root.Attribute("SubCategory"), DisableEdit = (string)root.Attribute("DisableEdit") };
+        }
+    }
+}
