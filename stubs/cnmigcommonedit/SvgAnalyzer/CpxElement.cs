@@ -7,6 +7,8 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.SvgAnalyzer
 {
     public class CpxElement
     {
+        private const string AttrFill = "fill";
+
         public CpxElement()
         {
             AppParamInfo = new AppParamInfo();
@@ -46,7 +48,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.SvgAnalyzer
             {
                 result.SetAttributeValue(CpxName.AttrFontFamily, font);
             }
-            result.SetAttributeValue(CpxName.AttrFill, color != null ? color.ToString() : defaultColor);
+            result.SetAttributeValue(AttrFill, color != null ? color.ToString() : defaultColor);
             return result;
         }
     }

@@ -14,7 +14,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.SvgAnalyzer
         public const string AttrFontFamily = "font-family";
         public const string AttrSrc = "src";
         public const string AttrName = "name";
-        public const string AttrFill = "fill";
 
         public const string ValueHide = "none";
 
