@@ -13,6 +13,7 @@ using Selnevel.VeinApp.FuncUnit.CommonEdit.Project;
 using Selnevel.VeinApp.FuncUnit.CommonEdit;
 using Selnevel.VeinApp.Helper.Template;
 using Selnevel.VeinApp.Helper.Printing;
+using ButtonView = Selnevel.VeinApp.FuncUnit.CommonEdit.ButtonView;
 
 namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
 {

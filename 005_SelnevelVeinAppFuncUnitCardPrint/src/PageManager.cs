@@ -166,6 +166,7 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
                         {
                             image.Decoder.Decode( path, 1 );
                             image.ImageQuality = Common.VAImages.Quality.High;
+                            resultCode = CommonEdit.CommonEditResult.Success;
                         }
                         else
                         {

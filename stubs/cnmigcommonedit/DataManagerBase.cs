@@ -2,11 +2,18 @@
 // State of WPF types is kept in object fields so that derived classes load under Mono.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Windows;
+using System.Xml.Serialization;
 using Selnevel.VeinApp.Common.VAImages;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.ButtonView;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Commands;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.FreeParts;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.PictureSlot;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Project;
+using Selnevel.VeinApp.Helper.Printing;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 {
@@ -40,7 +47,12 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 ProjectSavePath = manager.ProjectRootDirectory.FullName;
             }
-            return CreatePageManager == null || CreatePageManager();
+            var result = CreatePageManager == null || CreatePageManager();
+            if (result)
+            {
+                ReadProjectData();
+            }
+            return result;
         }
 
         public IList<string> GetAutoFlowImagePathLIstFromMaterialView()
@@ -56,6 +68,150 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         public void Uninitialize()
         {
             PageManager = null;
+        }
+
+        private readonly Stack<UndoCommand> undoCommands = new Stack<UndoCommand>();
+
+        private readonly Stack<RedoCommand> redoCommands = new Stack<RedoCommand>();
+
+        private int stackNumber;
+
+        private object createPrintData;
+
+        public LauncherButtonKinds HideLauncherButtons { get; set; }
+
+        public ThemeInfo ThemeInfo { get; set; } = new ThemeInfo();
+
+        public Func<PrintContentInfo, PageManagerBase, PrintData> CreatePrintData
+        {
+            get { return (Func<PrintContentInfo, PageManagerBase, PrintData>)createPrintData; }
+            set { createPrintData = value; }
+        }
+
+        public string SelectPaperSize { get; set; }
+
+        public PaperDirection SelectPaperDirection { get; set; }
+
+        public int Resolution { get; set; }
+
+        public bool IsUpdatePageObject { get; set; }
+
+        public bool IsExecPdc { get; set; }
+
+        public PictureSlotManager PictureSlotManager { get; set; } = new PictureSlotManager();
+
+        public TextBoxManager RectangleTextBoxManager { get; set; } = new TextBoxManager();
+
+        public TextBoxManager ArcTextBoxManager { get; set; } = new TextBoxManager();
+
+        public Dictionary<int, PageUndoData> UndoPageData { get; } = new Dictionary<int, PageUndoData>();
+
+        public Dictionary<int, PageUndoData> RedoPageData { get; } = new Dictionary<int, PageUndoData>();
+
+        public IList<string> PreviewListAllPictureFileName
+        {
+            get { return PreviewListAllPicturePath.Select(Path.GetFileName).ToList(); }
+        }
+
+        public int GetUndoNumber
+        {
+            get { return ++stackNumber; }
+        }
+
+        public int GetRedoNumber
+        {
+            get { return ++stackNumber; }
+        }
+
+        public void StackUndoCommand(UndoCommand command, bool isRedo)
+        {
+            undoCommands.Push(command);
+        }
+
+        public void StackRedoCommand(RedoCommand command)
+        {
+            redoCommands.Push(command);
+        }
+
+        public void RemoveStackData(bool isUndo, int number)
+        {
+            (isUndo ? UndoPageData : RedoPageData).Remove(number);
+        }
+
+        public void RefreshMaterialUsedMark()
+        {
+        }
+
+        public void SetUsedMarkVisibility(bool isVisible, string imagePath)
+        {
+        }
+
+        public void SetSaveMaterialImageList(List<string> materialImage)
+        {
+        }
+
+        /// <summary>
+        /// Makes the print preview screen, with a document view of its own.
+        /// </summary>
+        public virtual PrintView CreatePrintView(IList<string> source, BottomView bottomViewControl)
+        {
+            CreateDocumentViewForChangeTheme();
+            return new PrintView { Content = PageManager.DocumentView.PaperVisibleArea };
+        }
+
+        protected virtual void CreateDocumentViewForChangeTheme()
+        {
+            PageManager.DocumentView = new DocumentView();
+        }
+
+        public virtual void ShowBackgroundSettingDialog()
+        {
+        }
+
+        public virtual void ShowLayoutDialog()
+        {
+        }
+
+        protected virtual void UndoLayoutChange(int number)
+        {
+        }
+
+        protected virtual void RedoLayoutChange(int number)
+        {
+        }
+
+        public virtual CommonEditResult SaveProjectData()
+        {
+            return CommonEditResult.Success;
+        }
+
+        protected virtual void ReadProjectData()
+        {
+        }
+
+        public static CommonEditResult SaveProjectData(XmlSerializer serializer, string filePath, ProjectSaveData data)
+        {
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+                using (var stream = File.Create(filePath))
+                {
+                    serializer.Serialize(stream, data);
+                }
+                return CommonEditResult.Success;
+            }
+            catch (Exception)
+            {
+                return CommonEditResult.Failure;
+            }
+        }
+
+        public ProjectSaveData ReadProjectData(XmlSerializer serializer, string filePath)
+        {
+            using (var stream = File.OpenRead(filePath))
+            {
+                return (ProjectSaveData)serializer.Deserialize(stream);
+            }
         }
     }
 }

@@ -4,5 +4,7 @@ namespace Selnevel.VeinApp.Common.Defines
     public static class BootModeConstants
     {
         public const string LaunchOptionDisplayWorkshopCollage = "WorkshopCollage";
+
+        public const string LaunchOptionDisplayWorkshopCard = "WorkshopCard";
     }
 }

@@ -17,6 +17,11 @@ namespace Selnevel.VeinApp.Common.Defines
             AddOnParamError = 1,
             AddOnNotInitialized = 2,
             AddOnInstanceError = 3,
+            NullArgument = 0x101,
+            InvalidConditon = 0x102,
+            IllegalPostState = 0x103,
+            InvalidArgument = 0x104,
+            OutOfMemoryError = 0x105,
         }
 
         public static uint Success(Module module)

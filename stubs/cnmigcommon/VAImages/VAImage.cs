@@ -5,5 +5,13 @@ namespace Selnevel.VeinApp.Common.VAImages
 {
     public class VAImage : Image
     {
+        public VAImage()
+        {
+            Decoder = new VAImageDecoder(this);
+        }
+
+        public VAImageDecoder Decoder { get; private set; }
+
+        public Quality ImageQuality { get; set; }
     }
 }

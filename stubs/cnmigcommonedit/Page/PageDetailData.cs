@@ -4,5 +4,15 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
     public class PageDetailData
     {
         public string PageId { get; set; }
+
+        public string PageLayout { get; set; }
+
+        public double PageScrollBarH { get; set; }
+
+        public double PageScrollBarV { get; set; }
+
+        public double NowScale { get; set; }
+
+        public bool FitScaleFlg { get; set; }
     }
 }

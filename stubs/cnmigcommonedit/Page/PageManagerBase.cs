@@ -1,6 +1,16 @@
 // Stand-in for the host application: the pages of an edit screen.
 // State of WPF types is kept in object fields so that derived classes load under Mono.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using Selnevel.VeinApp.Common.VAImages;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Dialog;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Helper;
+using Selnevel.VeinApp.Helper.Printing;
+using Selnevel.VeinApp.Helper.Template;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
 {
@@ -32,6 +42,183 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
                 WorkManager = CreateWorkManager();
             }
             return true;
+        }
+
+        public const int SVGPageThumbnailLongSize = 256;
+
+        public const int SVGQualityLowLongSize = 1024;
+
+        private object documentView;
+
+        private object createPageView;
+
+        public DocumentView DocumentView
+        {
+            get { return (DocumentView)documentView; }
+            set { documentView = value; }
+        }
+
+        public CreatePageViewDelegate CreatePageView
+        {
+            get { return (CreatePageViewDelegate)createPageView; }
+            set { createPageView = value; }
+        }
+
+        public Func<IList<string>, double, double, bool, double, bool> CreatePageDetailDataAndThumbnail { get; set; }
+
+        public Func<int, bool> UpdateSavePageThumbnail { get; set; }
+
+        public VAPaperSize PaperSize { get; set; }
+
+        public Size PageSize { get; set; }
+
+        public string ThumbnailPath { get; set; }
+
+        public string ResultFolderPath { get; set; }
+
+        public string SelectCategory { get; set; }
+
+        public string DeletePageId { get; set; }
+
+        public string CurrentPageLayoutName
+        {
+            get
+            {
+                var detail = CurrentPage == null ? null : ManagedData.GetPageDetailData(CurrentPage.PageId, false);
+                return detail == null ? null : detail.PageLayout;
+            }
+        }
+
+        public BackgroundSettingData GetBackgroundSettingData(string pageId)
+        {
+            return new BackgroundSettingData();
+        }
+
+        public virtual VAImage CreateThumbnail(params string[] pageId)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Writes the thumbnail as a PNG file.
+        /// </summary>
+        public CommonEditResult SavePageThumbnail(VAImage image, string path)
+        {
+            try
+            {
+                var visual = new DrawingVisual();
+                using (var context = visual.RenderOpen())
+                {
+                    context.DrawImage(image.Source, new Rect(0, 0, image.Width, image.Height));
+                }
+                var bitmap = new RenderTargetBitmap((int)Math.Ceiling(image.Width), (int)Math.Ceiling(image.Height), 96, 96, PixelFormats.Pbgra32);
+                bitmap.Render(visual);
+                var encoder = new PngBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(bitmap));
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                using (var stream = File.Create(path))
+                {
+                    encoder.Save(stream);
+                }
+                return CommonEditResult.Success;
+            }
+            catch (Exception)
+            {
+                return CommonEditResult.Failure;
+            }
+        }
+
+        public virtual PageView CreatePage(bool isQualityHigh, int decodePixelSize, params string[] pageId)
+        {
+            if (pageId == null || pageId.Length < 1)
+            {
+                return null;
+            }
+            var size = new Size(UnitConverter.ToPX(PageSize.Width), UnitConverter.ToPX(PageSize.Height));
+            var page = CreatePageView != null ? CreatePageView(pageId[0], size) : new PageView();
+            if (CreatePageView == null)
+            {
+                page.Initialize(this, pageId[0], size, GetBackgroundSettingData(pageId[0]));
+            }
+            if (WorkManager != null)
+            {
+                WorkManager.SetupPageLayoutDetail(ResultFolderPath, page, pageId[0], isQualityHigh, decodePixelSize);
+            }
+            return page;
+        }
+
+        public virtual bool RestorationCurrentPage(params string[] pageId)
+        {
+            CurrentPage = CreatePage(false, SVGQualityLowLongSize, pageId);
+            return CurrentPage != null;
+        }
+
+        /// <summary>
+        /// Makes the page the current page and puts it into the document view.
+        /// </summary>
+        public void ShowPage(string pageId)
+        {
+            if (RestorationCurrentPage(pageId) && DocumentView != null && DocumentView.SetPage != null)
+            {
+                DocumentView.SetPage(CurrentPage);
+            }
+        }
+
+        public void UpdateThumbnail(string pageId, bool isAll)
+        {
+            if (UpdateSavePageThumbnail != null)
+            {
+                UpdateSavePageThumbnail(ManagedData.GetPageDetailDataIndex(pageId));
+            }
+        }
+
+        public virtual void SetSlotAllowDrop(bool value)
+        {
+            if (CurrentPage != null)
+            {
+                foreach (var slot in CurrentPage.PictureSlotList)
+                {
+                    slot.AllowDrop = value;
+                }
+            }
+        }
+
+        public void SetPageLayout(string pageId, IList<string> imagePathList)
+        {
+        }
+
+        public void SetRialControl(PageView page)
+        {
+        }
+
+        public void ExecImageFixUIOff(PageView page, object imageCorrection)
+        {
+        }
+
+        public virtual void ChangePageLayout(string layoutPath, int undoNumber, IList<string> imagePathList)
+        {
+        }
+
+        public virtual void ExecAutoFlow(IList<string> imagePathList, FlowType type)
+        {
+        }
+
+        public virtual void UndoPageLayout(int undoNumber, int redoNumber)
+        {
+        }
+
+        public virtual void RedoPageLayout(int undoNumber, int redoNumber)
+        {
+        }
+
+        public virtual PageDataBase ExtractionData()
+        {
+            return ManagedData;
+        }
+
+        public virtual int CountPrintPage()
+        {
+            return ManagedData.DetailData.Count;
         }
     }
 }

@@ -1,0 +1,41 @@
+// Stand-in for the host application: the area that shows the current page, and the list of page thumbnails.
+using System.Linq;
+using System.Windows.Controls;
+using Selnevel.VeinApp.Common.VAImages;
+
+namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
+{
+    public class DocumentView
+    {
+        public DocumentView()
+        {
+            PaperVisibleArea = new Border();
+            PageThumbnailList = new ListBox();
+        }
+
+        public Border PaperVisibleArea { get; private set; }
+
+        public ListBox PageThumbnailList { get; private set; }
+
+        public SetPageDelegate SetPage { get; set; }
+
+        public void AddThumbnail(string pageId, VAImage image)
+        {
+            InsertThumbnail(pageId, image, PageThumbnailList.Items.Count);
+        }
+
+        public void InsertThumbnail(string pageId, VAImage image, int index)
+        {
+            image.Tag = pageId;
+            PageThumbnailList.Items.Insert(index, image);
+        }
+
+        public void DeleteThumbnail(string pageId)
+        {
+            foreach (var image in PageThumbnailList.Items.OfType<VAImage>().Where(i => (string)i.Tag == pageId).ToList())
+            {
+                PageThumbnailList.Items.Remove(image);
+            }
+        }
+    }
+}
