@@ -3,7 +3,6 @@ namespace Selnevel.VeinApp.Helper.Printing
 {
     public enum PaperDirection
     {
-        Horizontal,
         Vertical,
     }
 }

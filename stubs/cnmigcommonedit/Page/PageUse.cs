@@ -3,7 +3,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
 {
     public enum PageUse
     {
-        Edit,
         System,
     }
 }
