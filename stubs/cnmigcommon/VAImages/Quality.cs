@@ -1,9 +1,10 @@
-// Stand-in for the host application: the quality an image was decoded at.
+// Stand-in for the host application: how finely a picture is shown (a quick look or full quality).
 namespace Selnevel.VeinApp.Common.VAImages
 {
     public enum Quality
     {
-        Low,
+        Look,
         High,
+        Low = Look,
     }
 }
