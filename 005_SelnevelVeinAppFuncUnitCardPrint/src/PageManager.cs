@@ -341,7 +341,7 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
                 return cardPage;
             }
 
-            return base.CreatePage( false, decodePixelSize, pageId );
+            return base.CreatePage( isQualityHigh, decodePixelSize, pageId );
         }
         #endregion
 
