@@ -166,6 +166,7 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
                         {
                             image.Decoder.Decode( path, 1 );
                             image.ImageQuality = Common.VAImages.Quality.High;
+                            resultCode = CommonEdit.CommonEditResult.Success;
                         }
                         else
                         {
@@ -340,7 +341,7 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
                 return cardPage;
             }
 
-            return base.CreatePage( false, decodePixelSize, pageId );
+            return base.CreatePage( isQualityHigh, decodePixelSize, pageId );
         }
         #endregion
 

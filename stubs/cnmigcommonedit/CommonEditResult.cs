@@ -4,6 +4,8 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
     public enum CommonEditResult
     {
         Success = 0,
+        Failure,
+        FolderNotFound,
         ErrorCreateCalendarWorkFile = 0x201,
         ErrorOutOfMemory = 0x202,
         CreateChangeMonthErroMsg = 0x203,

@@ -2,16 +2,20 @@
 // State of WPF types is kept in object fields so that derived classes load under Mono.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Windows;
+using System.Xml.Serialization;
 using Selnevel.VeinApp.Common.VAImages;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.ButtonView;
-using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
-using Selnevel.VeinApp.FuncUnit.CommonEdit.Project;
-using System.Collections;
-using System.IO;
-using System.Xml.Serialization;
-using Selnevel.VeinApp.Common.AddOn.Defines;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Commands;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.FreeParts;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.PictureSlot;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Project;
+using Selnevel.VeinApp.Helper.Printing;
+using System.Collections;
+using Selnevel.VeinApp.Common.AddOn.Defines;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Dialog;
 using Selnevel.VeinApp.Helper.Template;
 
@@ -47,7 +51,12 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 ProjectSavePath = manager.ProjectRootDirectory.FullName;
             }
-            return CreatePageManager == null || CreatePageManager();
+            var result = CreatePageManager == null || CreatePageManager();
+            if (result)
+            {
+                ReadProjectData();
+            }
+            return result;
         }
 
         public IList<string> GetAutoFlowImagePathLIstFromMaterialView()
@@ -71,14 +80,50 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 
         private int stackNumber;
 
+        private object createPrintData;
+
+        public Func<PrintContentInfo, PageManagerBase, PrintData> CreatePrintData
+        {
+            get { return (Func<PrintContentInfo, PageManagerBase, PrintData>)createPrintData; }
+            set { createPrintData = value; }
+        }
+
+        public string SelectPaperSize { get; set; }
+
+        public PaperDirection SelectPaperDirection { get; set; }
+
+        public int Resolution { get; set; }
+
+        public bool IsUpdatePageObject { get; set; }
+
+        public bool IsExecPdc { get; set; }
+
+        public PictureSlotManager PictureSlotManager { get; set; } = new PictureSlotManager();
+
+        public TextBoxManager RectangleTextBoxManager { get; set; } = new TextBoxManager();
+
+        public TextBoxManager ArcTextBoxManager { get; set; } = new TextBoxManager();
+
+        public Dictionary<int, PageUndoData> UndoPageData { get; } = new Dictionary<int, PageUndoData>();
+
+        public Dictionary<int, PageUndoData> RedoPageData { get; } = new Dictionary<int, PageUndoData>();
+
+        public IList<string> PreviewListAllPictureFileName
+        {
+            get { return PreviewListAllPicturePath.Select(Path.GetFileName).ToList(); }
+        }
+
         public LauncherButtonKinds HideLauncherButtons { get; set; }
 
+        private ThemeInfo themeInfo;
+
         /// <summary>
-        /// The theme the project was made from (see ThemeUtility).
+        /// The theme the project was made from (see ThemeUtility), unless the host sets another.
         /// </summary>
         public ThemeInfo ThemeInfo
         {
-            get { return ThemeUtility.GetTargetThemeInfo(ProjectSavePath) ?? new ThemeInfo(); }
+            get { return themeInfo ?? ThemeUtility.GetTargetThemeInfo(ProjectSavePath) ?? new ThemeInfo(); }
+            set { themeInfo = value; }
         }
 
         /// <summary>
@@ -96,8 +141,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         public bool IsExecUndo { get; set; }
 
         public bool IsExecRedo { get; set; }
-
-        public bool IsExecPdc { get; set; }
 
         public int GetUndoNumber
         {
@@ -128,23 +171,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         public void StackRedoCommand(RedoCommand command)
         {
             redoCommands.Push(command);
-        }
-
-        public static void SaveProjectData(XmlSerializer serializer, string path, object data)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            using (var stream = File.Create(path))
-            {
-                serializer.Serialize(stream, data);
-            }
-        }
-
-        public object ReadProjectData(XmlSerializer serializer, string path)
-        {
-            using (var stream = File.OpenRead(path))
-            {
-                return serializer.Deserialize(stream);
-            }
         }
 
         /// <summary>
@@ -191,6 +217,87 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         public virtual bool ExecRedoThemeChange(int number, int undoNumber)
         {
             return true;
+        }
+
+        public void RemoveStackData(bool isUndo, int number)
+        {
+            (isUndo ? UndoPageData : RedoPageData).Remove(number);
+        }
+
+        public void RefreshMaterialUsedMark()
+        {
+        }
+
+        public void SetUsedMarkVisibility(bool isVisible, string imagePath)
+        {
+        }
+
+        public void SetSaveMaterialImageList(List<string> materialImage)
+        {
+        }
+
+        /// <summary>
+        /// Makes the print preview screen, with a document view of its own.
+        /// </summary>
+        public virtual PrintView CreatePrintView(IList<string> source, BottomView bottomViewControl)
+        {
+            CreateDocumentViewForChangeTheme();
+            return new PrintView { Content = PageManager.DocumentView.PaperVisibleArea };
+        }
+
+        protected virtual void CreateDocumentViewForChangeTheme()
+        {
+            PageManager.DocumentView = new DocumentView();
+        }
+
+        public virtual void ShowBackgroundSettingDialog()
+        {
+        }
+
+        public virtual void ShowLayoutDialog()
+        {
+        }
+
+        protected virtual void UndoLayoutChange(int number)
+        {
+        }
+
+        protected virtual void RedoLayoutChange(int number)
+        {
+        }
+
+        public virtual CommonEditResult SaveProjectData()
+        {
+            return CommonEditResult.Success;
+        }
+
+        protected virtual void ReadProjectData()
+        {
+        }
+
+        public static CommonEditResult SaveProjectData(XmlSerializer serializer, string filePath, object data)
+        {
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+                using (var stream = File.Create(filePath))
+                {
+                    serializer.Serialize(stream, data);
+                }
+                return CommonEditResult.Success;
+            }
+            catch (Exception)
+            {
+                return CommonEditResult.Failure;
+            }
+        }
+
+        public object ReadProjectData(XmlSerializer serializer, string filePath)
+        {
+            using (var stream = File.OpenRead(filePath))
+            {
+                return serializer.Deserialize(stream);
+            }
         }
     }
 }

@@ -19,6 +19,14 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             return baseLayoutInfoXml;
         }
 
+        public void SetupPageLayoutDetail(string resultFolderPath, PageView page, string pageId, bool isQualityHigh, int decodePixelSize)
+        {
+        }
+
+        public void ChangePageWork(string layout, string pageId, IList<string> imagePathList, string category, Situation situation, FlowType type)
+        {
+        }
+
         /// <summary>
         /// The page works read or made, by page id.
         /// </summary>

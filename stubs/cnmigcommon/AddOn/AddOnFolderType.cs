@@ -3,6 +3,7 @@ namespace Selnevel.VeinApp.Common.AddOn.Defines
 {
     public enum AddOnFolderType
     {
+        Layout,
         Page,
     }
 }

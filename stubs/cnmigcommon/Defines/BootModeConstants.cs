@@ -11,6 +11,7 @@ namespace Selnevel.VeinApp.Common.Defines
         public const string LaunchOptionWorkshopDiskLabel = "WorkshopDiskLabel";
         public const string LaunchOptionWorkshopLayout = "WorkshopLayout";
         public const string LaunchOptionWorkshopMovie = "WorkshopMovie";
+        public const string LaunchOptionDisplayWorkshopCard = "WorkshopCard";
 
         public const string LaunchOptionDisplayWorkshopCalendar = "WorkshopCalendar";
     }

@@ -31,6 +31,11 @@ namespace Selnevel.VeinApp.Common.Defines
             ApplicationFileError = 0x105,
             CLND_MAIN_RESULT_OUTPARAM_MISSING = 0x106,
             CLND_MAIN_RESULT_OUTPARAM_INVALID = 0x107,
+            NullArgument = 0x110,
+            InvalidConditon = 0x111,
+            IllegalPostState = 0x112,
+            InvalidArgument = 0x113,
+            OutOfMemoryError = 0x114,
             OK = 0x201,
             FailedFile = 0x202,
         }

@@ -33,6 +33,8 @@ namespace Selnevel.VeinApp.Helper.SurveyWrapper
             counters.Clear();
         }
 
+        public string ItemNameLaunchWS01 { get { return "LaunchWS01"; } }
+
         public string ItemNameLaunchWS03 { get { return "LaunchWS03"; } }
     }
 }

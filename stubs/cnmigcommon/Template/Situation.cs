@@ -3,6 +3,7 @@ namespace Selnevel.VeinApp.Helper.Template
 {
     public enum Situation
     {
+        AutoLayout,
         Capture,
     }
 }

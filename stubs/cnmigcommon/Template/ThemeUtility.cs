@@ -7,6 +7,8 @@ namespace Selnevel.VeinApp.Helper.Template
 {
     public static class ThemeUtility
     {
+        public const string SubCategoryGCFold2Type2 = "GCFold2Type2";
+
         public const string ThemeFileName = "theme.xml";
 
         public static ThemeInfo GetTargetThemeInfo(string path)

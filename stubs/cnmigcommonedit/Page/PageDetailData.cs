@@ -13,8 +13,20 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         {
             PageId = pageId;
             PageLayout = pageLayout;
+            PageScrollBarH = pageScrollBarH;
+            PageScrollBarV = pageScrollBarV;
+            FitScaleFlg = fitScaleFlg;
+            NowScale = nowScale;
         }
 
         public string PageLayout { get; set; }
+
+        public double PageScrollBarH { get; set; }
+
+        public double PageScrollBarV { get; set; }
+
+        public double NowScale { get; set; }
+
+        public bool FitScaleFlg { get; set; }
     }
 }
