@@ -12,6 +12,7 @@ using Selnevel.VeinApp.FuncUnit.CalendarPrint.Main;
 using Selnevel.VeinApp.FuncUnit.CommonEdit;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.SvgAnalyzer;
+using Selnevel.VeinApp.Helper.Template;
 using Xunit;
 
 namespace Selnevel.VeinApp.AddOns.Tests.CalendarPrint
@@ -50,6 +51,7 @@ namespace Selnevel.VeinApp.AddOns.Tests.CalendarPrint
             return typeof(CalendarWorkManager).GetMethod(name, Private).Invoke(manager, args);
         }
 
+        // Asks the February 2024 manager whether the day (on its weekday, in the given week of the month) is a holiday.
         private static bool IsHoliday(CalendarWorkManager manager, int day, int theWeek, params ListViewData[] holidays)
         {
             typeof(CalendarWorkManager).GetProperty("ManagedHolidayData").SetValue(manager, new ObservableCollection<ListViewData>(holidays));
@@ -139,6 +141,24 @@ namespace Selnevel.VeinApp.AddOns.Tests.CalendarPrint
             Assert.Equal(6, pageIds.Count);
             Assert.Equal(6, Directory.GetFiles(Path.Combine(folder, AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Page))).Length);
             Assert.Equal(2, workManager.GetPeriodMonthOfCalendarPage(pageManager.ResultFolderPath));
+        }
+
+        // PageManager.GetTimeInfo reads the settings (CalendarPrintSettingData), so this starts at the step after it.
+        [Fact]
+        public void AutoFlowTimeInfoGivesEachTimeSliceBaseTheMonth()
+        {
+            var cpx = Path.Combine(folder, "layout.cpx");
+            new XElement("cpx",
+                new XElement("timeslice", new XAttribute("Base", "default")),
+                new XElement("timeslice", new XAttribute("Base", "b")),
+                new XElement("timeslice", new XAttribute("Base", "default"))).Save(cpx);
+
+            var timeInfo = (TimeInfo)typeof(PageManager).GetMethod("GetTimeInfoForAutoFlow", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { cpx, new DateTime(2024, 4, 1) });
+            var info = XDocument.Parse(XmlHelper.AddTimeInfoToLayoutInfo("<layout/>", cpx, timeInfo)).Root.Elements("timeinfo");
+
+            Assert.Collection(info,
+                e => Assert.Equal(new[] { "", "2024/04/01 00:00:00", "0000/01/00 00:00:00" }, new[] { (string)e.Attribute("base"), (string)e.Attribute("start"), (string)e.Attribute("unit") }),
+                e => Assert.Equal(new[] { "b", "2024/04/01 00:00:00", "0000/01/00 00:00:00" }, new[] { (string)e.Attribute("base"), (string)e.Attribute("start"), (string)e.Attribute("unit") }));
         }
 
         [Fact]
