@@ -2,11 +2,22 @@
 // State of WPF types is kept in object fields so that derived classes load under Mono.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Windows;
+using System.Xml.Serialization;
 using Selnevel.VeinApp.Common.VAImages;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.ButtonView;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Commands;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.FreeParts;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.PictureSlot;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Project;
+using Selnevel.VeinApp.Helper.Printing;
+using System.Collections;
+using Selnevel.VeinApp.Common.AddOn.Defines;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Dialog;
+using Selnevel.VeinApp.Helper.Template;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 {
@@ -40,7 +51,12 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 ProjectSavePath = manager.ProjectRootDirectory.FullName;
             }
-            return CreatePageManager == null || CreatePageManager();
+            var result = CreatePageManager == null || CreatePageManager();
+            if (result)
+            {
+                ReadProjectData();
+            }
+            return result;
         }
 
         public IList<string> GetAutoFlowImagePathLIstFromMaterialView()
@@ -53,9 +69,235 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             return new VAImage { Width = size.Width, Height = size.Height };
         }
 
-        public void Uninitialize()
+        public virtual void Uninitialize()
         {
             PageManager = null;
+        }
+
+        private readonly Stack<UndoCommand> undoCommands = new Stack<UndoCommand>();
+
+        private readonly Stack<RedoCommand> redoCommands = new Stack<RedoCommand>();
+
+        private int stackNumber;
+
+        private object createPrintData;
+
+        public Func<PrintContentInfo, PageManagerBase, PrintData> CreatePrintData
+        {
+            get { return (Func<PrintContentInfo, PageManagerBase, PrintData>)createPrintData; }
+            set { createPrintData = value; }
+        }
+
+        public string SelectPaperSize { get; set; }
+
+        public PaperDirection SelectPaperDirection { get; set; }
+
+        public int Resolution { get; set; }
+
+        public bool IsUpdatePageObject { get; set; }
+
+        public bool IsExecPdc { get; set; }
+
+        public PictureSlotManager PictureSlotManager { get; set; } = new PictureSlotManager();
+
+        public TextBoxManager RectangleTextBoxManager { get; set; } = new TextBoxManager();
+
+        public TextBoxManager ArcTextBoxManager { get; set; } = new TextBoxManager();
+
+        public Dictionary<int, PageUndoData> UndoPageData { get; } = new Dictionary<int, PageUndoData>();
+
+        public Dictionary<int, PageUndoData> RedoPageData { get; } = new Dictionary<int, PageUndoData>();
+
+        public IList<string> PreviewListAllPictureFileName
+        {
+            get { return PreviewListAllPicturePath.Select(Path.GetFileName).ToList(); }
+        }
+
+        public LauncherButtonKinds HideLauncherButtons { get; set; }
+
+        private ThemeInfo themeInfo;
+
+        /// <summary>
+        /// The theme the project was made from (see ThemeUtility), unless the host sets another.
+        /// </summary>
+        public ThemeInfo ThemeInfo
+        {
+            get { return themeInfo ?? ThemeUtility.GetTargetThemeInfo(ProjectSavePath) ?? new ThemeInfo(); }
+            set { themeInfo = value; }
+        }
+
+        /// <summary>
+        /// The folder of the theme category, holding its workshop settings: here the project's folder.
+        /// </summary>
+        public DirectoryInfo CategoryPath
+        {
+            get { return new DirectoryInfo(ProjectSavePath); }
+        }
+
+        public Action CreatePageEvent { get; set; }
+
+        public bool IsThemeChange { get; set; }
+
+        public bool IsExecUndo { get; set; }
+
+        public bool IsExecRedo { get; set; }
+
+        public int GetUndoNumber
+        {
+            get { return ++stackNumber; }
+        }
+
+        public int GetRedoNumber
+        {
+            get { return ++stackNumber; }
+        }
+
+        /// <summary>
+        /// Puts the command on the undo stack; a new edit (not a redo) empties the redo stack.
+        /// </summary>
+        public void StackUndoCommand(UndoCommand command, bool callRedo)
+        {
+            undoCommands.Push(command);
+            while (!callRedo && redoCommands.Count > 0)
+            {
+                var redo = redoCommands.Pop();
+                if (redo.DeleteDataExecuteMethod != null)
+                {
+                    redo.DeleteDataExecuteMethod(redo.Number);
+                }
+            }
+        }
+
+        public void StackRedoCommand(RedoCommand command)
+        {
+            redoCommands.Push(command);
+        }
+
+        /// <summary>
+        /// The pages of a saved project (its page works), keyed by page id.
+        /// </summary>
+        public Hashtable CreatePageDataForPresentation(string vapPath)
+        {
+            var pages = new Hashtable();
+            var folder = Path.Combine(Path.GetDirectoryName(vapPath), AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Page));
+            if (Directory.Exists(folder))
+            {
+                foreach (var file in Directory.GetFiles(folder, "*.xml"))
+                {
+                    pages[Path.GetFileNameWithoutExtension(file)] = file;
+                }
+            }
+            return pages;
+        }
+
+        public virtual void Destroy()
+        {
+        }
+
+        public virtual bool ChangeTheme(string theme, string layout, string paperSize, PaperDirection paperDirection, bool themeAutoChangeFlg, bool projectDataDelete)
+        {
+            IsThemeChange = true;
+            return true;
+        }
+
+        public virtual void ShowDetailSettings()
+        {
+        }
+
+        public virtual bool ExecChangeTheme(int undoNumber)
+        {
+            return true;
+        }
+
+        public virtual bool ExecUndoThemeChange(int number, int redoNumber)
+        {
+            return true;
+        }
+
+        public virtual bool ExecRedoThemeChange(int number, int undoNumber)
+        {
+            return true;
+        }
+
+        public void RemoveStackData(bool isUndo, int number)
+        {
+            (isUndo ? UndoPageData : RedoPageData).Remove(number);
+        }
+
+        public void RefreshMaterialUsedMark()
+        {
+        }
+
+        public void SetUsedMarkVisibility(bool isVisible, string imagePath)
+        {
+        }
+
+        public void SetSaveMaterialImageList(List<string> materialImage)
+        {
+        }
+
+        /// <summary>
+        /// Makes the print preview screen, with a document view of its own.
+        /// </summary>
+        public virtual PrintView CreatePrintView(IList<string> source, BottomView bottomViewControl)
+        {
+            CreateDocumentViewForChangeTheme();
+            return new PrintView { Content = PageManager.DocumentView.PaperVisibleArea };
+        }
+
+        protected virtual void CreateDocumentViewForChangeTheme()
+        {
+            PageManager.DocumentView = new DocumentView();
+        }
+
+        public virtual void ShowBackgroundSettingDialog()
+        {
+        }
+
+        public virtual void ShowLayoutDialog()
+        {
+        }
+
+        protected virtual void UndoLayoutChange(int number)
+        {
+        }
+
+        protected virtual void RedoLayoutChange(int number)
+        {
+        }
+
+        public virtual CommonEditResult SaveProjectData()
+        {
+            return CommonEditResult.Success;
+        }
+
+        protected virtual void ReadProjectData()
+        {
+        }
+
+        public static CommonEditResult SaveProjectData(XmlSerializer serializer, string filePath, object data)
+        {
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+                using (var stream = File.Create(filePath))
+                {
+                    serializer.Serialize(stream, data);
+                }
+                return CommonEditResult.Success;
+            }
+            catch (Exception)
+            {
+                return CommonEditResult.Failure;
+            }
+        }
+
+        public object ReadProjectData(XmlSerializer serializer, string filePath)
+        {
+            using (var stream = File.OpenRead(filePath))
+            {
+                return serializer.Deserialize(stream);
+            }
         }
     }
 }

@@ -11,5 +11,8 @@ namespace Selnevel.VeinApp.Common.Defines
         public const string LaunchOptionWorkshopDiskLabel = "WorkshopDiskLabel";
         public const string LaunchOptionWorkshopLayout = "WorkshopLayout";
         public const string LaunchOptionWorkshopMovie = "WorkshopMovie";
+        public const string LaunchOptionDisplayWorkshopCard = "WorkshopCard";
+
+        public const string LaunchOptionDisplayWorkshopCalendar = "WorkshopCalendar";
     }
 }

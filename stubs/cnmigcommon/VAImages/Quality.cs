@@ -5,5 +5,6 @@ namespace Selnevel.VeinApp.Common.VAImages
     {
         Look,
         High,
+        Low = Look,
     }
 }
