@@ -175,6 +175,14 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
         }
 
         /// <summary>
+        /// 表示のたびに、イベント帯を最後に選ばれた表示状態にします (他のビューで選ばれた場合も)。
+        /// </summary>
+        public override void SetDefaultDisp()
+        {
+            this.ExecuteShowEvent(CalendarAddOnMain.CurrentDataModel.CurrentEventBarVisibility);
+        }
+
+        /// <summary>
         /// 前回の表示状態を復元します (イベント帯の表示状態)。
         /// </summary>
         internal override void RestoreDisp()
