@@ -98,11 +98,19 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
             }
         }
 
-        /// <summary>The vertical offset that puts the item at the top; -1 when it is not laid out.</summary>
+        /// <summary>
+        /// The vertical offset that puts the item at the top, which ends the jump; -1 when it is not laid out.
+        /// </summary>
         protected virtual double GetJumpVerticalOffset(int jumpIndex)
         {
             Rect bounds;
-            return this.ChildrenRectTable.TryGetValue(jumpIndex, out bounds) ? bounds.Y : -1;
+            if (!this.ChildrenRectTable.TryGetValue(jumpIndex, out bounds))
+            {
+                return -1;
+            }
+
+            this.JumpIndex = -1;
+            return bounds.Y;
         }
 
         internal void JumpTo(object target)
@@ -110,12 +118,8 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
             ItemsControl owner = ItemsControl.GetItemsOwner(this);
             this.JumpIndex = owner == null ? -1 : owner.Items.IndexOf(target);
             this.ExecuteJumpTarget(this, target);
+            this.InvalidateArrange();
             this.UpdateLayout();
-            double offset = this.GetJumpVerticalOffset(this.JumpIndex);
-            if (offset >= 0 && this.ScrollOwner != null)
-            {
-                this.ScrollOwner.ScrollToVerticalOffset(offset);
-            }
         }
 
         protected override Size MeasureOverride(Size constraint)
@@ -156,6 +160,17 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
             }
 
             this.isUpdateAllChildrenRectTable = false;
+
+            // A jump index left by the viewer (to keep the shown group after a re-measure) is scrolled to.
+            if (this.JumpIndex >= 0 && this.ScrollOwner != null)
+            {
+                double offset = this.GetJumpVerticalOffset(this.JumpIndex);
+                if (offset >= 0)
+                {
+                    this.Dispatcher.BeginInvoke(new System.Action(() => this.ScrollOwner.ScrollToVerticalOffset(offset)));
+                }
+            }
+
             return size;
         }
 
