@@ -30,6 +30,8 @@ namespace Selnevel.VeinApp.Host
             // The application exists before Initialize: an add-on merges its resource dictionaries into it.
             var application = new Application();
             var controller = new BaseUnitController();
+            controller.AddOnCaller = (name, callArgs) => addOnType.GetMethods()
+                .First(m => m.Name == name && m.GetParameters().Length == callArgs.Length).Invoke(addOn, callArgs);
             var ret = Call(addOn, "Initialize", controller);
             Console.WriteLine("Initialize: 0x{0:X8}", ret);
             if (args.Length > 1)

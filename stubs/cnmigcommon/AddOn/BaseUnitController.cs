@@ -12,12 +12,15 @@ namespace Selnevel.VeinApp.Common.AddOn
         /// <summary>What shows a view (add-on name, view name) for the host; set by stubs/Host.</summary>
         public System.Func<string, string, uint> ViewDisplayer { get; set; }
 
+        /// <summary>What calls the add-on's public method of a name with arguments for the host; set by stubs/Host.</summary>
+        public System.Func<string, object[], object> AddOnCaller { get; set; }
+
         private readonly Selnevel.VeinApp.Common.DataModel.ApplicationCurrentDataModel currentDataModel = new Selnevel.VeinApp.Common.DataModel.ApplicationCurrentDataModel();
 
         /// <summary>
-        /// The host's answers that an add-on's start depends on: its current data model, the (here
-        /// empty) action buttons and tree roots, and a shown dialog, which closes when its view model
-        /// closes.
+        /// The host's answers an add-on's requests depend on: its current data model, the (here empty)
+        /// action buttons and tree roots, the views and gestures the host hands back to the add-on, and
+        /// the message boxes and dialogs it shows (a dialog closes when its view model closes).
         /// </summary>
         private void Answer(RequestParam requestParam)
         {
@@ -35,8 +38,18 @@ namespace Selnevel.VeinApp.Common.AddOn
                         ? Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn)
                         : ViewDisplayer((string)requestParam.InParams[0].Item2, (string)requestParam.InParams[1].Item2);
                     break;
+                case "JudgeGesture":
+                case "ExecuteGesture":
+                    // The host hands a menu or key gesture to the add-on's method of that name.
+                    requestParam.OutParam = AddOnCaller == null || requestParam.InParams == null
+                        ? (object)false
+                        : AddOnCaller(requestParam.ActionName, requestParam.InParams.ConvertAll(param => param.Item2).ToArray());
+                    break;
                 case "GetTreeRootItems":
                     requestParam.OutParam = new System.Collections.Generic.List<Selnevel.VeinApp.Common.Interface.ITreeItemInfo>();
+                    break;
+                case "ShowMessageBox":
+                    requestParam.OutParam = ShowMessageBox(requestParam.InParams.ConvertAll(param => param.Item2).ToArray());
                     break;
                 case "ShowDialog":
                     var dialog = requestParam.InParams == null || requestParam.InParams.Count == 0 ? null : requestParam.InParams[0].Item2 as Selnevel.VeinApp.Common.CommonClasses.DialogViewModel;
@@ -46,7 +59,26 @@ namespace Selnevel.VeinApp.Common.AddOn
                     }
 
                     break;
+                default:
+                    // The host's other units (OCR, image fix, workshops, the tree and the detail view)
+                    // are not there: asked whether they can act, they answer no; told to act, they
+                    // report success.
+                    if (requestParam != null && requestParam.ActionName != null)
+                    {
+                        requestParam.OutParam = requestParam.ActionName.StartsWith("CanExecute", System.StringComparison.Ordinal)
+                            ? (object)false
+                            : Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn);
+                    }
+
+                    break;
             }
+        }
+
+        // Asks the user (message, buttons, icon, default answer) and returns the answer.
+        private static object ShowMessageBox(object[] args)
+        {
+            return System.Windows.MessageBox.Show((string)args[0], string.Empty, (System.Windows.MessageBoxButton)args[1],
+                (System.Windows.MessageBoxImage)args[2], (System.Windows.MessageBoxResult)args[3]);
         }
 
         // Kept apart from Answer, so answering other requests touches no WPF type (tests run without WPF).
