@@ -352,7 +352,7 @@ namespace Selnevel.VeinApp.FuncUnit.DiscLabelPrint.Main
         private PageData ReadDetailSettings()
         {
             PageData pd = null;
-            if (null != this.PageManager ||
+            if (null != this.PageManager &&
                 null != this.PageManager.PaperSize)
             {
                 pd = new PageData();
@@ -400,7 +400,7 @@ namespace Selnevel.VeinApp.FuncUnit.DiscLabelPrint.Main
         {
             base.CreateListBoxItemWorker();
 
-            if (null != this.PageManager ||
+            if (null != this.PageManager &&
                 null != this.PageManager.ManagedData)
             {
                 PageData pageData = this.PageManager.ManagedData as PageData;

@@ -11,7 +11,6 @@ using Selnevel.VeinApp.FuncUnit.CommonEdit;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Helper;
 using Selnevel.VeinApp.FuncUnit.DiscLabelPrint;
 using Selnevel.VeinApp.FuncUnit.DiscLabelPrint.Main.Properties;
-using FuncCommon = Selnevel.VeinApp.FuncUnit.DiscLabelPrint.FuncCommon;
 
 namespace Selnevel.VeinApp.FuncUnit.DiscLabelPrint.Main
 {

@@ -2,7 +2,6 @@ using Selnevel.VeinApp.Common.Log;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page.XmlData;
 using Selnevel.VeinApp.FuncUnit.DiscLabelPrint.Main.Properties;
-using FuncCommon = Selnevel.VeinApp.FuncUnit.DiscLabelPrint.FuncCommon;
 
 namespace Selnevel.VeinApp.FuncUnit.DiscLabelPrint.Main
 {

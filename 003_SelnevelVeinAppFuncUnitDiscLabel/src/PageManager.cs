@@ -10,6 +10,7 @@ using Selnevel.VeinApp.Helper.AppShortcutKeys;
 using Selnevel.VeinApp.Helper.Printing;
 using Selnevel.VeinApp.Common.Log;
 using Selnevel.VeinApp.Common.VAImages;
+using Selnevel.VeinApp.FuncUnit.CommonEdit;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Helper;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
 using Selnevel.VeinApp.FuncUnit.DiscLabelPrint;

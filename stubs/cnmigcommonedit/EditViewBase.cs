@@ -59,5 +59,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             var manager = new ProjectManager(resourceSelector, addOnMainAccessor) { ProjectRootDirectory = folder };
             return DataManager != null && DataManager.Initialize(addOnMainAccessor, manager);
         }
+
+        public CheckPaperSizeDelegate CheckPaperSize { get; set; }
     }
 }

@@ -32,5 +32,7 @@ namespace Selnevel.VeinApp.Helper.SurveyWrapper
         {
             counters.Clear();
         }
+
+        public string ItemNameLaunchWS06 { get { return "LaunchWS06"; } }
     }
 }

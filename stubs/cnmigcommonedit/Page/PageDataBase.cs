@@ -16,5 +16,25 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         {
             return DetailData.FindIndex(d => d.PageId == pageId);
         }
+
+        public string CurrentPageId { get; set; }
+
+        public virtual PageDetailData GetPageDetailData(string id, bool isClone)
+        {
+            var detail = DetailData.Find(d => d.PageId == id);
+            if (detail == null || !isClone)
+            {
+                return detail;
+            }
+            return new PageDetailData
+            {
+                PageId = detail.PageId,
+            };
+        }
+
+        public virtual PageDataBase Clone()
+        {
+            return (PageDataBase)MemberwiseClone();
+        }
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the host application: the direction of the paper.
+namespace Selnevel.VeinApp.Helper.Printing
+{
+    public enum PaperDirection
+    {
+        Vertical,
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host application: constants of the common edit framework.
+namespace Selnevel.VeinApp.FuncUnit.CommonEdit
+{
+    public static class CommonEditConstants
+    {
+        public const string ProjectDataFileName = "ProjectData.xml";
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host application: the text boxes of the pages.
+namespace Selnevel.VeinApp.FuncUnit.CommonEdit.FreeParts
+{
+    public class TextBoxManager : PageObjectManager
+    {
+    }
+}
