@@ -8,11 +8,16 @@ using System.Windows;
 using System.Xml.Serialization;
 using Selnevel.VeinApp.Common.VAImages;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.ButtonView;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Commands;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.FreeParts;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.PictureSlot;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Project;
 using Selnevel.VeinApp.Helper.Printing;
+using System.Collections;
+using Selnevel.VeinApp.Common.AddOn.Defines;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Dialog;
+using Selnevel.VeinApp.Helper.Template;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 {
@@ -46,8 +51,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 ProjectSavePath = manager.ProjectRootDirectory.FullName;
             }
-            CategoryPath = Directory.CreateDirectory(Path.Combine(
-                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "VeinApp", GetType().Namespace));
             var result = CreatePageManager == null || CreatePageManager();
             if (result)
             {
@@ -66,17 +69,18 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             return new VAImage { Width = size.Width, Height = size.Height };
         }
 
-        public void Uninitialize()
+        public virtual void Uninitialize()
         {
             PageManager = null;
         }
 
+        private readonly Stack<UndoCommand> undoCommands = new Stack<UndoCommand>();
+
+        private readonly Stack<RedoCommand> redoCommands = new Stack<RedoCommand>();
+
+        private int stackNumber;
+
         private object createPrintData;
-
-        private object getPositioningInfo;
-
-        /// <summary>The folder of the add-on's category, where its workshop settings are kept.</summary>
-        public DirectoryInfo CategoryPath { get; private set; }
 
         public Func<PrintContentInfo, PageManagerBase, PrintData> CreatePrintData
         {
@@ -84,19 +88,15 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             set { createPrintData = value; }
         }
 
-        public Func<PositioningInfo> GetPositioningInfo
-        {
-            get { return (Func<PositioningInfo>)getPositioningInfo; }
-            set { getPositioningInfo = value; }
-        }
-
-        public bool PreviewContentOnly { get; set; }
-
         public string SelectPaperSize { get; set; }
 
         public PaperDirection SelectPaperDirection { get; set; }
 
         public int Resolution { get; set; }
+
+        public bool IsUpdatePageObject { get; set; }
+
+        public bool IsExecPdc { get; set; }
 
         public PictureSlotManager PictureSlotManager { get; set; } = new PictureSlotManager();
 
@@ -104,14 +104,132 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 
         public TextBoxManager ArcTextBoxManager { get; set; } = new TextBoxManager();
 
+        public Dictionary<int, PageUndoData> UndoPageData { get; } = new Dictionary<int, PageUndoData>();
+
+        public Dictionary<int, PageUndoData> RedoPageData { get; } = new Dictionary<int, PageUndoData>();
+
         public IList<string> PreviewListAllPictureFileName
         {
             get { return PreviewListAllPicturePath.Select(Path.GetFileName).ToList(); }
         }
 
-        public IList<string> GetAutoFlowImagePathLIstFromPictureSlot()
+        public LauncherButtonKinds HideLauncherButtons { get; set; }
+
+        private ThemeInfo themeInfo;
+
+        /// <summary>
+        /// The theme the project was made from (see ThemeUtility), unless the host sets another.
+        /// </summary>
+        public ThemeInfo ThemeInfo
         {
-            return new List<string>();
+            get { return themeInfo ?? ThemeUtility.GetTargetThemeInfo(ProjectSavePath) ?? new ThemeInfo(); }
+            set { themeInfo = value; }
+        }
+
+        /// <summary>
+        /// The folder of the theme category, holding its workshop settings: here the project's folder.
+        /// </summary>
+        public DirectoryInfo CategoryPath
+        {
+            get { return new DirectoryInfo(ProjectSavePath); }
+        }
+
+        public Action CreatePageEvent { get; set; }
+
+        public bool IsThemeChange { get; set; }
+
+        public bool IsExecUndo { get; set; }
+
+        public bool IsExecRedo { get; set; }
+
+        public int GetUndoNumber
+        {
+            get { return ++stackNumber; }
+        }
+
+        public int GetRedoNumber
+        {
+            get { return ++stackNumber; }
+        }
+
+        /// <summary>
+        /// Puts the command on the undo stack; a new edit (not a redo) empties the redo stack.
+        /// </summary>
+        public void StackUndoCommand(UndoCommand command, bool callRedo)
+        {
+            undoCommands.Push(command);
+            while (!callRedo && redoCommands.Count > 0)
+            {
+                var redo = redoCommands.Pop();
+                if (redo.DeleteDataExecuteMethod != null)
+                {
+                    redo.DeleteDataExecuteMethod(redo.Number);
+                }
+            }
+        }
+
+        public void StackRedoCommand(RedoCommand command)
+        {
+            redoCommands.Push(command);
+        }
+
+        /// <summary>
+        /// The pages of a saved project (its page works), keyed by page id.
+        /// </summary>
+        public Hashtable CreatePageDataForPresentation(string vapPath)
+        {
+            var pages = new Hashtable();
+            var folder = Path.Combine(Path.GetDirectoryName(vapPath), AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Page));
+            if (Directory.Exists(folder))
+            {
+                foreach (var file in Directory.GetFiles(folder, "*.xml"))
+                {
+                    pages[Path.GetFileNameWithoutExtension(file)] = file;
+                }
+            }
+            return pages;
+        }
+
+        public virtual void Destroy()
+        {
+        }
+
+        public virtual bool ChangeTheme(string theme, string layout, string paperSize, PaperDirection paperDirection, bool themeAutoChangeFlg, bool projectDataDelete)
+        {
+            IsThemeChange = true;
+            return true;
+        }
+
+        public virtual void ShowDetailSettings()
+        {
+        }
+
+        public virtual bool ExecChangeTheme(int undoNumber)
+        {
+            return true;
+        }
+
+        public virtual bool ExecUndoThemeChange(int number, int redoNumber)
+        {
+            return true;
+        }
+
+        public virtual bool ExecRedoThemeChange(int number, int undoNumber)
+        {
+            return true;
+        }
+
+        public void RemoveStackData(bool isUndo, int number)
+        {
+            (isUndo ? UndoPageData : RedoPageData).Remove(number);
+        }
+
+        public void RefreshMaterialUsedMark()
+        {
+        }
+
+        public void SetUsedMarkVisibility(bool isVisible, string imagePath)
+        {
         }
 
         public void SetSaveMaterialImageList(List<string> materialImage)
@@ -132,15 +250,19 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             PageManager.DocumentView = new DocumentView();
         }
 
-        public virtual void ShowDetailSettings()
+        public virtual void ShowBackgroundSettingDialog()
         {
         }
 
-        public virtual void CreateListBoxItemWorker()
+        public virtual void ShowLayoutDialog()
         {
         }
 
-        public virtual void Destroy()
+        protected virtual void UndoLayoutChange(int number)
+        {
+        }
+
+        protected virtual void RedoLayoutChange(int number)
         {
         }
 
@@ -153,7 +275,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         {
         }
 
-        public static CommonEditResult SaveProjectData(XmlSerializer serializer, string filePath, ProjectSaveData data)
+        public static CommonEditResult SaveProjectData(XmlSerializer serializer, string filePath, object data)
         {
             try
             {
@@ -170,12 +292,31 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             }
         }
 
-        public ProjectSaveData ReadProjectData(XmlSerializer serializer, string filePath)
+        public object ReadProjectData(XmlSerializer serializer, string filePath)
         {
             using (var stream = File.OpenRead(filePath))
             {
-                return (ProjectSaveData)serializer.Deserialize(stream);
+                return serializer.Deserialize(stream);
             }
+        }
+
+        private object getPositioningInfo;
+
+        public Func<PositioningInfo> GetPositioningInfo
+        {
+            get { return (Func<PositioningInfo>)getPositioningInfo; }
+            set { getPositioningInfo = value; }
+        }
+
+        public bool PreviewContentOnly { get; set; }
+
+        public IList<string> GetAutoFlowImagePathLIstFromPictureSlot()
+        {
+            return new List<string>();
+        }
+
+        public virtual void CreateListBoxItemWorker()
+        {
         }
     }
 }

@@ -60,6 +60,11 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             return DataManager != null && DataManager.Initialize(addOnMainAccessor, manager);
         }
 
+        public virtual bool CreateWork(System.Collections.Generic.IList<object> paramList)
+        {
+            return false;
+        }
+
         public CheckPaperSizeDelegate CheckPaperSize { get; set; }
     }
 }

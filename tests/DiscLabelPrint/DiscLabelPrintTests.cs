@@ -6,12 +6,13 @@ using Selnevel.VeinApp.FuncUnit.CommonEdit;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
 using Selnevel.VeinApp.FuncUnit.DiscLabelPrint.Main;
 using Xunit;
+using PageData = Selnevel.VeinApp.FuncUnit.DiscLabelPrint.Main.PageData;
 
 namespace Selnevel.VeinApp.AddOns.Tests.DiscLabelPrint
 {
-    // PageManager (it overrides CreateThumbnail, whose signature names the host's image control) and DataManager
-    // (it overrides CreatePrintView and builds a serializer that includes WPF brushes) cannot be loaded by Mono,
-    // so the undo snapshot and the per-paper size settings are not reached here.
+    // Mono cannot load PageManager (its CreateThumbnail override returns the host's image control, a WPF Image) nor
+    // DataManager (its constructor builds a serializer whose XmlInclude names WPF brushes), so the undo snapshot
+    // and the per-paper size settings are not reached here.
     public class DiscLabelPrintTests
     {
         private static PageData DiscPage()

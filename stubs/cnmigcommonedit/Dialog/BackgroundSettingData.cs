@@ -3,5 +3,9 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Dialog
 {
     public class BackgroundSettingData
     {
+        public BackgroundSettingData Clone()
+        {
+            return (BackgroundSettingData)MemberwiseClone();
+        }
     }
 }

@@ -3,5 +3,9 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.FreeParts
 {
     public class TextBoxManager : PageObjectManager
     {
+        public void DeleteTextBoxRecode(int number, bool isStack, string[] pageIds)
+        {
+            Delete(number, isStack, pageIds);
+        }
     }
 }

@@ -1,13 +1,18 @@
-// Stand-in for the host application: tells the user about a result.
+// Stand-in for the host application: shows a result's message; with an owner it asks Yes or No.
 using System.Windows;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Helper
 {
     public static class MessageUtility
     {
-        public static void ShowMessage(CommonEditResult result)
+        public static MessageBoxResult ShowMessage(CommonEditResult result)
         {
-            MessageBox.Show(result.ToString());
+            return MessageBox.Show(result.ToString());
+        }
+
+        public static MessageBoxResult ShowMessage(Window owner, CommonEditResult result)
+        {
+            return MessageBox.Show(owner, result.ToString(), owner.Title, MessageBoxButton.YesNo);
         }
     }
 }

@@ -1,8 +1,9 @@
-// Stand-in for the host application: which screen's workshop settings are meant.
+// Stand-in for the host application: the kinds of workshop settings.
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Helper
 {
     public enum TargetType
     {
+        Calendar,
         Edit,
     }
 }

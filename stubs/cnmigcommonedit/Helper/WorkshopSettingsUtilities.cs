@@ -1,5 +1,6 @@
-// Stand-in for the host application: the workshop settings of a category, one table kept as an XML file
-// (schema included) in the category's folder. A new table has the columns OutSize, InSize and PaperSize.
+// Stand-in for the host application: the workshop settings of a theme category, kept as a table in
+// "workshop.xml" in the category folder. The edit screen's table (a disc label's ring sizes by paper) has the
+// columns OutSize, InSize and PaperSize.
 using System.Data;
 using System.IO;
 
@@ -7,38 +8,42 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Helper
 {
     public static class WorkshopSettingsUtilities
     {
-        /// <summary>
-        /// Reads the table; where there is no file yet, an empty table when isCreate, else null.
-        /// </summary>
-        public static DataTable ReadWorkshopSettings(TargetType targetType, string categoryPath, bool isCreate)
+        public const string FileName = "workshop.xml";
+
+        private static readonly string[] CalendarColumns =
         {
-            var filePath = GetFilePath(targetType, categoryPath);
-            if (File.Exists(filePath))
+            "ListDate", "ListYearMonth", "ListYearMonthIndex", "ListDayIndex", "ListWeekSetting",
+            "ListWeekName", "ListHolidayName", "ListDateTime", "IsEveryMonth",
+        };
+
+        public static DataTable ReadWorkshopSettings(TargetType targetType, string categoryPath, bool createDefault)
+        {
+            var table = new DataTable(targetType.ToString());
+            if (targetType == TargetType.Edit)
             {
-                var table = new DataTable();
-                table.ReadXml(filePath);
-                return table;
+                table.Columns.Add("OutSize", typeof(double));
+                table.Columns.Add("InSize", typeof(double));
+                table.Columns.Add("PaperSize", typeof(string));
             }
-            if (!isCreate)
+            else
             {
-                return null;
+                foreach (var column in CalendarColumns)
+                {
+                    table.Columns.Add(column, typeof(string));
+                }
             }
-            var newTable = new DataTable("WorkshopSettings");
-            newTable.Columns.Add("OutSize", typeof(double));
-            newTable.Columns.Add("InSize", typeof(double));
-            newTable.Columns.Add("PaperSize", typeof(string));
-            return newTable;
+            var file = Path.Combine(categoryPath, FileName);
+            if (File.Exists(file))
+            {
+                table.ReadXml(file);
+            }
+            return table;
         }
 
         public static void MakeWorkshopSettings(DataTable table, TargetType targetType, string categoryPath)
         {
             Directory.CreateDirectory(categoryPath);
-            table.WriteXml(GetFilePath(targetType, categoryPath), XmlWriteMode.WriteSchema);
-        }
-
-        private static string GetFilePath(TargetType targetType, string categoryPath)
-        {
-            return Path.Combine(categoryPath, "WorkshopSettings" + targetType + ".xml");
+            table.WriteXml(Path.Combine(categoryPath, FileName), XmlWriteMode.WriteSchema);
         }
     }
 }

@@ -29,6 +29,11 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             return new PageDetailData
             {
                 PageId = detail.PageId,
+                PageLayout = detail.PageLayout,
+                PageScrollBarH = detail.PageScrollBarH,
+                PageScrollBarV = detail.PageScrollBarV,
+                NowScale = detail.NowScale,
+                FitScaleFlg = detail.FitScaleFlg,
             };
         }
 

@@ -2,11 +2,15 @@
 // State of WPF types is kept in object fields so that derived classes load under Mono.
 using System;
 using System.Collections.Generic;
-using System.Linq;
+using System.IO;
 using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using Selnevel.VeinApp.Common.VAImages;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Dialog;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Helper;
 using Selnevel.VeinApp.Helper.Printing;
+using Selnevel.VeinApp.Helper.Template;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
 {
@@ -20,7 +24,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             set { currentPage = value; }
         }
 
-        public PageDataBase ManagedData { get; set; }
+        public PageDataBase ManagedData { get; set; } = new PageDataBase();
 
         public DataManagerBase DataManager { get; private set; }
 
@@ -40,13 +44,48 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             return true;
         }
 
+        private string resultFolderPath;
+
+        /// <summary>
+        /// The folder of the page works: the project's folder unless the host sets another.
+        /// </summary>
+        public string ResultFolderPath
+        {
+            get { return resultFolderPath ?? (DataManager == null ? null : DataManager.ProjectSavePath); }
+            set { resultFolderPath = value; }
+        }
+
+        public string SelectCategory { get; set; }
+
+        public CreateNewPageWorkDelegate CreateNewPageWorkMethod { get; set; }
+
+        // SortPageId and ChangePageLayout stand before the virtual methods whose signatures name WPF types:
+        // Mono reads the base's virtual methods in order when it matches an override, so a class that
+        // overrides them still loads there.
+        public virtual IList<string> SortPageId(IList<string> pageIdList)
+        {
+            return pageIdList;
+        }
+
+        /// <summary>
+        /// Takes the given template as the layout of the pages made from now on.
+        /// </summary>
+        public virtual void ChangePageLayout(string layoutPath, int undoNumber, IList<string> imagePathList)
+        {
+            DefaultLayoutPath = layoutPath;
+        }
+
+        public void RedrawPageThumbnail(string pageId)
+        {
+        }
+
         public const int SVGPageThumbnailLongSize = 256;
+
+        public const int SVGQualityLowLongSize = 1024;
 
         private object documentView;
 
         private object createPageView;
-
-        private readonly Stack<PageDataBase> undoPageData = new Stack<PageDataBase>();
 
         public DocumentView DocumentView
         {
@@ -60,7 +99,26 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             set { createPageView = value; }
         }
 
+        public Func<IList<string>, double, double, bool, double, bool> CreatePageDetailDataAndThumbnail { get; set; }
+
+        public Func<int, bool> UpdateSavePageThumbnail { get; set; }
+
         public VAPaperSize PaperSize { get; set; }
+
+        public Size PageSize { get; set; }
+
+        public string ThumbnailPath { get; set; }
+
+        public string DeletePageId { get; set; }
+
+        public string CurrentPageLayoutName
+        {
+            get
+            {
+                var detail = CurrentPage == null ? null : ManagedData.GetPageDetailData(CurrentPage.PageId, false);
+                return detail == null ? null : detail.PageLayout;
+            }
+        }
 
         public BackgroundSettingData GetBackgroundSettingData(string pageId)
         {
@@ -73,39 +131,124 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         }
 
         /// <summary>
-        /// Makes the view of a page, of the paper's size in pixels.
+        /// Writes the thumbnail as a PNG file.
         /// </summary>
+        public CommonEditResult SavePageThumbnail(VAImage image, string path)
+        {
+            try
+            {
+                var visual = new DrawingVisual();
+                using (var context = visual.RenderOpen())
+                {
+                    context.DrawImage(image.Source, new Rect(0, 0, image.Width, image.Height));
+                }
+                var bitmap = new RenderTargetBitmap((int)Math.Ceiling(image.Width), (int)Math.Ceiling(image.Height), 96, 96, PixelFormats.Pbgra32);
+                bitmap.Render(visual);
+                var encoder = new PngBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(bitmap));
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                using (var stream = File.Create(path))
+                {
+                    encoder.Save(stream);
+                }
+                return CommonEditResult.Success;
+            }
+            catch (Exception)
+            {
+                return CommonEditResult.Failure;
+            }
+        }
+
         public virtual PageView CreatePage(bool isQualityHigh, int decodePixelSize, params string[] pageId)
         {
-            if (CreatePageView == null || PaperSize == null || pageId == null || pageId.Length < 1)
+            if (pageId == null || pageId.Length < 1)
             {
                 return null;
             }
-            return CreatePageView(pageId[0], new Size(PaperSize.Width.PX, PaperSize.Height.PX));
+            var size = new Size(UnitConverter.ToPX(PageSize.Width), UnitConverter.ToPX(PageSize.Height));
+            var page = CreatePageView != null ? CreatePageView(pageId[0], size) : new PageView();
+            if (CreatePageView == null)
+            {
+                page.Initialize(this, pageId[0], size, GetBackgroundSettingData(pageId[0]));
+            }
+            if (WorkManager != null)
+            {
+                WorkManager.SetupPageLayoutDetail(ResultFolderPath, page, pageId[0], isQualityHigh, decodePixelSize);
+            }
+            return page;
+        }
+
+        public virtual bool RestorationCurrentPage(params string[] pageId)
+        {
+            CurrentPage = CreatePage(false, SVGQualityLowLongSize, pageId);
+            return CurrentPage != null;
         }
 
         /// <summary>
-        /// Makes the page's thumbnail again and puts it into the thumbnail list in place of the old one.
+        /// Makes the page the current page and puts it into the document view.
         /// </summary>
-        public void RedrawPageThumbnail(string pageId)
+        public void ShowPage(string pageId)
         {
-            var image = CreateThumbnail(pageId);
-            if (image == null || DocumentView == null)
+            if (RestorationCurrentPage(pageId) && DocumentView != null && DocumentView.SetPage != null)
             {
-                return;
-            }
-            image.Tag = pageId;
-            var items = DocumentView.PageThumbnailList.Items;
-            var old = items.OfType<VAImage>().FirstOrDefault(i => (string)i.Tag == pageId);
-            if (old != null)
-            {
-                items[items.IndexOf(old)] = image;
-            }
-            else
-            {
-                items.Add(image);
+                DocumentView.SetPage(CurrentPage);
             }
         }
+
+        public void UpdateThumbnail(string pageId, bool isAll)
+        {
+            if (UpdateSavePageThumbnail != null)
+            {
+                UpdateSavePageThumbnail(ManagedData.GetPageDetailDataIndex(pageId));
+            }
+        }
+
+        public virtual void SetSlotAllowDrop(bool value)
+        {
+            if (CurrentPage != null)
+            {
+                foreach (var slot in CurrentPage.PictureSlotList)
+                {
+                    slot.AllowDrop = value;
+                }
+            }
+        }
+
+        public void SetPageLayout(string pageId, IList<string> imagePathList)
+        {
+        }
+
+        public void SetRialControl(PageView page)
+        {
+        }
+
+        public void ExecImageFixUIOff(PageView page, object imageCorrection)
+        {
+        }
+
+        public virtual void ExecAutoFlow(IList<string> imagePathList, FlowType type)
+        {
+        }
+
+        public virtual void UndoPageLayout(int undoNumber, int redoNumber)
+        {
+        }
+
+        public virtual void RedoPageLayout(int undoNumber, int redoNumber)
+        {
+        }
+
+        public virtual PageDataBase ExtractionData()
+        {
+            return ManagedData;
+        }
+
+        public virtual int CountPrintPage()
+        {
+            return ManagedData.DetailData.Count;
+        }
+
+        private readonly Stack<PageDataBase> undoPageData = new Stack<PageDataBase>();
 
         /// <summary>
         /// Keeps the pages' data as it was before a change, for undo.
@@ -113,15 +256,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         public void StackUndoCommand(PageDataBase pageData, bool isRedo)
         {
             undoPageData.Push(pageData);
-        }
-
-        public void ExecImageFixUIOff(PageView page, object imageCorrection)
-        {
-        }
-
-        public virtual PageDataBase ExtractionData()
-        {
-            return ManagedData;
         }
     }
 }

@@ -3,6 +3,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
 {
     public enum PageUse
     {
+        System,
         Edit,
     }
 }
