@@ -28,6 +28,13 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 
         public virtual uint Uninitialize()
         {
+            if (view != null && view.DataManager != null)
+            {
+                // The edit screen closes with the add-on: its work project is saved, then the screen ends.
+                view.DataManager.SaveProjectData();
+                view.DataManager.Destroy();
+            }
+            view = null;
             IsInitialized = false;
             Controller = null;
             return VAResultCode.Success(VAResultCode.Module.AddOn);
@@ -45,9 +52,11 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 return VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnParamError);
             }
-            var view = (EditViewBase)Activator.CreateInstance(viewType, (IAddOnMainAccessor)this);
+            view = (EditViewBase)Activator.CreateInstance(viewType, (IAddOnMainAccessor)this);
             viewDictionary[AddOnViewType.ContentAreaControl] = view.CreateContent();
             return VAResultCode.Success(VAResultCode.Module.AddOn);
         }
+
+        private EditViewBase view;
     }
 }

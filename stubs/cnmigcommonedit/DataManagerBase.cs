@@ -52,6 +52,10 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
                 ProjectSavePath = manager.ProjectRootDirectory.FullName;
             }
             var result = CreatePageManager == null || CreatePageManager();
+            if (result && PageManager != null && PageManager.PaperSize != null && PageManager.PaperSize.Width != null)
+            {
+                PageManager.PageSize = new Size(PageManager.PaperSize.Width.Micrometre, PageManager.PaperSize.Height.Micrometre);
+            }
             if (result)
             {
                 ReadProjectData();

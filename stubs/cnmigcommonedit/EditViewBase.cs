@@ -1,10 +1,12 @@
 // Stand-in for the host application: the base of an edit add-on's edit screen.
 using System;
 using System.IO;
+using System.Linq;
 using System.Resources;
 using System.Windows.Controls;
 using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Project;
+using Selnevel.VeinApp.Helper.Printing;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 {
@@ -56,8 +58,18 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
                 return false;
             }
             CreateDataManager();
+            if (DataManager != null && CheckPaperSize != null)
+            {
+                // The host offers the paper sizes the add-on takes and starts on the first of them.
+                DataManager.SelectPaperSize = VAPaperSizeResources.PaperNames.FirstOrDefault(name => CheckPaperSize(name));
+            }
             var manager = new ProjectManager(resourceSelector, addOnMainAccessor) { ProjectRootDirectory = folder };
-            return DataManager != null && DataManager.Initialize(addOnMainAccessor, manager);
+            if (DataManager == null || !DataManager.Initialize(addOnMainAccessor, manager))
+            {
+                return false;
+            }
+            DataManager.CreateListBoxItemWorker();
+            return true;
         }
 
         public virtual bool CreateWork(System.Collections.Generic.IList<object> paramList)
