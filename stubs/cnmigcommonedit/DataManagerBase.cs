@@ -52,6 +52,10 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
                 ProjectSavePath = manager.ProjectRootDirectory.FullName;
             }
             var result = CreatePageManager == null || CreatePageManager();
+            if (result && PageManager != null && PageManager.PaperSize != null && PageManager.PaperSize.Width != null)
+            {
+                PageManager.PageSize = new Size(PageManager.PaperSize.Width.Micrometre, PageManager.PaperSize.Height.Micrometre);
+            }
             if (result)
             {
                 ReadProjectData();
@@ -298,6 +302,25 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 return serializer.Deserialize(stream);
             }
+        }
+
+        private object getPositioningInfo;
+
+        public Func<PositioningInfo> GetPositioningInfo
+        {
+            get { return (Func<PositioningInfo>)getPositioningInfo; }
+            set { getPositioningInfo = value; }
+        }
+
+        public bool PreviewContentOnly { get; set; }
+
+        public IList<string> GetAutoFlowImagePathLIstFromPictureSlot()
+        {
+            return new List<string>();
+        }
+
+        public virtual void CreateListBoxItemWorker()
+        {
         }
     }
 }

@@ -137,5 +137,14 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
                 }
             }
         }
+
+        /// <summary>
+        /// Names the template (.cpx) the project uses: the first one in its template/cpx folder.
+        /// </summary>
+        public string GetUsingCpxFileName(string projectPath)
+        {
+            var folder = Path.Combine(projectPath ?? string.Empty, "template", "cpx");
+            return Directory.Exists(folder) ? Directory.GetFiles(folder, "*.cpx").Select(Path.GetFileName).FirstOrDefault() : null;
+        }
     }
 }

@@ -36,5 +36,7 @@ namespace Selnevel.VeinApp.Helper.SurveyWrapper
         public string ItemNameLaunchWS01 { get { return "LaunchWS01"; } }
 
         public string ItemNameLaunchWS03 { get { return "LaunchWS03"; } }
+
+        public string ItemNameLaunchWS06 { get { return "LaunchWS06"; } }
     }
 }

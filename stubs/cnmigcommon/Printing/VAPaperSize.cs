@@ -4,5 +4,9 @@ namespace Selnevel.VeinApp.Helper.Printing
     public class VAPaperSize
     {
         public string PaperName { get; set; }
+
+        public VALength Width { get; set; }
+
+        public VALength Height { get; set; }
     }
 }

@@ -26,5 +26,17 @@ namespace Selnevel.VeinApp.Helper.Template
             var root = XDocument.Load(file).Root;
             return new ThemeInfo { SubCategory = (string)root.Attribute("SubCategory"), DisableEdit = (string)root.Attribute("DisableEdit") };
         }
+
+        /// <summary>
+        /// Names the alignment image of a template for a paper size and direction: "&lt;template&gt;_&lt;paper&gt;_&lt;direction&gt;.png".
+        /// </summary>
+        public static string GetPrtPositionBmpName(string cpxFileName, string paperSize, string paperDirection, string projectPath)
+        {
+            if (string.IsNullOrEmpty(cpxFileName))
+            {
+                return null;
+            }
+            return Path.GetFileNameWithoutExtension(cpxFileName) + "_" + paperSize + "_" + paperDirection + ".png";
+        }
     }
 }

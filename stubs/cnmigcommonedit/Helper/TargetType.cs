@@ -4,5 +4,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Helper
     public enum TargetType
     {
         Calendar,
+        Edit,
     }
 }

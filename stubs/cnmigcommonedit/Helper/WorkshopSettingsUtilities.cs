@@ -1,5 +1,6 @@
 // Stand-in for the host application: the workshop settings of a theme category, kept as a table in
-// "workshop.xml" in the category folder.
+// "workshop.xml" in the category folder. The edit screen's table (a disc label's ring sizes by paper) has the
+// columns OutSize, InSize and PaperSize.
 using System.Data;
 using System.IO;
 
@@ -18,9 +19,18 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Helper
         public static DataTable ReadWorkshopSettings(TargetType targetType, string categoryPath, bool createDefault)
         {
             var table = new DataTable(targetType.ToString());
-            foreach (var column in CalendarColumns)
+            if (targetType == TargetType.Edit)
             {
-                table.Columns.Add(column, typeof(string));
+                table.Columns.Add("OutSize", typeof(double));
+                table.Columns.Add("InSize", typeof(double));
+                table.Columns.Add("PaperSize", typeof(string));
+            }
+            else
+            {
+                foreach (var column in CalendarColumns)
+                {
+                    table.Columns.Add(column, typeof(string));
+                }
             }
             var file = Path.Combine(categoryPath, FileName);
             if (File.Exists(file))

@@ -36,5 +36,10 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
                 FitScaleFlg = detail.FitScaleFlg,
             };
         }
+
+        public virtual PageDataBase Clone()
+        {
+            return (PageDataBase)MemberwiseClone();
+        }
     }
 }

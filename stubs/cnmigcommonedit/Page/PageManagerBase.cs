@@ -247,5 +247,15 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         {
             return ManagedData.DetailData.Count;
         }
+
+        private readonly Stack<PageDataBase> undoPageData = new Stack<PageDataBase>();
+
+        /// <summary>
+        /// Keeps the pages' data as it was before a change, for undo.
+        /// </summary>
+        public void StackUndoCommand(PageDataBase pageData, bool isRedo)
+        {
+            undoPageData.Push(pageData);
+        }
     }
 }

@@ -4,5 +4,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
     public enum PageUse
     {
         System,
+        Edit,
     }
 }

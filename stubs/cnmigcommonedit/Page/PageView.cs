@@ -30,6 +30,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
 
         public virtual void Initialize(PageManagerBase parent, string pageId, Size pageSize, BackgroundSettingData backgroundSettings)
         {
+            Manager = parent;
             PageId = pageId;
             Width = pageSize.Width;
             Height = pageSize.Height;
@@ -64,5 +65,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         public void HideControl(bool isHide)
         {
         }
+
+        public PageManagerBase Manager { get; private set; }
     }
 }

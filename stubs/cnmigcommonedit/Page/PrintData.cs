@@ -48,6 +48,10 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             }
             DestroyPage();
             CurrentPageView = PageManager.CreatePage(IsQualityHigh, longSideSize, PageManager.ManagedData.DetailData[pageNumber - 1].PageId);
+            if (CurrentPageView != null)
+            {
+                CurrentPageView.RestorationSetting(PageUse.System);
+            }
             printPreview = CurrentPageView;
             return VAResultCode.Success(VAResultCode.Module.FlowManager);
         }
