@@ -87,6 +87,36 @@ namespace Selnevel.VeinApp.Host
                 return result;
             };
             controller.ViewDisplayer = showView;
+
+            // Shows the add-on's detail view (its workshop view above its control view) in place of its
+            // screen, or goes back to the screen.
+            object screen = null;
+            controller.DetailViewDisplayer = show =>
+            {
+                if (!show)
+                {
+                    var left = Call(addOn, "DestroyDetailView");
+                    window.Content = screen;
+                    return left;
+                }
+
+                var parameters = new object[] { window, null };
+                var result = (uint)addOnType.GetMethods().First(m => m.Name == "CreateDetailView" && m.GetParameters().Length == 2).Invoke(addOn, parameters);
+                Console.WriteLine("CreateDetailView: 0x{0:X8}", result);
+                var views = (Dictionary<AddOnViewType, object>)parameters[1];
+                if (views != null)
+                {
+                    var detail = new System.Windows.Controls.DockPanel();
+                    var control = new System.Windows.Controls.ContentControl { Content = views[AddOnViewType.DetailControlView] };
+                    System.Windows.Controls.DockPanel.SetDock(control, System.Windows.Controls.Dock.Bottom);
+                    detail.Children.Add(control);
+                    detail.Children.Add(new System.Windows.Controls.ContentControl { Content = views[AddOnViewType.DetailWorkShopView] });
+                    screen = window.Content;
+                    window.Content = detail;
+                }
+
+                return result;
+            };
             showView(args[0], isCalendar ? "Calendar" : "EditView");
             window.Closed += (s, e) => Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
             return application.Run(window);

@@ -15,6 +15,9 @@ namespace Selnevel.VeinApp.Common.AddOn
         /// <summary>What calls the add-on's public method of a name with arguments for the host; set by stubs/Host.</summary>
         public System.Func<string, object[], object> AddOnCaller { get; set; }
 
+        /// <summary>What shows (true) or leaves (false) the add-on's detail view for the host; set by stubs/Host.</summary>
+        public System.Func<bool, uint> DetailViewDisplayer { get; set; }
+
         private readonly Selnevel.VeinApp.Common.DataModel.ApplicationCurrentDataModel currentDataModel = new Selnevel.VeinApp.Common.DataModel.ApplicationCurrentDataModel();
 
         /// <summary>
@@ -45,6 +48,13 @@ namespace Selnevel.VeinApp.Common.AddOn
                         ? (object)false
                         : AddOnCaller(requestParam.ActionName, requestParam.InParams.ConvertAll(param => param.Item2).ToArray());
                     break;
+                case "ChangeDetailView":
+                case "UndoDetailView":
+                    // The host shows (or leaves) the add-on's detail view; its result is the answer.
+                    requestParam.OutParam = DetailViewDisplayer == null
+                        ? Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn)
+                        : DetailViewDisplayer(requestParam.ActionName == "ChangeDetailView");
+                    break;
                 case "GetTreeRootItems":
                     requestParam.OutParam = new System.Collections.Generic.List<Selnevel.VeinApp.Common.Interface.ITreeItemInfo>();
                     break;
@@ -60,8 +70,7 @@ namespace Selnevel.VeinApp.Common.AddOn
 
                     break;
                 default:
-                    // The host's other units (OCR, image fix, workshops, the tree and the detail view)
-                    // are not there: asked whether they can act, they answer no; told to act, they
+                    // The host's other units (OCR, image fix, workshops, the tree) are not there: asked whether they can act, they answer no; told to act, they
                     // report success.
                     if (requestParam != null && requestParam.ActionName != null)
                     {
