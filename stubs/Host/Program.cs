@@ -29,6 +29,10 @@ namespace Selnevel.VeinApp.Host
 
             // The application exists before Initialize: an add-on merges its resource dictionaries into it.
             var application = new Application();
+            application.Resources.MergedDictionaries.Add(new ResourceDictionary
+            {
+                Source = new Uri("pack://application:,,,/cnmigcommoncustomcontrol;component/HostResources.xaml", UriKind.Absolute),
+            });
             var controller = new BaseUnitController();
             controller.AddOnCaller = (name, callArgs) => addOnType.GetMethods()
                 .First(m => m.Name == name && m.GetParameters().Length == callArgs.Length).Invoke(addOn, callArgs);
