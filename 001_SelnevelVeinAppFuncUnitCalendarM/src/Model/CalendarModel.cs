@@ -1,6 +1,6 @@
 /*
  * The calendar model built from the database by CalendarController: the range from the month of
- * the first image to the end of the same month next year, and the month last shown.
+ * the first image (or this month) to the end of this month next year, and the month last shown.
  */
 using System;
 using System.Collections.Generic;
