@@ -418,7 +418,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
             return null;
         }
 
-        private static Panel FindItemsHost(DependencyObject parent)
+        internal static Panel FindItemsHost(DependencyObject parent)
         {
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
             {

@@ -1,6 +1,5 @@
 // Stand-in for the host application: a flat, scrolling thumbnail list (the event-group screen).
 using System.Windows.Controls;
-using System.Windows.Media;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
 {
@@ -14,7 +13,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
         /// <summary>The panel that holds the item containers; null before the template is applied.</summary>
         public Panel CommonPanel
         {
-            get { return FindItemsHost(this); }
+            get { return CommonListBoxGroupViewer.FindItemsHost(this); }
         }
 
         public void ScrollToTarget(object target)
@@ -37,27 +36,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
         protected virtual void SelectAllItem()
         {
             this.SelectAll();
-        }
-
-        private static Panel FindItemsHost(System.Windows.DependencyObject parent)
-        {
-            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
-            {
-                System.Windows.DependencyObject child = VisualTreeHelper.GetChild(parent, i);
-                var panel = child as Panel;
-                if (panel != null && panel.IsItemsHost)
-                {
-                    return panel;
-                }
-
-                panel = FindItemsHost(child);
-                if (panel != null)
-                {
-                    return panel;
-                }
-            }
-
-            return null;
         }
     }
 }
