@@ -741,6 +741,14 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
         }
 
         /// <summary>
+        /// 右クリックメニューのすべて選択も同じ条件で実行できます。
+        /// </summary>
+        public override bool CanExecuteContextMenuSelectAll()
+        {
+            return this.CanExecuteSelectAll();
+        }
+
+        /// <summary>
         /// 表示中の月の日をすべて選択します。
         /// </summary>
         public override void ExecuteSelectAll()
