@@ -176,9 +176,15 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
 
         /// <summary>
         /// 表示のたびに、イベント帯を最後に選ばれた表示状態にします (他のビューで選ばれた場合も)。
+        /// 拡大表示から戻る時は、フォーカスする日の月をビューの読み込み時の表示月にします。
         /// </summary>
         public override void SetDefaultDisp()
         {
+            if (this.DefaultFocusDay != null)
+            {
+                this.DispDateForReconstruct = this.DefaultFocusDay;
+            }
+
             this.ExecuteShowEvent(CalendarAddOnMain.CurrentDataModel.CurrentEventBarVisibility);
         }
 
