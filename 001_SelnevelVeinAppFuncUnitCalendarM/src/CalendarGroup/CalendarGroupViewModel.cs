@@ -733,6 +733,12 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
             List<string> paths = this.GetSelectedImagePaths();
             if (paths.Count > 0 && CalendarDBHelper.ChangeRating(paths, rate))
             {
+                // The images are the shared model's, whose rating the expanded view reads.
+                foreach (ImageData image in this.GetSelectedDays().SelectMany(day => day.Model.DayImageDataList))
+                {
+                    image.Rating = rate;
+                }
+
                 CalendarAddOnMain.CurrentDataModel.CurrentSelectedThumbnailsRate = rate;
                 this.UpdateInformationData();
             }
