@@ -317,19 +317,6 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
         }
 
         /// <summary>
-        /// スクロールで表示月が変わった時にジャンプ先を合わせます。
-        /// </summary>
-        protected override void ExecuteUpdateDateFromViewCommand(object param)
-        {
-            if (param is DateTime)
-            {
-                DateTime date = (DateTime)param;
-                base.JumpYear = date.Year;
-                base.JumpMonth = date.Month;
-            }
-        }
-
-        /// <summary>
         /// ビューから指定された日付へ移動します (ジャンプコントロールの初期化)。
         /// </summary>
         protected override void ExecuteJumpViewCommand(object param)
