@@ -69,9 +69,6 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventGroup.ViewModel
         /// <summary>スクロール位置を更新するコマンド (ビューアーから設定)</summary>
         public ICommand UpdateScrollPositionCommand { get; set; }
 
-        /// <summary>指定項目までスクロールするコマンド (ビューアーから設定)</summary>
-        public ICommand ScrollToTargetCommand { get; set; }
-
         #region 表示
 
         /// <summary>
