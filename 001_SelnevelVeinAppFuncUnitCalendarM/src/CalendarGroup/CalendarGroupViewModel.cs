@@ -773,13 +773,15 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
         }
 
         /// <summary>
-        /// モデルが設定されたら月のリストを作り直します。
+        /// モデルが設定されたら月のリストを作り直し、範囲が変わったことを年スピンボックスに知らせます。
         /// </summary>
         private void OnCalendarGroupViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == "CalendarModelBase")
             {
                 this.InitializeMonthViewModelList();
+                this.OnPropertyChanged("StartDate");
+                this.OnPropertyChanged("EndDate");
             }
         }
 
