@@ -71,10 +71,10 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
             get { return this.Model == null ? default(DateTime) : this.Model.StartDate; }
         }
 
-        /// <summary>表示範囲の終了日</summary>
+        /// <summary>表示範囲の最終月（月初日）。ビューアは月の先頭日と比べる</summary>
         public DateTime EndDate
         {
-            get { return this.Model == null ? default(DateTime) : this.Model.EndDate; }
+            get { return this.Model == null ? default(DateTime) : DateUtil.GetMonthStartDay(this.Model.EndDate); }
         }
 
         /// <summary>初期表示日</summary>
@@ -223,9 +223,9 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
             {
                 month = DateUtil.GetMonthStartDay(this.StartDate);
             }
-            else if (month > DateUtil.GetMonthStartDay(this.EndDate))
+            else if (month > this.EndDate)
             {
-                month = DateUtil.GetMonthStartDay(this.EndDate);
+                month = this.EndDate;
             }
 
             CalendarGroupMonthViewModel target = this.MonthViewModeList.FirstOrDefault(item => item.Month == month);
