@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using System.Xml.Linq;
 using Selnevel.VeinApp.Common.AddOn.Defines;
-using Selnevel.VeinApp.Common.CommonClasses;
 using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.FuncUnit.CalendarPrint.Main;
 using Selnevel.VeinApp.FuncUnit.CommonEdit;
@@ -19,16 +17,9 @@ namespace Selnevel.VeinApp.AddOns.Tests.CalendarPrint
 {
     // Mono cannot load CalendarPrintSettingData (Brush properties), and with it DataManager, EditView's data and
     // AddOnMain (CreateView(Window, ...)): these tests keep to the paths of 002's own classes that do not touch them.
-    public class CalendarPrintTests : IDisposable
+    public class CalendarPrintTests : ProposalFolderTest
     {
         private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
-        private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-
-        public void Dispose()
-        {
-            Directory.Delete(folder, true);
-        }
 
         // The work manager as the page writer sets it up for a month: the settings' start month, then the
         // page's basis-month parameter ("00": the start month itself) read by GetMakeCalendarYears.
@@ -172,23 +163,6 @@ namespace Selnevel.VeinApp.AddOns.Tests.CalendarPrint
 
             Assert.Equal(new[] { "a", "b", "c" }, pageManager.SortPageId(new List<string> { "c", "a", "b" }));
             Assert.Null(pageManager.SortPageId(new List<string>()));
-        }
-
-        private string ProposalFile(string firstLine)
-        {
-            var path = Path.Combine(folder, "proposal.txt");
-            File.WriteAllText(path, firstLine + Environment.NewLine, new UTF8Encoding(true));
-            return path;
-        }
-
-        private static Dictionary<string, string> Options(string proposalFile)
-        {
-            var option = new CommandAnalyzer { OptionF = BootModeConstants.LaunchOptionDisplayWorkshopCalendar };
-            if (proposalFile != null)
-            {
-                option.Options["-d"] = proposalFile;
-            }
-            return option.Options;
         }
 
         // ExecuteCommandLine's proposal branch: the folder named by the file's first line goes to EditView.CreateProposalProject

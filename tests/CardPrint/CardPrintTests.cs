@@ -2,48 +2,22 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Xml.Serialization;
-using Selnevel.VeinApp.Common.CommonClasses;
 using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.FuncUnit.CardPrint.Main;
 using Xunit;
 
 namespace Selnevel.VeinApp.AddOns.Tests.CardPrint
 {
-    public class CardPrintTests : IDisposable
+    public class CardPrintTests : ProposalFolderTest
     {
-        private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-
-        public void Dispose()
-        {
-            Directory.Delete(folder, true);
-        }
-
-        private string ProposalFile(string firstLine)
-        {
-            var path = Path.Combine(folder, "proposal.txt");
-            File.WriteAllText(path, firstLine + Environment.NewLine, new UTF8Encoding(true));
-            return path;
-        }
-
-        private static CommandAnalyzer Card(string proposalFile)
-        {
-            var option = new CommandAnalyzer { OptionF = BootModeConstants.LaunchOptionDisplayWorkshopCard };
-            if (proposalFile != null)
-            {
-                option.Options["-d"] = proposalFile;
-            }
-            return option;
-        }
-
         // AddOnMain (CreateView(Window, ...)) and DataManager (CreatePrintView, the save data's WPF XmlIncludes) cannot
         // load under Mono: these follow ExecuteCommandLine's proposal branch as far as ProposalData.
         [Fact]
         public void CommandLineGivesTheProposalFolder()
         {
             string proposalPath;
-            var ret = ProposalData.CreateProposalProject(Card(ProposalFile(folder)).Options, out proposalPath);
+            var ret = ProposalData.CreateProposalProject(Options(ProposalFile(folder)), out proposalPath);
 
             Assert.Equal(VAResultCode.Success(VAResultCode.Module.FlowManager), ret);
             Assert.Equal(folder, proposalPath);
@@ -54,10 +28,10 @@ namespace Selnevel.VeinApp.AddOns.Tests.CardPrint
         {
             string proposalPath;
             var invalidArgument = VAResultCode.Error(VAResultCode.Module.FlowManager, VAResultCode.Result.InvalidArgument);
-            Assert.Equal(invalidArgument, ProposalData.CreateProposalProject(Card(null).Options, out proposalPath));
-            Assert.Equal(invalidArgument, ProposalData.CreateProposalProject(Card(Path.Combine(folder, "missing.txt")).Options, out proposalPath));
+            Assert.Equal(invalidArgument, ProposalData.CreateProposalProject(Options(null), out proposalPath));
+            Assert.Equal(invalidArgument, ProposalData.CreateProposalProject(Options(Path.Combine(folder, "missing.txt")), out proposalPath));
             Assert.Equal(VAResultCode.Error(VAResultCode.Module.FlowManager, VAResultCode.Result.IllegalPostState),
-                ProposalData.CreateProposalProject(Card(ProposalFile(Path.Combine(folder, "missing"))).Options, out proposalPath));
+                ProposalData.CreateProposalProject(Options(ProposalFile(Path.Combine(folder, "missing"))), out proposalPath));
         }
 
         // The host reads the new project's name from the edit screen's first resource manager.

@@ -1,9 +1,7 @@
 using System;
 using System.IO;
-using System.Text;
 using System.Xml.Linq;
 using Selnevel.VeinApp.Common.AddOn;
-using Selnevel.VeinApp.Common.CommonClasses;
 using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.FuncUnit.CollagePrint.Main;
 using Selnevel.VeinApp.FuncUnit.CommonEdit;
@@ -13,32 +11,8 @@ using Xunit;
 
 namespace Selnevel.VeinApp.AddOns.Tests.CollagePrint
 {
-    public class CollagePrintTests : IDisposable
+    public class CollagePrintTests : ProposalFolderTest
     {
-        private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-
-        public void Dispose()
-        {
-            Directory.Delete(folder, true);
-        }
-
-        private string ProposalFile(string firstLine)
-        {
-            var path = Path.Combine(folder, "proposal.txt");
-            File.WriteAllText(path, firstLine + Environment.NewLine, new UTF8Encoding(true));
-            return path;
-        }
-
-        private static CommandAnalyzer Collage(string proposalFile)
-        {
-            var option = new CommandAnalyzer { OptionF = BootModeConstants.LaunchOptionDisplayWorkshopCollage };
-            if (proposalFile != null)
-            {
-                option.Options["-d"] = proposalFile;
-            }
-            return option;
-        }
-
         // AddOnMain overrides CreateView(Window, ...), so Mono cannot load it: these follow ExecuteCommandLine's
         // proposal branch through the classes it calls, with the stand-in base as the accessor it passes.
         [Fact]
@@ -48,7 +22,7 @@ namespace Selnevel.VeinApp.AddOns.Tests.CollagePrint
             accessor.Initialize(new BaseUnitController());
 
             string proposalPath;
-            Assert.True(VAResultCode.IsSuccess(ProposalData.CreateProposalProject(Collage(ProposalFile(folder)).Options, out proposalPath)));
+            Assert.True(VAResultCode.IsSuccess(ProposalData.CreateProposalProject(Options(ProposalFile(folder)), out proposalPath)));
             Assert.Equal(folder, proposalPath);
             var editView = new EditView(accessor);
             Assert.True(VAResultCode.IsSuccess(editView.CreateProposalProject(proposalPath)));
@@ -59,9 +33,9 @@ namespace Selnevel.VeinApp.AddOns.Tests.CollagePrint
         public void CommandLineErrors()
         {
             string proposalPath;
-            Assert.False(VAResultCode.IsSuccess(ProposalData.CreateProposalProject(Collage(null).Options, out proposalPath)));
-            Assert.False(VAResultCode.IsSuccess(ProposalData.CreateProposalProject(Collage(Path.Combine(folder, "missing.txt")).Options, out proposalPath)));
-            Assert.False(VAResultCode.IsSuccess(ProposalData.CreateProposalProject(Collage(ProposalFile(Path.Combine(folder, "missing"))).Options, out proposalPath)));
+            Assert.False(VAResultCode.IsSuccess(ProposalData.CreateProposalProject(Options(null), out proposalPath)));
+            Assert.False(VAResultCode.IsSuccess(ProposalData.CreateProposalProject(Options(Path.Combine(folder, "missing.txt")), out proposalPath)));
+            Assert.False(VAResultCode.IsSuccess(ProposalData.CreateProposalProject(Options(ProposalFile(Path.Combine(folder, "missing"))), out proposalPath)));
         }
 
         [Fact]
