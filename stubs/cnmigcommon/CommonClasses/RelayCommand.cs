@@ -1,4 +1,5 @@
-// Stand-in for the host application: a command that runs the delegates it is given.
+// Stand-in for the host application: a command that runs the delegates it is given; WPF asks it again
+// when it suggests a requery.
 using System;
 using System.Windows.Input;
 
@@ -20,7 +21,11 @@ namespace Selnevel.VeinApp.Common.CommonClasses
             this.canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
 
         public bool CanExecute(object parameter)
         {
