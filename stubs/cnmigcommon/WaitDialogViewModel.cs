@@ -1,12 +1,14 @@
-// Stand-in for the host application: the "please wait" dialog an add-on asks the host to show.
+// Stand-in for the host application: the "please wait" dialog an add-on asks the host to show. The host
+// shows it modally until Close and reports when it is shown; WaitForDialogShow waits for that.
 using System;
 using System.Threading;
+using Selnevel.VeinApp.Common.CommonClasses;
 
 namespace Selnevel.VeinApp.Common
 {
-    public class WaitDialogViewModel : IDisposable
+    public class WaitDialogViewModel : DialogViewModel, IDisposable
     {
-        private readonly ManualResetEvent shown = new ManualResetEvent(true);
+        private readonly ManualResetEvent shown = new ManualResetEvent(false);
 
         public string Title { get; set; }
 
@@ -19,8 +21,10 @@ namespace Selnevel.VeinApp.Common
             shown.WaitOne();
         }
 
-        public void Close()
+        /// <summary>Called by the host once the dialog is on screen.</summary>
+        public void OnShown()
         {
+            shown.Set();
         }
 
         public void Dispose()

@@ -21,8 +21,8 @@ namespace Selnevel.VeinApp.Common.AddOn
         private readonly Selnevel.VeinApp.Common.DataModel.ApplicationCurrentDataModel currentDataModel = new Selnevel.VeinApp.Common.DataModel.ApplicationCurrentDataModel();
 
         /// <summary>
-        /// The host's answers an add-on's requests depend on: its current data model, the (here empty)
-        /// action buttons and tree roots, the views and gestures the host hands back to the add-on, and
+        /// The host's answers an add-on's requests depend on: its current data model, the action buttons
+        /// of the add-on's XML, the (here empty) tree roots, the views and gestures the host hands back to the add-on, and
         /// the message boxes and dialogs it shows (a dialog closes when its view model closes).
         /// </summary>
         private void Answer(RequestParam requestParam)
@@ -33,7 +33,7 @@ namespace Selnevel.VeinApp.Common.AddOn
                     requestParam.OutParam = currentDataModel;
                     break;
                 case "GetButtonItemDictionaries":
-                    requestParam.OutParam = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+                    requestParam.OutParam = GetButtonItemDictionaries(requestParam.InParams == null || requestParam.InParams.Count == 0 ? null : requestParam.InParams[0].Item2 as string);
                     break;
                 case "DisplayView":
                     // The host shows the named view of the named add-on; its result is the answer.
@@ -68,6 +68,7 @@ namespace Selnevel.VeinApp.Common.AddOn
                         ShowDialog(dialog);
                     }
 
+                    requestParam.OutParam = Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn);
                     break;
                 default:
                     // The host's other units (OCR, image fix, workshops, the tree) are not there: asked whether they can act, they answer no; told to act, they
@@ -81,6 +82,28 @@ namespace Selnevel.VeinApp.Common.AddOn
 
                     break;
             }
+        }
+
+        // One action button of each ActionControlElement of the add-on's XML: its children's texts
+        // (ControlType, FunctionId, ViewId, ...) under their names.
+        private static System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> GetButtonItemDictionaries(string xml)
+        {
+            var items = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+            if (!string.IsNullOrEmpty(xml))
+            {
+                foreach (var element in System.Xml.Linq.XDocument.Parse(xml).Descendants("ActionControlElement"))
+                {
+                    var item = new System.Collections.Generic.Dictionary<string, object>();
+                    foreach (var child in element.Elements())
+                    {
+                        item[child.Name.LocalName] = child.Value;
+                    }
+
+                    items.Add(item);
+                }
+            }
+
+            return items;
         }
 
         // Asks the user (message, buttons, icon, default answer) and returns the answer.
@@ -98,8 +121,17 @@ namespace Selnevel.VeinApp.Common.AddOn
                 return;
             }
 
-            var window = new System.Windows.Window { Content = dialog, SizeToContent = System.Windows.SizeToContent.WidthAndHeight, WindowStyle = dialog.WindowStyle, AllowsTransparency = dialog.AllowsTransparency };
-            dialog.Closed += (sender, e) => window.Close();
+            var wait = dialog as Selnevel.VeinApp.Common.WaitDialogViewModel;
+            var window = new System.Windows.Window { Content = wait == null ? (object)dialog : wait.Message, Title = wait == null ? string.Empty : wait.Title, SizeToContent = System.Windows.SizeToContent.WidthAndHeight, WindowStyle = dialog.WindowStyle, AllowsTransparency = dialog.AllowsTransparency };
+            // A wait dialog is closed by the add-on's worker thread, and again when it is disposed.
+            System.EventHandler close = (sender, e) => window.Dispatcher.Invoke(new System.Action(window.Close));
+            dialog.Closed += close;
+            window.Closed += (sender, e) => dialog.Closed -= close;
+            if (wait != null)
+            {
+                window.ContentRendered += (sender, e) => wait.OnShown();
+            }
+
             window.ShowDialog();
         }
     }

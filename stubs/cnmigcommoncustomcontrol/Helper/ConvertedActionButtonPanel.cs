@@ -12,9 +12,11 @@ namespace Selnevel.VeinApp.Helper
         {
             this.ItemsSource = items;
             this.ItemTemplateSelector = itemTemplateSelector;
-            this.Command = command;
+            this.ItemsRelativeCommand = command;
+            // The button templates bind DataContext.ItemsRelativeCommand of the list that shows them.
+            this.DataContext = this;
         }
 
-        public ICommand Command { get; private set; }
+        public ICommand ItemsRelativeCommand { get; private set; }
     }
 }
