@@ -1,5 +1,5 @@
 // Stand-in for the host application: the detail view of one file at a time. The workshop view shows the
-// selected file; the control view steps through the files and closes the view. Each change is reported
+// selected file; the control view steps through the files, deletes the shown one and closes the view. Each change is reported
 // to the add-on through the settings' call backs with the current file in the context.
 using System;
 using System.Collections.Generic;
@@ -24,12 +24,15 @@ namespace Selnevel.VeinApp.Helper.DetailView
             var previous = new Button { Content = "<" };
             var next = new Button { Content = ">" };
             var close = new Button { Content = "X" };
+            var delete = new Button { Content = "Delete" };
             previous.Click += (s, e) => Move(-1);
             next.Click += (s, e) => Move(1);
             close.Click += (s, e) => Call(Settings.CloseAction);
+            delete.Click += (s, e) => Call(Settings.DeleteAction);
             var control = new StackPanel { Orientation = Orientation.Horizontal };
             control.Children.Add(previous);
             control.Children.Add(next);
+            control.Children.Add(delete);
             control.Children.Add(close);
             if (settings.ActionButtonView != null)
             {
@@ -65,7 +68,10 @@ namespace Selnevel.VeinApp.Helper.DetailView
                 return DetailViewErrorCode.Failed;
             }
 
-            Call(Settings.DeleteAction);
+            // The add-on has deleted the file: the frame drops it and shows the next one (or the last).
+            Settings.PathList.RemoveAt(Settings.SelectedIndex);
+            Settings.SelectedIndex = Math.Min(Settings.SelectedIndex, Settings.PathList.Count - 1);
+            UpdateDetailView();
             return DetailViewErrorCode.Ok;
         }
 
