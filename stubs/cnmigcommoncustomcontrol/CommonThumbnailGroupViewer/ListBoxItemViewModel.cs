@@ -1,6 +1,7 @@
 // Stand-in for the host application: the view model of one thumbnail in a group list. The image size
-// follows ThumbnailImageRate between ThumbnailImageMinSize and ThumbnailImageMaxSize. WPF-typed state
-// is kept in object fields so project view models built on it load where WPF is absent.
+// follows ThumbnailImageRate, the zoom slider's value between ThumbnailImageMinSize and
+// ThumbnailImageMaxSize (its bounds): 72 pixels at the left end, doubling each half, 288 at the right.
+// WPF-typed state is kept in object fields so project view models built on it load where WPF is absent.
 using System;
 using System.Windows;
 using System.Windows.Input;
@@ -30,8 +31,8 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
 
         public ListBoxItemViewModel()
         {
-            ThumbnailImageMinSize = 72;
-            ThumbnailImageMaxSize = 288;
+            ThumbnailImageMinSize = 0;
+            ThumbnailImageMaxSize = 100;
         }
 
         public ICommand RenameEditCompleteCommand { get; set; }
@@ -66,7 +67,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
 
         public double ThumbnailImageMaxSize { get; set; }
 
-        /// <summary>The zoom position; the image size runs from the minimum to the maximum size.</summary>
+        /// <summary>The zoom position; the image size runs from 72 pixels at the minimum to 288 at the maximum.</summary>
         public double ThumbnailImageRate
         {
             get
@@ -84,7 +85,12 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
 
         public double ThumbnailImageSize
         {
-            get { return Math.Max(ThumbnailImageMinSize, Math.Min(ThumbnailImageMaxSize, thumbnailImageRate)); }
+            get
+            {
+                double rate = Math.Max(ThumbnailImageMinSize, Math.Min(ThumbnailImageMaxSize, thumbnailImageRate));
+                return ThumbnailImageMaxSize <= ThumbnailImageMinSize
+                    ? 72 : 72 * Math.Pow(2.0, 2.0 * (rate - ThumbnailImageMinSize) / (ThumbnailImageMaxSize - ThumbnailImageMinSize));
+            }
         }
 
         public double ThumbnailOpacity
@@ -104,7 +110,9 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
         {
             get
             {
-                return textBoxVisibility == null ? Visibility.Visible : (Visibility)textBoxVisibility;
+                // A name kept Hidden until its picture is shown appears once it is.
+                Visibility visibility = textBoxVisibility == null ? Visibility.Visible : (Visibility)textBoxVisibility;
+                return visibility == Visibility.Hidden && IsDecoded ? Visibility.Visible : visibility;
             }
             set
             {
@@ -167,6 +175,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEvent.CommonThumbnailGroupViewer
         public void Decode()
         {
             OnPropertyChanged("FullPath");
+            OnPropertyChanged("TextBoxVisibility");
         }
     }
 }
