@@ -15,10 +15,11 @@ namespace Selnevel.VeinApp.Common.Utilities
             return fileInfo.Exists && supportedExtensions.Contains(fileInfo.Extension.ToLowerInvariant());
         }
 
-        /// <summary>A name (event, folder) must hold more than white space and no character a file name may not hold.</summary>
+        /// <summary>A name (event, folder) must hold more than white space and no character a file name may not
+        /// hold; an empty name is invalid, a name of white space alone has its own code.</summary>
         public static uint ValidateAddOnCommonName(string name)
         {
-            if (string.IsNullOrWhiteSpace(name))
+            if (!string.IsNullOrEmpty(name) && string.IsNullOrWhiteSpace(name))
             {
                 return VAResultCode.Error(VAResultCode.Module.Common, VAResultCode.Result.VA_CALENDAR_EVENT_NAME_INCLUDE_ONLY_WITESPACE);
             }
