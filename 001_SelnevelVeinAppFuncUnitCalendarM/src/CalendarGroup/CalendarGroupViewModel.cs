@@ -180,6 +180,9 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
         /// </summary>
         public override void SetDefaultDisp()
         {
+            // The target of an earlier visit is dropped, so the new viewer does not replay it and
+            // clear DefaultFocusDay on a month that is not shown.
+            this.JumpTarget = null;
             if (this.DefaultFocusDay != null)
             {
                 this.DispDateForReconstruct = this.DefaultFocusDay;
