@@ -1,5 +1,7 @@
 // Stand-in for the host application: drag and drop through the host, which lets a drop land on other
-// add-ons (its global menu). The parameter carries the source add-on and view and the data.
+// add-ons (its global menu). The parameter carries the source add-on and view and, at its top level, each
+// entry of the data (the dragged paths under CommonDefine.DragSourceDataParamPathList), where a drop target reads them.
+using System.Collections.Generic;
 using System.Windows;
 using Selnevel.VeinApp.Common.AddOn;
 using Selnevel.VeinApp.Common.Defines;
@@ -14,7 +16,10 @@ namespace Selnevel.VeinApp.Common.Utilities
             dataObject.SetData(CommonDefine.DragSourceDataAddOnName, addOnName);
             dataObject.SetData(CommonDefine.DragSourceDataViewName, viewName);
             dataObject.SetData(typeof(DragDropEffects), allowedEffects);
-            dataObject.SetData("DragDropData", data);
+            foreach (var entry in (IDictionary<string, object>)data)
+            {
+                dataObject.SetData(entry.Key, entry.Value);
+            }
             return dataObject;
         }
 
