@@ -1,6 +1,8 @@
 // Stand-in for the host application: the host's library database, kept in memory. It holds files, events
 // (masters with their date ranges, files and cover) and answers the queries and changes the parts make.
-// ImportFile does the host's import, which is what fills the library.
+// ImportFile does the host's import, which is what fills the library; ImportFolder imports a folder's pictures.
+// A change (import, removed file, rating, an event's files) is recorded and handed on as the host's notice
+// (DBManager).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,24 +49,48 @@ namespace Selnevel.VeinApp.Helper.DBHelper
             }
         }
 
+        /// <summary>
+        /// The host's import of a folder's pictures (taken date: the file's time), inside the register sequence.
+        /// </summary>
+        public static void ImportFolder(string folder)
+        {
+            DBManager.RaiseRegisterDBSequence(RegisterDBSequenceEventType.RegisteringNotInterruptible);
+            var changes = new UpdatedCasperObjects();
+            foreach (var path in Directory.GetFiles(folder).OrderBy(path => path, StringComparer.OrdinalIgnoreCase))
+            {
+                var type = TypeOf(Path.GetExtension(path));
+                if (type == FileType.JPEG || type == FileType.PNG || type == FileType.BMP)
+                {
+                    changes.AddUpdatedFile(ImportFile(path, File.GetLastWriteTime(path)), "FileName", "FolderPath", "TakenDateTime", "FileType");
+                }
+            }
+            DBManager.Notify(EventType.FileAdded, changes);
+            DBManager.Notify(EventType.FileNumberChanged, changes);
+            DBManager.RaiseRegisterDBSequence(RegisterDBSequenceEventType.RegisteringAfterImportEval);
+        }
+
         internal static void RemoveFile(string path)
         {
+            var changes = new UpdatedCasperObjects();
             lock (sync)
             {
                 var file = GetFileObject(path);
-                if (file != null)
+                if (file == null)
                 {
-                    files.Remove(file);
-                    foreach (var record in masters.Values)
+                    return;
+                }
+                changes.AddRemovedFile(file, GetLinkedEventMasterObjects(file).ToArray());
+                files.Remove(file);
+                foreach (var record in masters.Values)
+                {
+                    record.Files.Remove(file);
+                    if (record.Primary == file)
                     {
-                        record.Files.Remove(file);
-                        if (record.Primary == file)
-                        {
-                            record.Primary = null;
-                        }
+                        record.Primary = null;
                     }
                 }
             }
+            DBManager.Notify(EventType.FileRemoved, changes);
         }
 
         private static FileType TypeOf(string extension)
@@ -189,14 +215,17 @@ namespace Selnevel.VeinApp.Helper.DBHelper
 
         public static bool SetRating(FileObject[] fileObjects, int rating)
         {
+            var changes = new UpdatedCasperObjects();
             lock (sync)
             {
                 foreach (var file in fileObjects)
                 {
                     file.Rating = rating;
+                    changes.AddUpdatedFile(file, "Rating");
                 }
-                return true;
             }
+            DBManager.Notify(EventType.FileUpdated, changes);
+            return true;
         }
 
         internal static List<EventMasterObject> GetLinkedEventMasterObjects(FileObject fileObject)
@@ -321,6 +350,7 @@ namespace Selnevel.VeinApp.Helper.DBHelper
 
         public static bool RegisterEventFileObjects(EventMasterObject master, FileObject[] fileObjects)
         {
+            var inserted = new List<FileObject>();
             lock (sync)
             {
                 var record = Record(master);
@@ -333,14 +363,17 @@ namespace Selnevel.VeinApp.Helper.DBHelper
                     if (!record.Files.Any(linked => linked.FileId == file.FileId))
                     {
                         record.Files.Add(file);
+                        inserted.Add(file);
                     }
                 }
-                return true;
             }
+            NotifyEventFiles(master, inserted.ToArray(), new FileObject[0]);
+            return true;
         }
 
         public static bool UnregisterEventFileObjects(EventMasterObject master, IList<FileObject> fileObjects)
         {
+            FileObject[] deleted;
             lock (sync)
             {
                 var record = Record(master);
@@ -348,8 +381,20 @@ namespace Selnevel.VeinApp.Helper.DBHelper
                 {
                     return false;
                 }
-                record.Files.RemoveAll(linked => fileObjects.Any(file => file.FileId == linked.FileId));
-                return true;
+                deleted = record.Files.Where(linked => fileObjects.Any(file => file.FileId == linked.FileId)).ToArray();
+                record.Files.RemoveAll(deleted.Contains);
+            }
+            NotifyEventFiles(master, new FileObject[0], deleted);
+            return true;
+        }
+
+        private static void NotifyEventFiles(EventMasterObject master, FileObject[] inserted, FileObject[] deleted)
+        {
+            if (inserted.Length + deleted.Length > 0)
+            {
+                var changes = new UpdatedCasperObjects();
+                changes.AddEventFiles(master, inserted, deleted);
+                DBManager.Notify(EventType.FileUpdated, changes);
             }
         }
 
