@@ -1,14 +1,19 @@
 // Stand-in for the host application: loads one add-on's start class by name, initializes it,
-// then runs its command line (when options are given) or shows its view in a window.
+// then runs its command line (when options are given) or shows its view in a window. The calendar first
+// imports a folder's pictures into the library, when one is given, and shows its view after its command line.
 // Usage: Host <Calendar|CalendarPrint|DiscLabelPrint|CollagePrint|CardPrint> [option -d file]
+//        Host Calendar [folder] [option [-d file]]
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
+using System.Windows.Input;
 using Selnevel.VeinApp.Common.AddOn;
 using Selnevel.VeinApp.Common.AddOn.Defines;
 using Selnevel.VeinApp.Common.CommonClasses;
+using Selnevel.VeinApp.Helper.DBHelper;
 
 namespace Selnevel.VeinApp.Host
 {
@@ -19,10 +24,17 @@ namespace Selnevel.VeinApp.Host
         {
             if (args.Length == 0)
             {
-                Console.Error.WriteLine("usage: Host <Calendar|CalendarPrint|DiscLabelPrint|CollagePrint|CardPrint> [option -d file]");
+                Console.Error.WriteLine("usage: Host <Calendar|CalendarPrint|DiscLabelPrint|CollagePrint|CardPrint> [option -d file]\n       Host Calendar [folder] [option [-d file]]");
                 return 2;
             }
             var isCalendar = args[0] == "Calendar";
+            if (isCalendar && args.Length > 1 && Directory.Exists(args[1]))
+            {
+                // The library the calendar works on: the folder's pictures, imported before Initialize.
+                CasperHelper.ImportFolder(args[1]);
+                args = args.Where((arg, i) => i != 1).ToArray();
+            }
+
             var assembly = Assembly.Load(isCalendar ? "brabenor" : "Selnevel.VeinApp.FuncUnit." + args[0] + ".Main");
             var addOnType = assembly.GetType("Selnevel.VeinApp.FuncUnit." + args[0] + ".Main." + (isCalendar ? "CalendarAddOnMain" : "AddOnMain"), true);
             var addOn = Activator.CreateInstance(addOnType);
@@ -36,36 +48,37 @@ namespace Selnevel.VeinApp.Host
             var controller = new BaseUnitController();
             controller.AddOnCaller = (name, callArgs) => addOnType.GetMethods()
                 .First(m => m.Name == name && m.GetParameters().Length == callArgs.Length).Invoke(addOn, callArgs);
+            if (isCalendar)
+            {
+                NavigationTree.AddRoots(controller);
+            }
+
             var ret = Call(addOn, "Initialize", controller);
             Console.WriteLine("Initialize: 0x{0:X8}", ret);
-            if (args.Length > 1)
-            {
-                var option = new CommandAnalyzer { OptionF = args[1] };
-                for (var i = 2; i + 1 < args.Length; i += 2)
-                {
-                    option.Options[args[i]] = args[i + 1];
-                }
-                Console.WriteLine("ExecuteCommandLine: 0x{0:X8}", Call(addOn, "ExecuteCommandLine", option));
-                Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
-                return 0;
-            }
 
             var window = new Window { Title = args[0], Width = 1024, Height = 768 };
             var createView = addOnType.GetMethods().First(m => m.Name == "CreateView" && m.GetParameters().Length == 3);
 
-            // An add-on that hands a main view model (the calendar) shows it above its control bar; the view
-            // comes from the add-on's DataTemplates.
+            // An add-on that hands a main view model (the calendar) shows it above its control bar, and its file
+            // menu above it; the view comes from the add-on's DataTemplates.
             var bar = new System.Windows.Controls.ContentControl();
             var main = new System.Windows.Controls.ContentControl();
             var panel = new System.Windows.Controls.DockPanel();
+            var fileMenu = new System.Windows.Controls.Menu { ItemContainerStyle = (Style)application.FindResource("HostFileMenuItemStyle") };
+            fileMenu.SetBinding(System.Windows.Controls.ItemsControl.ItemsSourceProperty, "FileMenuItemViewModels");
+            System.Windows.Controls.DockPanel.SetDock(fileMenu, System.Windows.Controls.Dock.Top);
             System.Windows.Controls.DockPanel.SetDock(bar, System.Windows.Controls.Dock.Bottom);
+            panel.Children.Add(fileMenu);
             panel.Children.Add(bar);
             panel.Children.Add(main);
+            window.CommandBindings.Add(new CommandBinding(ApplicationCommands.Close, (sender, e) => window.Close()));
 
             // Shows one view of the add-on in the window; the add-on also asks for this (DisplayView)
             // when it switches its own screens.
+            string shownView = null;
             Func<string, string, uint> showView = (addOnName, viewName) =>
             {
+                shownView = viewName;
                 var parameters = new object[] { window, viewName, null };
                 var result = (uint)createView.Invoke(addOn, parameters);
                 Console.WriteLine("CreateView({0}): 0x{1:X8}", viewName, result);
@@ -76,6 +89,9 @@ namespace Selnevel.VeinApp.Host
                 {
                     views.TryGetValue(AddOnViewType.ContentAreaControl, out content);
                     views.TryGetValue(AddOnViewType.AddOnMainViewModel, out mainViewModel);
+                    object menu;
+                    views.TryGetValue(AddOnViewType.FileMenuControl, out menu);
+                    fileMenu.DataContext = menu;
                 }
 
                 if (mainViewModel == null)
@@ -121,7 +137,34 @@ namespace Selnevel.VeinApp.Host
 
                 return result;
             };
-            showView(args[0], isCalendar ? "Calendar" : "EditView");
+            if (isCalendar)
+            {
+                // The navigation tree beside the calendar's view; the library's changes are told to the calendar.
+                panel.Children.Insert(1, new NavigationTree(controller, viewName => showView(args[0], viewName), () => shownView));
+                DBManager.DatabaseEventNotifier = (eventType, changes) => controller.AddOnCaller("DatabaseEventNotify", new object[] { eventType, changes });
+            }
+
+            if (args.Length > 1)
+            {
+                var option = new CommandAnalyzer { OptionF = args[1] };
+                for (var i = 2; i + 1 < args.Length; i += 2)
+                {
+                    option.Options[args[i]] = args[i + 1];
+                }
+                Console.WriteLine("ExecuteCommandLine: 0x{0:X8}", Call(addOn, "ExecuteCommandLine", option));
+                if (!isCalendar)
+                {
+                    Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
+                    return 0;
+                }
+            }
+
+            // The calendar's command line may have shown its view already (its tree's current node).
+            if (shownView == null)
+            {
+                showView(args[0], isCalendar ? "Calendar" : "EditView");
+            }
+
             window.Closed += (s, e) => Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
             return application.Run(window);
         }

@@ -18,11 +18,37 @@ namespace Selnevel.VeinApp.Common.AddOn
         /// <summary>What shows (true) or leaves (false) the add-on's detail view for the host; set by stubs/Host.</summary>
         public System.Func<bool, uint> DetailViewDisplayer { get; set; }
 
+        /// <summary>The roots of the host's navigation tree, answered to GetTreeRootItems; stubs/Host adds them.</summary>
+        public System.Collections.Generic.List<Selnevel.VeinApp.Common.Interface.TreeItemInfo> TreeRootItems { get; private set; }
+            = new System.Collections.Generic.List<Selnevel.VeinApp.Common.Interface.TreeItemInfo>();
+
+        /// <summary>What shows the navigation tree again when its nodes change; set by stubs/Host.</summary>
+        public System.Action TreeChanged { get; set; }
+
+        /// <summary>
+        /// Asks the add-on again for the child nodes of the named root (its GetChildren with the root's node).
+        /// </summary>
+        public void UpdateTreeNode(string viewName)
+        {
+            var root = TreeRootItems.Find(item => item.ItemId == viewName);
+            if (root == null || AddOnCaller == null)
+            {
+                return;
+            }
+
+            var children = (System.Collections.Generic.IList<System.Collections.Generic.Dictionary<string, object>>)AddOnCaller("GetChildren", new object[] { root.Node });
+            root.Children = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(children, child => new Selnevel.VeinApp.Common.Interface.TreeItemInfo(child)));
+            if (TreeChanged != null)
+            {
+                TreeChanged();
+            }
+        }
+
         private readonly Selnevel.VeinApp.Common.DataModel.ApplicationCurrentDataModel currentDataModel = new Selnevel.VeinApp.Common.DataModel.ApplicationCurrentDataModel();
 
         /// <summary>
         /// The host's answers an add-on's requests depend on: its current data model, the (here empty)
-        /// action buttons and tree roots, the views and gestures the host hands back to the add-on, and
+        /// action buttons, the tree roots and their nodes, the views and gestures the host hands back to the add-on, and
         /// the message boxes and dialogs it shows (a dialog closes when its view model closes).
         /// </summary>
         private void Answer(RequestParam requestParam)
@@ -56,7 +82,14 @@ namespace Selnevel.VeinApp.Common.AddOn
                         : DetailViewDisplayer(requestParam.ActionName == "ChangeDetailView");
                     break;
                 case "GetTreeRootItems":
-                    requestParam.OutParam = new System.Collections.Generic.List<Selnevel.VeinApp.Common.Interface.ITreeItemInfo>();
+                    requestParam.OutParam = TreeRootItems.ConvertAll<Selnevel.VeinApp.Common.Interface.ITreeItemInfo>(item => item);
+                    break;
+                case "UpdateTreeNode":
+                case "CreateTreeNode":
+                    // The nodes under a root (named, or the root of the new node's "ViewId") are asked for again.
+                    var node = requestParam.InParams[0].Item2;
+                    UpdateTreeNode(node as string ?? (string)((System.Collections.Generic.Dictionary<string, object>)node)["ViewId"]);
+                    requestParam.OutParam = Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn);
                     break;
                 case "ShowMessageBox":
                     requestParam.OutParam = ShowMessageBox(requestParam.InParams.ConvertAll(param => param.Item2).ToArray());
@@ -70,7 +103,7 @@ namespace Selnevel.VeinApp.Common.AddOn
 
                     break;
                 default:
-                    // The host's other units (OCR, image fix, workshops, the tree) are not there: asked whether they can act, they answer no; told to act, they
+                    // The host's other units (OCR, image fix, workshops) are not there: asked whether they can act, they answer no; told to act, they
                     // report success.
                     if (requestParam != null && requestParam.ActionName != null)
                     {
