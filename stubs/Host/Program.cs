@@ -1,5 +1,6 @@
 // Stand-in for the host application: loads one add-on's start class by name, initializes it,
-// then runs its command line (when options are given) or shows its view in a window.
+// then runs its command line (when options are given) and shows its view in a window (an edit add-on's view
+// shows the project its command line opened).
 // Usage: Host <Calendar|CalendarPrint|DiscLabelPrint|CollagePrint|CardPrint> [option -d file]
 using System;
 using System.Collections.Generic;
@@ -46,8 +47,14 @@ namespace Selnevel.VeinApp.Host
                     option.Options[args[i]] = args[i + 1];
                 }
                 Console.WriteLine("ExecuteCommandLine: 0x{0:X8}", Call(addOn, "ExecuteCommandLine", option));
-                Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
-                return 0;
+                if (isCalendar)
+                {
+                    Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
+                    return 0;
+                }
+
+                // An edit add-on's command line opens a project (a proposal): the edit screen shows it below and
+                // saves it on close, as a new project.
             }
 
             var window = new Window { Title = args[0], Width = 1024, Height = 768 };

@@ -1,5 +1,6 @@
 // Stand-in for the host application: the base of an edit add-on's start class.
-// CreateView builds "<the add-on's namespace>.<viewName>(IAddOnMainAccessor)", as no add-on registers its view.
+// CreateView builds "<the add-on's namespace>.<viewName>(IAddOnMainAccessor)", as no add-on registers its view, unless
+// the command line opened a project in a view (EditViewBase.CreateProposalProject): then it shows that one.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -52,11 +53,22 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 return VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnParamError);
             }
-            view = (EditViewBase)Activator.CreateInstance(viewType, (IAddOnMainAccessor)this);
+            if (view == null)
+            {
+                view = (EditViewBase)Activator.CreateInstance(viewType, (IAddOnMainAccessor)this);
+            }
             viewDictionary[AddOnViewType.ContentAreaControl] = view.CreateContent();
             return VAResultCode.Success(VAResultCode.Module.AddOn);
         }
 
         private EditViewBase view;
+
+        /// <summary>
+        /// The edit screen whose project is open (a proposal project opened by the command line), shown by CreateView.
+        /// </summary>
+        internal EditViewBase View
+        {
+            set { view = value; }
+        }
     }
 }

@@ -40,7 +40,13 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 
         public IList<string> PreviewListAllPicturePath { get; set; }
 
-        public Size PageSize { get; set; }
+        /// <summary>
+        /// The size of the pages (micrometres): the page manager's.
+        /// </summary>
+        public Size PageSize
+        {
+            get { return PageManager == null ? new Size() : PageManager.PageSize; }
+        }
 
         protected IAddOnMainAccessor AddOnMainAccessor { get; private set; }
 
@@ -51,8 +57,17 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 ProjectSavePath = manager.ProjectRootDirectory.FullName;
             }
+            if (SelectPaperSize == null)
+            {
+                // Opened without an edit screen (a preview): the project's paper, or the host's first.
+                SelectPaperSize = ThemeInfo.PaperSize ?? VAPaperSizeResources.PaperNames.First();
+            }
             var result = CreatePageManager == null || CreatePageManager();
-            if (result && PageManager != null && PageManager.PaperSize != null && PageManager.PaperSize.Width != null)
+            if (result && PageManager != null && PageManager.PaperSize == null)
+            {
+                PageManager.PaperSize = VAPaperSizeResources.GetPaperSize(SelectPaperSize);
+            }
+            if (result && PageManager != null && PageManager.PaperSize.Width != null)
             {
                 PageManager.PageSize = new Size(PageManager.PaperSize.Width.Micrometre, PageManager.PaperSize.Height.Micrometre);
             }
@@ -236,8 +251,12 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         {
         }
 
+        /// <summary>
+        /// Takes the saved project's material pictures back into the material list.
+        /// </summary>
         public void SetSaveMaterialImageList(List<string> materialImage)
         {
+            PreviewListAllPicturePath = materialImage == null ? new List<string>() : new List<string>(materialImage);
         }
 
         /// <summary>
@@ -270,13 +289,49 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         {
         }
 
-        public virtual CommonEditResult SaveProjectData()
+        private string ProjectDataPath
         {
-            return CommonEditResult.Success;
+            get { return Path.Combine(ProjectSavePath, AddOnFolderNameDefine.FolderNameWorkTop, CommonEditConstants.ProjectDataFileName); }
         }
 
+        private XmlSerializer ProjectDataSerializer
+        {
+            get { return new XmlSerializer(typeof(ProjectSaveData), new[] { PageManager.ManagedData.GetType() }); }
+        }
+
+        /// <summary>
+        /// Saves the project's data (the pages, the page objects and the material pictures) in work/ProjectData.xml.
+        /// </summary>
+        public virtual CommonEditResult SaveProjectData()
+        {
+            if (ProjectSavePath == null || !Directory.Exists(ProjectSavePath) || PageManager == null)
+            {
+                return CommonEditResult.FolderNotFound;
+            }
+            var data = new ProjectSaveData();
+            data.SetMaterialImage(PreviewListAllPictureFileName);
+            data.PageData = PageManager.ManagedData;
+            data.PictureSlotData = PictureSlotManager.ManagedData;
+            data.RectangleTextBoxData = RectangleTextBoxManager.ManagedData;
+            data.ArcTextBoxData = ArcTextBoxManager.ManagedData;
+            return SaveProjectData(ProjectDataSerializer, ProjectDataPath, data);
+        }
+
+        /// <summary>
+        /// Reads the data of a saved project back (see SaveProjectData).
+        /// </summary>
         protected virtual void ReadProjectData()
         {
+            if (PageManager == null || !File.Exists(ProjectDataPath))
+            {
+                return;
+            }
+            var data = (ProjectSaveData)ReadProjectData(ProjectDataSerializer, ProjectDataPath);
+            PageManager.ManagedData = data.PageData;
+            PictureSlotManager.ManagedData = data.PictureSlotData;
+            RectangleTextBoxManager.ManagedData = data.RectangleTextBoxData;
+            ArcTextBoxManager.ManagedData = data.ArcTextBoxData;
+            SetSaveMaterialImageList(data.MaterialImage);
         }
 
         public static CommonEditResult SaveProjectData(XmlSerializer serializer, string filePath, object data)
@@ -319,8 +374,57 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             return new List<string>();
         }
 
+        /// <summary>
+        /// Makes the edit screen's page list and shows its current page. A project without pages gets them first:
+        /// from the add-on's CreatePageEvent when it set one, else the pages of the layout template, laid out with
+        /// the material pictures.
+        /// </summary>
         public virtual void CreateListBoxItemWorker()
         {
+            var pageManager = PageManager;
+            if (pageManager == null)
+            {
+                return;
+            }
+            if (pageManager.DocumentView == null)
+            {
+                CreateDocumentViewForChangeTheme();
+            }
+            IList<string> pageIds = pageManager.ManagedData.DetailData.Select(d => d.PageId).ToList();
+            if (pageIds.Count == 0 && CreatePageEvent != null)
+            {
+                CreatePageEvent();
+                pageIds = pageManager.ManagedData.DetailData.Select(d => d.PageId).ToList();
+            }
+            else if (pageIds.Count == 0 && File.Exists(pageManager.DefaultLayoutPath))
+            {
+                var imagePathList = GetAutoFlowImagePathList == null ? new List<string>() : GetAutoFlowImagePathList();
+                pageManager.WorkManager.CreateNewPageWork(pageManager.DefaultLayoutPath, pageManager.ResultFolderPath, imagePathList, new Category(), Situation.Capture, FlowType.None, out pageIds);
+                foreach (var pageId in pageManager.CreatePageDetailDataAndThumbnail == null ? pageIds : new List<string>())
+                {
+                    pageManager.ManagedData.DetailData.Add(new PageDetailData(pageId, Path.GetFileName(pageManager.DefaultLayoutPath), 0, 0, true, 1));
+                }
+            }
+            if (pageManager.CreatePageDetailDataAndThumbnail != null)
+            {
+                pageManager.CreatePageDetailDataAndThumbnail(pageIds, 0, 0, true, 1);
+            }
+            else
+            {
+                foreach (var pageId in pageIds)
+                {
+                    pageManager.DocumentView.AddThumbnail(pageId, pageManager.CreateThumbnail(pageId) ?? new VAImage());
+                }
+            }
+            var currentPageId = pageManager.ManagedData.CurrentPageId;
+            if (pageManager.ManagedData.GetPageDetailDataIndex(currentPageId) < 0 && pageManager.ManagedData.DetailData.Count > 0)
+            {
+                currentPageId = pageManager.ManagedData.DetailData[0].PageId;
+            }
+            if (currentPageId != null)
+            {
+                pageManager.ShowPage(currentPageId);
+            }
         }
     }
 }

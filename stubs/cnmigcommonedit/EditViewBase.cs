@@ -1,5 +1,6 @@
 // Stand-in for the host application: the base of an edit add-on's edit screen.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Resources;
@@ -7,6 +8,7 @@ using System.Windows.Controls;
 using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Project;
 using Selnevel.VeinApp.Helper.Printing;
+using Selnevel.VeinApp.Helper.Template;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 {
@@ -33,35 +35,68 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         /// <summary>
         /// Opens the project stored in the proposal folder.
         /// </summary>
+        /// <remarks>The opened project is the edit screen's: the add-on's view shows it and saves it on close.</remarks>
         public uint CreateProposalProject(string proposalPath)
         {
-            return OpenProject(new DirectoryInfo(proposalPath))
-                ? VAResultCode.Success(VAResultCode.Module.AddOn)
-                : VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnInstanceError);
+            if (!OpenProject(new DirectoryInfo(proposalPath)))
+            {
+                return VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnInstanceError);
+            }
+            var addOnMain = addOnMainAccessor as AddOnEditMainBase;
+            if (addOnMain != null)
+            {
+                addOnMain.View = this;
+            }
+            return VAResultCode.Success(VAResultCode.Module.AddOn);
         }
 
         /// <summary>
-        /// Opens a new project in a working folder and returns the screen's content.
+        /// The first sub-category of each add-on's themes, by the add-on's name; the other add-ons' themes name none.
+        /// </summary>
+        private static readonly Dictionary<string, string> FirstSubCategories = new Dictionary<string, string>
+        {
+            { "CalendarPrint", "Cal_1M" },
+            { "CardPrint", ThemeUtility.SubCategoryGCFold2Type2 },
+        };
+
+        /// <summary>
+        /// Opens the project of the working folder (a new one the first time), unless a project is open, and
+        /// returns the screen's content.
         /// </summary>
         internal object CreateContent()
         {
             var projectName = resourceSelector.GetString("NewProjectName") ?? GetType().Namespace;
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), projectName));
-            OpenProject(folder);
+            if (DataManager == null)
+            {
+                var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), projectName));
+                OpenProject(folder);
+            }
             return new ContentControl { Content = projectName };
         }
 
+        /// <summary>
+        /// Opens the project of the folder, making a new project there when it holds none, on its paper when the
+        /// add-on takes it, else on the first paper the add-on takes; then makes its page list and shows its page.
+        /// </summary>
         private bool OpenProject(DirectoryInfo folder)
         {
             if (CreateDataManager == null || !folder.Exists)
             {
                 return false;
             }
-            CreateDataManager();
-            if (DataManager != null && CheckPaperSize != null)
+            var firstPaper = VAPaperSizeResources.PaperNames.FirstOrDefault(name => CheckPaperSize == null || CheckPaperSize(name));
+            var theme = ThemeUtility.GetTargetThemeInfo(folder.FullName);
+            if (theme == null)
             {
-                // The host offers the paper sizes the add-on takes and starts on the first of them.
-                DataManager.SelectPaperSize = VAPaperSizeResources.PaperNames.FirstOrDefault(name => CheckPaperSize(name));
+                string subCategory;
+                FirstSubCategories.TryGetValue(GetType().Namespace.Split('.')[3], out subCategory);
+                ProjectManager.CreateNewProject(folder, subCategory, firstPaper);
+                theme = ThemeUtility.GetTargetThemeInfo(folder.FullName);
+            }
+            CreateDataManager();
+            if (DataManager != null)
+            {
+                DataManager.SelectPaperSize = theme.PaperSize != null && (CheckPaperSize == null || CheckPaperSize(theme.PaperSize)) ? theme.PaperSize : firstPaper;
             }
             var manager = new ProjectManager(resourceSelector, addOnMainAccessor) { ProjectRootDirectory = folder };
             if (DataManager == null || !DataManager.Initialize(addOnMainAccessor, manager))

@@ -65,22 +65,37 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         }
 
         /// <summary>
-        /// Writes each design as a new page work of the folder and returns the new pages' ids.
+        /// The edit screen's pages that this manager makes the works of.
+        /// </summary>
+        internal PageManagerBase Owner { get; set; }
+
+        /// <summary>
+        /// Writes each design as the work of the edit screen's page at its index, keeping the pages there are
+        /// (a new layout or theme replaces their works), and as a new page work past them; returns the pages' ids.
         /// </summary>
         public uint GetExistPageIdList(string resultFolderPath, IList<string> pageDesignXmlList, out IList<string> workPageIdList)
         {
             workPageIdList = new List<string>();
-            var folder = PageFolder(resultFolderPath);
-            Directory.CreateDirectory(folder);
+            var existIds = Owner == null ? new List<string>() : Owner.ManagedData.DetailData.Select(d => d.PageId).ToList();
             foreach (var design in pageDesignXmlList)
             {
-                var id = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "_" + (++pageSequence).ToString("00000", CultureInfo.InvariantCulture);
-                var path = Path.Combine(folder, id + ".xml");
-                File.WriteAllText(path, design);
-                AllPageData[id] = new PageData { PageId = id, PageWorkDataPath = path };
-                workPageIdList.Add(id);
+                workPageIdList.Add(WritePageWork(resultFolderPath, workPageIdList.Count < existIds.Count ? existIds[workPageIdList.Count] : null, design));
             }
             return VAResultCode.Success(VAResultCode.Module.FormEdit, VAResultCode.Result.Success);
+        }
+
+        /// <summary>
+        /// Writes the design as the work of the page, or of a new page when the id is null; returns the page's id.
+        /// </summary>
+        private string WritePageWork(string resultFolderPath, string pageId, string design)
+        {
+            var folder = PageFolder(resultFolderPath);
+            Directory.CreateDirectory(folder);
+            var id = pageId ?? DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "_" + (++pageSequence).ToString("00000", CultureInfo.InvariantCulture);
+            var path = Path.Combine(folder, id + ".xml");
+            File.WriteAllText(path, design);
+            AllPageData[id] = new PageData { PageId = id, PageWorkDataPath = path };
+            return id;
         }
 
         public virtual uint CreateNewPageWork(string cpxFilePath, string resultFolderPath, out IList<string> workPageIdList)
@@ -102,9 +117,19 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             return pageDesignXmlList;
         }
 
+        /// <summary>
+        /// Adds one page from the template's page design at the index, at the end of the edit screen's pages.
+        /// </summary>
         public uint AddPageWork(string cpxFilePath, string resultFolderPath, int pageIndex, out IList<string> workPageIdList)
         {
-            return CreateNewPageWork(cpxFilePath, resultFolderPath, out workPageIdList);
+            var designs = TemplateUtility.CreateDesignXmlList(cpxFilePath);
+            var id = WritePageWork(resultFolderPath, null, designs[Math.Min(pageIndex, designs.Count - 1)]);
+            workPageIdList = new List<string> { id };
+            if (Owner != null)
+            {
+                Owner.ManagedData.DetailData.Add(new PageDetailData(id, Path.GetFileName(cpxFilePath), 0, 0, true, 1));
+            }
+            return VAResultCode.Success(VAResultCode.Module.FormEdit, VAResultCode.Result.Success);
         }
 
         public void DeletePageWork(string pageId)

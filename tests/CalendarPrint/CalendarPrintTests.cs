@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using Selnevel.VeinApp.Common.AddOn.Defines;
@@ -9,6 +10,7 @@ using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.FuncUnit.CalendarPrint.Main;
 using Selnevel.VeinApp.FuncUnit.CommonEdit;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Project;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.SvgAnalyzer;
 using Selnevel.VeinApp.Helper.Template;
 using Xunit;
@@ -115,23 +117,25 @@ namespace Selnevel.VeinApp.AddOns.Tests.CalendarPrint
             Assert.Equal(new DateTime(2024, 1, 31), args[1]);
         }
 
+        // A new project as the host makes it (theme Cal_1M and the layout template shipped for it). Writing the days
+        // into the cells (WriteCalendarPageData) reads the settings (CalendarPrintSettingData), so this stops before it.
         [Fact]
         public void PageManagerMakesTheCalendarPagesOfTheTheme()
         {
-            new XElement("theme", new XAttribute("SubCategory", "Cal_2M")).Save(Path.Combine(folder, "theme.xml"));
-            var layout = Path.Combine(folder, "layout.cpx");
-            new XElement("cpx", new XElement(CpxName.ElementEntry)).Save(layout);
+            ProjectManager.CreateNewProject(new DirectoryInfo(folder), "Cal_1M", "A4");
             var pageManager = new PageManager();
             pageManager.Initialize(new DataManagerBase { ProjectSavePath = folder }, folder);
 
             IList<string> pageIds;
             var workManager = Assert.IsType<CalendarWorkManager>(pageManager.WorkManager);
-            Assert.True(VAResultCode.IsSuccess(workManager.CreateNewPageWork(layout, pageManager.ResultFolderPath, out pageIds)));
+            Assert.True(VAResultCode.IsSuccess(workManager.CreateNewPageWork(pageManager.DefaultLayoutPath, pageManager.ResultFolderPath, out pageIds)));
 
-            // two months a page: six pages for the year
-            Assert.Equal(6, pageIds.Count);
-            Assert.Equal(6, Directory.GetFiles(Path.Combine(folder, AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Page))).Length);
-            Assert.Equal(2, workManager.GetPeriodMonthOfCalendarPage(pageManager.ResultFolderPath));
+            // one month a page: twelve pages for the year, each with the month's day cells
+            Assert.Equal(12, pageIds.Count);
+            Assert.Equal(12, Directory.GetFiles(Path.Combine(folder, AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Page))).Length);
+            Assert.Equal(1, workManager.GetPeriodMonthOfCalendarPage(pageManager.ResultFolderPath));
+            Assert.All(pageIds, id => Assert.Equal(31, workManager.CombineRenderElementToWork(workManager.AllPageData[id].PageWorkDataPath)
+                .Descendants(CpxName.ElementParam).Count(p => ((string)p.Attribute(CpxName.AttrValue) ?? "").StartsWith(CpxName.CalEntryTypeDay))));
         }
 
         // PageManager.GetTimeInfo reads the settings (CalendarPrintSettingData), so this starts at the step after it.

@@ -38,7 +38,8 @@ namespace Selnevel.VeinApp.Helper.Template
         }
 
         /// <summary>
-        /// The page designs of a template: here the template (cpx) itself is the design of one page.
+        /// The page designs of a template: each "page" element of the template (cpx), or, when it has none, the
+        /// template itself as the design of one page.
         /// </summary>
         public static IList<string> CreateDesignXmlList(string cpxFilePath)
         {
@@ -46,7 +47,8 @@ namespace Selnevel.VeinApp.Helper.Template
             {
                 throw new ArgumentException("template not found", "cpxFilePath");
             }
-            return new List<string> { File.ReadAllText(cpxFilePath) };
+            var pages = XDocument.Load(cpxFilePath).Root.Elements("page").Select(e => e.ToString()).ToList();
+            return pages.Count > 0 ? pages : new List<string> { File.ReadAllText(cpxFilePath) };
         }
 
         public static IList<string> CreateDesignXmlList(string cpxFilePath, Category category, Situation situation, FlowType flowType)

@@ -6,5 +6,8 @@ namespace Selnevel.VeinApp.Helper.Template
         public string SubCategory { get; set; }
 
         public string DisableEdit { get; set; }
+
+        /// <summary>The paper the project was made on.</summary>
+        public string PaperSize { get; set; }
     }
 }

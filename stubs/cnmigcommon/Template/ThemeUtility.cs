@@ -1,5 +1,5 @@
 // Stand-in for the host application: theme helpers. The theme of a folder (or of the folder holding a
-// file) is the "theme.xml" file in it: <theme SubCategory="Cal_1M" DisableEdit="..."/>.
+// file) is the "theme.xml" file in it: <theme SubCategory="Cal_1M" DisableEdit="..." PaperSize="A4"/>.
 using System.IO;
 using System.Xml.Linq;
 
@@ -24,7 +24,7 @@ namespace Selnevel.VeinApp.Helper.Template
                 return null;
             }
             var root = XDocument.Load(file).Root;
-            return new ThemeInfo { SubCategory = (string)root.Attribute("SubCategory"), DisableEdit = (string)root.Attribute("DisableEdit") };
+            return new ThemeInfo { SubCategory = (string)root.Attribute("SubCategory"), DisableEdit = (string)root.Attribute("DisableEdit"), PaperSize = (string)root.Attribute("PaperSize") };
         }
 
         /// <summary>

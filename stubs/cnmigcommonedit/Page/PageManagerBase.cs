@@ -3,9 +3,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using Selnevel.VeinApp.Common.AddOn.Defines;
 using Selnevel.VeinApp.Common.VAImages;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Dialog;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Helper;
@@ -37,9 +39,18 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         public virtual bool Initialize(DataManagerBase parent, string addOnPath)
         {
             DataManager = parent;
-            if (CreateWorkManager != null)
+            // An add-on that makes no work manager of its own gets the host's plain one.
+            WorkManager = CreateWorkManager != null ? CreateWorkManager() : new WorkManager();
+            WorkManager.Owner = this;
+            // The project's layout template (template/cpx) makes its pages; their thumbnails go to work/thumbnail.
+            var layout = WorkManager.GetUsingCpxFileName(parent.ProjectSavePath);
+            if (layout != null)
             {
-                WorkManager = CreateWorkManager();
+                DefaultLayoutPath = Path.Combine(parent.ProjectSavePath, "template", "cpx", layout);
+            }
+            if (parent.ProjectSavePath != null)
+            {
+                ThumbnailPath = Path.Combine(parent.ProjectSavePath, AddOnFolderNameDefine.FolderNameWorkTop, "thumbnail");
             }
             return true;
         }
@@ -68,11 +79,29 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         }
 
         /// <summary>
-        /// Takes the given template as the layout of the pages made from now on.
+        /// Replaces the layout of the pages: the pages as they were are kept for the undo step of the number, each
+        /// page's work is made anew from the template's page designs, and the template makes the pages from now on.
         /// </summary>
         public virtual void ChangePageLayout(string layoutPath, int undoNumber, IList<string> imagePathList)
         {
+            if (undoNumber > 0)
+            {
+                var before = ManagedData.Clone();
+                before.DetailData = ManagedData.DetailData.Select(d => ManagedData.GetPageDetailData(d.PageId, true)).ToList();
+                DataManager.UndoPageData[undoNumber] = new PageUndoData(before, DeletePageId);
+            }
             DefaultLayoutPath = layoutPath;
+            var designs = TemplateUtility.CreateDesignXmlList(layoutPath);
+            IList<string> pageIds;
+            WorkManager.GetExistPageIdList(ResultFolderPath, ManagedData.DetailData.Select((d, i) => designs[i % designs.Count]).ToList(), out pageIds);
+            foreach (var detail in ManagedData.DetailData)
+            {
+                detail.PageLayout = Path.GetFileName(layoutPath);
+            }
+            if (CurrentPage != null)
+            {
+                ShowPage(CurrentPage.PageId);
+            }
         }
 
         public void RedrawPageThumbnail(string pageId)
@@ -185,13 +214,27 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         }
 
         /// <summary>
-        /// Makes the page the current page and puts it into the document view.
+        /// Makes the page the current page and puts it into the document view. A page of a two-page spread (the
+        /// fold card) shows with the other page of its spread.
         /// </summary>
         public void ShowPage(string pageId)
         {
-            if (RestorationCurrentPage(pageId) && DocumentView != null && DocumentView.SetPage != null)
+            var pageIds = ManagedData.DetailData.Select(d => d.PageId).ToList();
+            var index = pageIds.IndexOf(pageId);
+            var count = DataManager != null && DataManager.ThemeInfo.SubCategory == ThemeUtility.SubCategoryGCFold2Type2 ? CommonEditConstants.FilmPageHaveTwoPage : 1;
+            var shown = index < 0 ? new[] { pageId } : pageIds.Skip(index - index % count).Take(count).ToArray();
+            if (!RestorationCurrentPage(shown))
+            {
+                return;
+            }
+            ManagedData.CurrentPageId = shown[0];
+            if (DocumentView != null && DocumentView.SetPage != null)
             {
                 DocumentView.SetPage(CurrentPage);
+            }
+            else if (DocumentView != null)
+            {
+                DocumentView.PaperVisibleArea.Child = CurrentPage;
             }
         }
 
