@@ -10,7 +10,8 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         public DocumentView()
         {
             PaperVisibleArea = new Border();
-            PageThumbnailList = new ListBox();
+            // The page list is one thumbnail high: the add-ons size their thumbnails to it.
+            PageThumbnailList = new ListBox { Height = CommonEditConstants.PageThumbnailHeight };
         }
 
         public Border PaperVisibleArea { get; private set; }
