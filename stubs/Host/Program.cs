@@ -1,6 +1,7 @@
 // Stand-in for the host application: loads one add-on's start class by name, initializes it,
-// then runs its command line (when options are given) or shows its view in a window. The calendar first
-// imports a folder's pictures into the library, when one is given, and shows its view after its command line.
+// then runs its command line (when options are given) and shows its view in a window (an edit add-on's view
+// shows the project its command line opened). The calendar first imports a folder's pictures into the
+// library, when one is given.
 // Usage: Host <Calendar|CalendarPrint|DiscLabelPrint|CollagePrint|CardPrint> [option -d file]
 //        Host Calendar [folder] [option [-d file]]
 using System;
@@ -152,14 +153,10 @@ namespace Selnevel.VeinApp.Host
                     option.Options[args[i]] = args[i + 1];
                 }
                 Console.WriteLine("ExecuteCommandLine: 0x{0:X8}", Call(addOn, "ExecuteCommandLine", option));
-                if (!isCalendar)
-                {
-                    Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
-                    return 0;
-                }
             }
 
-            // The calendar's command line may have shown its view already (its tree's current node).
+            // An edit add-on's command line opens a project (a proposal): the edit screen shows it below and
+            // saves it on close, as a new project. The calendar's command line may have shown its view already (its tree's current node).
             if (shownView == null)
             {
                 showView(args[0], isCalendar ? "Calendar" : "EditView");
