@@ -42,13 +42,14 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
                 if ((int)dic["period"] >= (int)dic["monthPerPage"])
                 {
                     result = true;
+                    DataManager manager = null;
                     try
                     {
                         string vapPath = (string)dic["vapPath"];
 
                         DirectoryInfo parent = Directory.GetParent(vapPath);
                         string vapFileName = Path.GetFileName(vapPath);
-                        DataManager manager = new DataManager();
+                        manager = new DataManager();
                         ResourceSelector resourceSelector = new ResourceSelector(Resources.ResourceManager, CalendarPrintRes.Resources.ResourceManager);
                         ProjectManager projectManager = new ProjectManager(resourceSelector, AddOnMainAccessor);
 
@@ -65,11 +66,17 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
                         manager.CalendarWorkCpxUpdate(calendarSetDataInfo, vapPath, imagePaths);            // ここでリソースのカレンダーから決められた期間のみを抽出する
                         manager.CreateCalendarDetailSettingFileData(ref calendarSetDataInfo);
                         manager.SaveDetailSettings(calendarSetDataInfo);
-                        manager.Uninitialize();
                     }
                     catch
                     {
                         result = false;
+                    }
+                    finally
+                    {
+                        if (manager != null)
+                        {
+                            manager.Uninitialize();
+                        }
                     }
                 }
             }
