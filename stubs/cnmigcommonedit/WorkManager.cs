@@ -4,10 +4,15 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using System.Xml.Linq;
 using Selnevel.VeinApp.Common.AddOn.Defines;
 using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.PictureSlot;
 using Selnevel.VeinApp.Helper.Template;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit
@@ -19,12 +24,86 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             return baseLayoutInfoXml;
         }
 
+        /// <summary>
+        /// Loads the page's work onto the page: one picture slot per picture of its layout info, side by side,
+        /// or, with no pictures, one slot with the work's texts.
+        /// </summary>
         public void SetupPageLayoutDetail(string resultFolderPath, PageView page, string pageId, bool isQualityHigh, int decodePixelSize)
         {
+            CurrentFolderPath = resultFolderPath;
+            var path = WorkPath(pageId);
+            if (page == null || path == null || !File.Exists(path))
+            {
+                return;
+            }
+            var work = XElement.Load(path);
+            var pictures = work.Elements(LayoutInfoName).Elements("image").Select(e => (string)e.Attribute("path")).Where(File.Exists).ToList();
+            page.PictureSlotList.Clear();
+            var width = page.Width / Math.Max(1, pictures.Count);
+            for (var i = 0; i < pictures.Count; i++)
+            {
+                var bitmap = new BitmapImage();
+                bitmap.BeginInit();
+                bitmap.UriSource = new Uri(pictures[i]);
+                bitmap.DecodePixelWidth = isQualityHigh || decodePixelSize <= 0 ? 0 : decodePixelSize;
+                bitmap.EndInit();
+                var slot = new SlotCanvas { Width = width, Height = page.Height, Background = new ImageBrush(bitmap) { Stretch = Stretch.UniformToFill } };
+                Canvas.SetLeft(slot, i * width);
+                page.PictureSlotList.Add(slot);
+            }
+            if (pictures.Count == 0)
+            {
+                var texts = work.DescendantNodes().OfType<XText>().Select(t => t.Value.Trim()).Where(t => t.Length > 0);
+                var slot = new SlotCanvas { Width = page.Width, Height = page.Height };
+                slot.Children.Add(new TextBlock { Text = string.Join(" ", texts), TextWrapping = TextWrapping.Wrap, Width = page.Width });
+                page.PictureSlotList.Add(slot);
+            }
+            page.SetLayer();
         }
 
+        /// <summary>
+        /// Makes the page's work again from the layout (a template file, or a name in the project's layout
+        /// folder; else the page's own design) and lays the pictures out on it.
+        /// </summary>
         public void ChangePageWork(string layout, string pageId, IList<string> imagePathList, string category, Situation situation, FlowType type)
         {
+            var path = WorkPath(pageId);
+            if (path == null || !File.Exists(path))
+            {
+                return;
+            }
+            var layoutPath = layout == null || File.Exists(layout) || CurrentFolderPath == null ? layout
+                : Path.Combine(CurrentFolderPath, AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Layout), layout);
+            var design = layoutPath != null && File.Exists(layoutPath) ? TemplateUtility.CreateDesignXmlList(layoutPath)[0] : File.ReadAllText(path);
+            var pageIndex = AllPageData.Keys.OrderBy(id => id, StringComparer.Ordinal).ToList().IndexOf(pageId);
+            File.WriteAllText(path, LayOut(design, Math.Max(0, pageIndex), imagePathList));
+        }
+
+        private const string LayoutInfoName = "layoutinfo";
+
+        /// <summary>
+        /// The work file of a page: the one read or made, else the one in the folder of the page works.
+        /// </summary>
+        private string WorkPath(string pageId)
+        {
+            PageData page;
+            if (AllPageData.TryGetValue(pageId, out page))
+            {
+                return page.PageWorkDataPath;
+            }
+            return CurrentFolderPath == null ? null : Path.Combine(PageFolder(CurrentFolderPath), pageId + ".xml");
+        }
+
+        /// <summary>
+        /// Puts the page's layout info into its design: the pictures, with what the add-on adds (OnLayoutInfoHack).
+        /// </summary>
+        private string LayOut(string design, int pageIndex, IList<string> imagePathList)
+        {
+            var layoutInfo = new XElement(LayoutInfoName, (imagePathList ?? new List<string>()).Select(p => new XElement("image", new XAttribute("path", p))));
+            var document = XDocument.Parse(design);
+            document.Root.Elements(LayoutInfoName).Remove();
+            document.Root.Add(XElement.Parse(OnLayoutInfoHack(layoutInfo.ToString(), pageIndex)));
+            return document.ToString();
         }
 
         /// <summary>
@@ -95,11 +174,11 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         }
 
         /// <summary>
-        /// Places the photos on the pages: the stand-in has no auto layout and returns the designs as they are.
+        /// Places the photos on the pages: each design gets its page's layout info (see LayOut).
         /// </summary>
         public IList<string> ExecuteAutoLayoutForMultiplePage(IList<string> pageDesignXmlList, string resultFolderPath, IList<string> imagePathList, Category category, Situation situation, FlowType flowType)
         {
-            return pageDesignXmlList;
+            return pageDesignXmlList.Select((design, index) => LayOut(design, index, imagePathList)).ToList();
         }
 
         public uint AddPageWork(string cpxFilePath, string resultFolderPath, int pageIndex, out IList<string> workPageIdList)
