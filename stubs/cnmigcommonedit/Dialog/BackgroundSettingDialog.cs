@@ -1,5 +1,7 @@
-// Stand-in for the host application: the background setting dialog.
+// Stand-in for the host application: the background setting dialog. It keeps the setting it is given
+// and answers OK or cancel.
 using System.Windows;
+using System.Windows.Controls;
 
 namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Dialog
 {
@@ -10,6 +12,10 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Dialog
         public void Initialize(BackgroundSettingData setting, string projectPath, string paperSize, bool isPortrait)
         {
             ManagedData = setting;
+            var ok = new Button { Content = "OK", IsDefault = true };
+            ok.Click += (sender, e) => DialogResult = true;
+            Content = ok;
+            SizeToContent = SizeToContent.WidthAndHeight;
         }
     }
 }
