@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Selnevel.VeinApp.Common.VAImages;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Commands;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Dialog;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Helper;
 using Selnevel.VeinApp.Helper.Printing;
@@ -214,8 +215,17 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             }
         }
 
+        /// <summary>
+        /// Makes the page's work again from its layout (PageLayout), with the pictures, and redraws its thumbnail.
+        /// </summary>
         public void SetPageLayout(string pageId, IList<string> imagePathList)
         {
+            var detail = ManagedData.GetPageDetailData(pageId, false);
+            if (detail != null && WorkManager != null)
+            {
+                WorkManager.ChangePageWork(detail.PageLayout, pageId, imagePathList, SelectCategory, Situation.AutoLayout, FlowType.None);
+                UpdateThumbnail(pageId, false);
+            }
         }
 
         public void SetRialControl(PageView page)
@@ -226,8 +236,18 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         {
         }
 
+        /// <summary>
+        /// Lays the pictures out on the current page again (its work from its layout) and shows it.
+        /// </summary>
         public virtual void ExecAutoFlow(IList<string> imagePathList, FlowType type)
         {
+            var detail = CurrentPage == null ? null : ManagedData.GetPageDetailData(CurrentPage.PageId, false);
+            if (detail != null && WorkManager != null && imagePathList != null && imagePathList.Count > 0)
+            {
+                WorkManager.ChangePageWork(detail.PageLayout, detail.PageId, imagePathList, SelectCategory, Situation.AutoLayout, type);
+                UpdateThumbnail(detail.PageId, false);
+                ShowPage(detail.PageId);
+            }
         }
 
         public virtual void UndoPageLayout(int undoNumber, int redoNumber)
@@ -248,14 +268,35 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             return ManagedData.DetailData.Count;
         }
 
-        private readonly Stack<PageDataBase> undoPageData = new Stack<PageDataBase>();
-
         /// <summary>
-        /// Keeps the pages' data as it was before a change, for undo.
+        /// Keeps the pages' data as it was before a change: its undo command brings it back.
         /// </summary>
         public void StackUndoCommand(PageDataBase pageData, bool isRedo)
         {
-            undoPageData.Push(pageData);
+            DataManager.StackUndoCommand(new UndoCommand { Number = DataManager.GetUndoNumber, UndoExecuteMethod = number => RestorePageData(pageData, true) }, isRedo);
+        }
+
+        /// <summary>
+        /// Puts the kept page data back, stacks the present data for the opposite command and has the
+        /// current page take the data (RestorationSetting).
+        /// </summary>
+        private void RestorePageData(PageDataBase pageData, bool isUndo)
+        {
+            var present = ExtractionData();
+            ManagedData = pageData;
+            if (isUndo)
+            {
+                DataManager.StackRedoCommand(new RedoCommand { Number = DataManager.GetRedoNumber, RedoExecuteMethod = number => RestorePageData(present, false) });
+            }
+            else
+            {
+                StackUndoCommand(present, true);
+            }
+            if (CurrentPage != null)
+            {
+                CurrentPage.RestorationSetting(PageUse.Edit);
+                RedrawPageThumbnail(CurrentPage.PageId);
+            }
         }
     }
 }
