@@ -5,6 +5,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using Selnevel.VeinApp.Common.VAImages;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.ButtonView;
@@ -68,9 +71,37 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             return PreviewListAllPicturePath;
         }
 
+        /// <summary>
+        /// Draws the first printed page of the project (its first page, or the pages printed on one sheet)
+        /// into an image of the given size.
+        /// </summary>
         public VAImage CreateThumbnailForPresentation(string vapPath, Size size)
         {
-            return new VAImage { Width = size.Width, Height = size.Height };
+            var image = new VAImage { Width = size.Width, Height = size.Height };
+            var details = PageManager.ManagedData.DetailData;
+            var sheets = PageManager.CountPrintPage();
+            var pageIds = details.Select(d => d.PageId).Take(sheets > 0 ? details.Count / sheets : 1).ToArray();
+            if (pageIds.Length == 0)
+            {
+                pageIds = CreatePageDataForPresentation(vapPath).Keys.Cast<string>().OrderBy(id => id, StringComparer.Ordinal).Take(1).ToArray();
+            }
+            var page = PageManager.CreatePage(true, (int)Math.Max(size.Width, size.Height), pageIds);
+            if (page == null || !(size.Width >= 1 && size.Height >= 1))
+            {
+                return image;
+            }
+            page.RestorationSetting(PageUse.System);
+            page.Measure(new Size(page.Width, page.Height));
+            page.Arrange(new Rect(0, 0, page.Width, page.Height));
+            var visual = new DrawingVisual();
+            using (var context = visual.RenderOpen())
+            {
+                context.DrawRectangle(new VisualBrush(page), null, new Rect(size));
+            }
+            var bitmap = new RenderTargetBitmap((int)size.Width, (int)size.Height, 96, 96, PixelFormats.Pbgra32);
+            bitmap.Render(visual);
+            image.Source = bitmap;
+            return image;
         }
 
         public virtual void Uninitialize()
@@ -198,9 +229,13 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         {
         }
 
+        /// <summary>
+        /// Takes the sub-category the project changes to; ExecChangeTheme changes it.
+        /// </summary>
         public virtual bool ChangeTheme(string theme, string layout, string paperSize, PaperDirection paperDirection, bool themeAutoChangeFlg, bool projectDataDelete)
         {
             IsThemeChange = true;
+            changeThemeTo = theme;
             return true;
         }
 
@@ -208,19 +243,183 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         {
         }
 
+        /// <summary>
+        /// Keeps the project's theme and pages under the undo number, writes the new theme into the project
+        /// and makes its pages, as on a new project (CreatePageEvent) or else from the layout.
+        /// </summary>
         public virtual bool ExecChangeTheme(int undoNumber)
         {
+            if (changeThemeTo == null)
+            {
+                return false;
+            }
+            KeepTheme(undoNumber);
+            WriteTheme(changeThemeTo);
+            PageManager.ManagedData = (PageDataBase)Activator.CreateInstance(PageManager.ManagedData.GetType());
+            PageManager.CurrentPage = null;
+            if (PageManager.WorkManager != null)
+            {
+                PageManager.WorkManager.CreateAllWorkData(PageManager.ResultFolderPath);
+            }
+            if (CreatePageEvent != null)
+            {
+                CreatePageEvent();
+            }
+            else
+            {
+                PageManager.ChangePageLayout(PageManager.DefaultLayoutPath, 0, GetAutoFlowImagePathList == null ? new List<string>() : GetAutoFlowImagePathList());
+            }
+            changeThemeTo = null;
+            IsThemeChange = false;
             return true;
         }
 
         public virtual bool ExecUndoThemeChange(int number, int redoNumber)
         {
-            return true;
+            return RestoreTheme(number, redoNumber);
         }
 
         public virtual bool ExecRedoThemeChange(int number, int undoNumber)
         {
+            return RestoreTheme(number, undoNumber);
+        }
+
+        private string changeThemeTo;
+
+        private readonly Dictionary<int, Tuple<string, PageDataBase, string>> keptThemes = new Dictionary<int, Tuple<string, PageDataBase, string>>();
+
+        private string PageFolder
+        {
+            get { return Path.Combine(PageManager.ResultFolderPath, AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Page)); }
+        }
+
+        /// <summary>
+        /// Keeps the theme, the page data and the page works (moved aside) under the number.
+        /// </summary>
+        private void KeepTheme(int number)
+        {
+            var folder = Path.Combine(ProjectSavePath, AddOnFolderNameDefine.FolderNameWorkTop, "theme" + number);
+            if (Directory.Exists(PageFolder))
+            {
+                Directory.Move(PageFolder, folder);
+            }
+            Directory.CreateDirectory(PageFolder);
+            keptThemes[number] = Tuple.Create(ThemeInfo.SubCategory, PageManager.ManagedData, folder);
+        }
+
+        /// <summary>
+        /// Brings back the theme and pages kept under the number, keeping the present ones under keepNumber.
+        /// </summary>
+        private bool RestoreTheme(int number, int keepNumber)
+        {
+            Tuple<string, PageDataBase, string> kept;
+            if (!keptThemes.TryGetValue(number, out kept))
+            {
+                return false;
+            }
+            keptThemes.Remove(number);
+            KeepTheme(keepNumber);
+            WriteTheme(kept.Item1);
+            Directory.Delete(PageFolder);
+            if (Directory.Exists(kept.Item3))
+            {
+                Directory.Move(kept.Item3, PageFolder);
+            }
+            Directory.CreateDirectory(PageFolder);
+            PageManager.ManagedData = kept.Item2;
+            PageManager.CurrentPage = null;
+            if (PageManager.WorkManager != null)
+            {
+                PageManager.WorkManager.CreateAllWorkData(PageManager.ResultFolderPath);
+            }
             return true;
+        }
+
+        /// <summary>
+        /// Writes the sub-category into the project's theme file.
+        /// </summary>
+        private void WriteTheme(string subCategory)
+        {
+            var file = Path.Combine(ProjectSavePath, ThemeUtility.ThemeFileName);
+            var document = File.Exists(file) ? XDocument.Load(file) : new XDocument(new XElement("theme"));
+            document.Root.SetAttributeValue("SubCategory", subCategory);
+            document.Save(file);
+            if (themeInfo != null)
+            {
+                themeInfo.SubCategory = subCategory;
+            }
+        }
+
+        /// <summary>
+        /// The theme button: changes the project to the sub-category in the host's order (ChangeTheme, then
+        /// ExecChangeTheme) and stacks its undo, which stacks its redo.
+        /// </summary>
+        internal void ChangeThemeTo(string subCategory)
+        {
+            if (subCategory == null || !ChangeTheme(subCategory, PageManager.DefaultLayoutPath, SelectPaperSize, SelectPaperDirection, false, false))
+            {
+                return;
+            }
+            var number = GetUndoNumber;
+            if (ExecChangeTheme(number))
+            {
+                StackUndoCommand(ThemeUndoCommand(number), false);
+            }
+        }
+
+        private UndoCommand ThemeUndoCommand(int number)
+        {
+            return new UndoCommand
+            {
+                Number = number,
+                UndoExecuteMethod = undoNumber =>
+                {
+                    var redoNumber = GetRedoNumber;
+                    if (ExecUndoThemeChange(undoNumber, redoNumber))
+                    {
+                        StackRedoCommand(new RedoCommand
+                        {
+                            Number = redoNumber,
+                            RedoExecuteMethod = key =>
+                            {
+                                var next = GetUndoNumber;
+                                if (ExecRedoThemeChange(key, next))
+                                {
+                                    StackUndoCommand(ThemeUndoCommand(next), true);
+                                }
+                            },
+                        });
+                    }
+                },
+            };
+        }
+
+        /// <summary>
+        /// The undo button: takes the last command and undoes it.
+        /// </summary>
+        internal void Undo()
+        {
+            if (undoCommands.Count > 0)
+            {
+                var command = undoCommands.Pop();
+                IsExecUndo = true;
+                command.UndoExecuteMethod(command.Number);
+                IsExecUndo = false;
+            }
+        }
+
+        /// <summary>
+        /// The redo button: takes the last undone command and does it again.
+        /// </summary>
+        internal void Redo()
+        {
+            if (redoCommands.Count > 0)
+            {
+                var command = redoCommands.Pop();
+                IsExecRedo = true;
+                command.RedoExecuteMethod(command.Number);
+                IsExecRedo = false;
+            }
         }
 
         public void RemoveStackData(bool isUndo, int number)
@@ -249,9 +448,14 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             return new PrintView { Content = PageManager.DocumentView.PaperVisibleArea };
         }
 
-        protected virtual void CreateDocumentViewForChangeTheme()
+        /// <summary>
+        /// Makes a document view that shows a page in its paper area.
+        /// </summary>
+        protected internal virtual void CreateDocumentViewForChangeTheme()
         {
-            PageManager.DocumentView = new DocumentView();
+            var documentView = new DocumentView();
+            documentView.SetPage = page => documentView.PaperVisibleArea.Child = page;
+            PageManager.DocumentView = documentView;
         }
 
         public virtual void ShowBackgroundSettingDialog()

@@ -48,7 +48,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             var projectName = resourceSelector.GetString("NewProjectName") ?? GetType().Namespace;
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), projectName));
             OpenProject(folder);
-            return new ContentControl { Content = projectName };
+            return new EditScreen(this).Create();
         }
 
         private bool OpenProject(DirectoryInfo folder)

@@ -14,5 +14,10 @@ namespace Selnevel.VeinApp.Helper.Printing
             this.image = image;
             this.range = new[] { minX, maxX, minY, maxY };
         }
+
+        public ImageSource Image
+        {
+            get { return (ImageSource)image; }
+        }
     }
 }

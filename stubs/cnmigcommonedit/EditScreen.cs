@@ -1,0 +1,229 @@
+// Stand-in for the host application: the edit screen, plainly: the page list (the pages' thumbnails), the
+// current page, and one button per host action that an edit add-on overrides or sets, each calling what
+// the host calls.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using Selnevel.VeinApp.Common.Defines;
+using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
+using Selnevel.VeinApp.Helper.Template;
+
+namespace Selnevel.VeinApp.FuncUnit.CommonEdit
+{
+    internal class EditScreen
+    {
+        /// <summary>
+        /// The sub-categories of the themes the host offers an add-on, by the add-on's namespace.
+        /// </summary>
+        private static readonly Dictionary<string, string[]> SubCategories = new Dictionary<string, string[]>
+        {
+            { "Selnevel.VeinApp.FuncUnit.CalendarPrint.Main", new[] { "Cal_1M", "Cal_2M", "Cal_6M", "Cal_12M" } },
+        };
+
+        private readonly EditViewBase view;
+
+        private readonly ListBox pageList = new ListBox { Width = 160 };
+
+        private readonly Border pageArea = new Border();
+
+        private readonly TextBlock status = new TextBlock();
+
+        internal EditScreen(EditViewBase view)
+        {
+            this.view = view;
+        }
+
+        private DataManagerBase DataManager
+        {
+            get { return view.DataManager; }
+        }
+
+        private PageManagerBase PageManager
+        {
+            get { return view.DataManager.PageManager; }
+        }
+
+        internal FrameworkElement Create()
+        {
+            var buttons = new WrapPanel();
+            AddButton(buttons, "Settings", () => DataManager.ShowDetailSettings());
+            AddButton(buttons, "Layout", () => DataManager.ShowLayoutDialog());
+            AddButton(buttons, "Background", () => DataManager.ShowBackgroundSettingDialog());
+            string[] subCategories;
+            SubCategories.TryGetValue(view.GetType().Namespace, out subCategories);
+            var themes = new ComboBox { ItemsSource = subCategories ?? new string[0], SelectedIndex = 0 };
+            buttons.Children.Add(themes);
+            AddButton(buttons, "Theme", () => DataManager.ChangeThemeTo(themes.SelectedItem as string));
+            AddButton(buttons, "Undo", () => DataManager.Undo());
+            AddButton(buttons, "Redo", () => DataManager.Redo());
+            AddButton(buttons, "Auto layout", () => PageManager.ExecAutoFlow(ImagePathList(), FlowType.None));
+            AddButton(buttons, "Print", Print);
+            AddButton(buttons, "Preview", () => status.Text = "Preview: " + view.CreatePreviewImage(PresentationParameters(new Dictionary<string, object>
+            {
+                { "imageSize", PageManagerBase.SVGPageThumbnailLongSize },
+                { "previewImagePath", Path.Combine(DataManager.ProjectSavePath, "preview.png") },
+            })));
+            AddButton(buttons, "Proposal work", () => status.Text = "Proposal work: " + view.CreateWork(PresentationParameters(new Dictionary<string, object>
+            {
+                { "year", DateTime.Today.Year },
+                { "month", DateTime.Today.Month },
+                { "period", 12 },
+                { "monthPerPage", 1 },
+            })));
+            buttons.Children.Add(status);
+            pageList.SelectionChanged += (sender, e) =>
+            {
+                var item = pageList.SelectedItem as ListBoxItem;
+                if (item != null && (PageManager.CurrentPage == null || PageManager.CurrentPage.PageId != (string)item.Tag))
+                {
+                    ShowPage((string)item.Tag);
+                }
+            };
+            var panel = new DockPanel();
+            DockPanel.SetDock(buttons, Dock.Top);
+            DockPanel.SetDock(pageList, Dock.Left);
+            panel.Children.Add(buttons);
+            panel.Children.Add(pageList);
+            panel.Children.Add(pageArea);
+            if (DataManager != null && DataManager.PageManager != null)
+            {
+                if (PageManager.DocumentView == null)
+                {
+                    DataManager.CreateDocumentViewForChangeTheme();
+                }
+                pageArea.Child = PageManager.DocumentView.PaperVisibleArea;
+                Refresh();
+            }
+            return panel;
+        }
+
+        private void AddButton(Panel panel, string text, Action action)
+        {
+            var button = new Button { Content = text, Margin = new Thickness(2) };
+            button.Click += (sender, e) =>
+            {
+                if (DataManager != null && DataManager.PageManager != null)
+                {
+                    action();
+                    Refresh();
+                }
+            };
+            panel.Children.Add(button);
+        }
+
+        /// <summary>
+        /// Lists the pages with their thumbnails and shows the current page (else the first) again, as its work may have changed.
+        /// </summary>
+        private void Refresh()
+        {
+            pageList.Items.Clear();
+            foreach (var detail in PageManager.ManagedData.DetailData)
+            {
+                var path = PageManager.ThumbnailPath == null ? null : Path.Combine(PageManager.ThumbnailPath, detail.PageId + ".png");
+                object content = detail.PageId;
+                if (File.Exists(path))
+                {
+                    var bitmap = new BitmapImage();
+                    bitmap.BeginInit();
+                    bitmap.CacheOption = BitmapCacheOption.OnLoad;
+                    bitmap.CreateOptions = BitmapCreateOptions.IgnoreImageCache;
+                    bitmap.UriSource = new Uri(path);
+                    bitmap.EndInit();
+                    content = new Image { Source = bitmap, Height = 96 };
+                }
+                pageList.Items.Add(new ListBoxItem { Content = content, Tag = detail.PageId });
+            }
+            var pageId = PageManager.CurrentPage != null ? PageManager.CurrentPage.PageId
+                : PageManager.ManagedData.DetailData.Select(d => d.PageId).FirstOrDefault();
+            ShowPage(pageId);
+        }
+
+        private void ShowPage(string pageId)
+        {
+            if (pageId != null)
+            {
+                PageManager.ShowPage(pageId);
+                if (PageManager.CurrentPage != null)
+                {
+                    PageManager.CurrentPage.RestorationSetting(PageUse.Edit);
+                }
+            }
+        }
+
+        private IList<string> ImagePathList()
+        {
+            return DataManager.GetAutoFlowImagePathList == null ? new List<string>() : DataManager.GetAutoFlowImagePathList();
+        }
+
+        /// <summary>
+        /// The parameters of a preview or proposal work of the project, saved first: its project file and the given values.
+        /// </summary>
+        private IList<object> PresentationParameters(Dictionary<string, object> parameters)
+        {
+            DataManager.SaveProjectData();
+            var folder = DataManager.ProjectSavePath;
+            parameters["vapPath"] = Directory.GetFiles(folder, "*.vap").FirstOrDefault() ?? Path.Combine(folder, Path.GetFileName(folder) + ".vap");
+            return new List<object> { parameters };
+        }
+
+        /// <summary>
+        /// Shows the add-on's print view with its first page; its print button prints every page through the printer dialog.
+        /// </summary>
+        private void Print()
+        {
+            var editDocumentView = PageManager.DocumentView;
+            var currentPageId = PageManager.CurrentPage == null ? null : PageManager.CurrentPage.PageId;
+            var printView = DataManager.CreatePrintView(ImagePathList(), new BottomView());
+            var positioning = DataManager.GetPositioningInfo == null ? null : DataManager.GetPositioningInfo();
+            if (positioning != null && positioning.Image != null)
+            {
+                printView.Background = new ImageBrush(positioning.Image);
+            }
+            ShowPage(PageManager.ManagedData.DetailData.Select(d => d.PageId).FirstOrDefault());
+            var window = new Window { Title = "Print", Owner = Application.Current.MainWindow, Width = 800, Height = 600 };
+            var print = new Button { Content = "Print" };
+            print.Click += (sender, e) =>
+            {
+                PrintPages();
+                window.Close();
+            };
+            var panel = new DockPanel();
+            DockPanel.SetDock(print, Dock.Bottom);
+            panel.Children.Add(print);
+            panel.Children.Add(printView);
+            window.Content = panel;
+            window.ShowDialog();
+            PageManager.DocumentView = editDocumentView;
+            PageManager.CurrentPage = null;
+            ShowPage(currentPageId);
+        }
+
+        private void PrintPages()
+        {
+            var dialog = new PrintDialog();
+            if (dialog.ShowDialog() != true)
+            {
+                return;
+            }
+            var paper = new Rect(0, 0, dialog.PrintableAreaWidth * 25400 / 96, dialog.PrintableAreaHeight * 25400 / 96);
+            var info = new PrintContentInfo { PaperInfo = new PaperInfo { Resolution = 96, PaperArea = paper, ImageableArea = paper } };
+            var printData = DataManager.CreatePrintData != null ? DataManager.CreatePrintData(info, PageManager) : new PrintData(info, PageManager);
+            for (var pageNumber = 1; pageNumber <= PageManager.CountPrintPage(); pageNumber++)
+            {
+                FrameworkElement page;
+                if (VAResultCode.IsSuccess(printData.MakePage(pageNumber, out page)) && page != null)
+                {
+                    page.Measure(new Size(dialog.PrintableAreaWidth, dialog.PrintableAreaHeight));
+                    page.Arrange(new Rect(page.DesiredSize));
+                    dialog.PrintVisual(page, view.GetType().Namespace + " " + pageNumber);
+                }
+                printData.DestroyPage();
+            }
+        }
+    }
+}
