@@ -448,14 +448,9 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             return new PrintView { Content = PageManager.DocumentView.PaperVisibleArea };
         }
 
-        /// <summary>
-        /// Makes a document view that shows a page in its paper area.
-        /// </summary>
         protected internal virtual void CreateDocumentViewForChangeTheme()
         {
-            var documentView = new DocumentView();
-            documentView.SetPage = page => documentView.PaperVisibleArea.Child = page;
-            PageManager.DocumentView = documentView;
+            PageManager.DocumentView = new DocumentView();
         }
 
         public virtual void ShowBackgroundSettingDialog()

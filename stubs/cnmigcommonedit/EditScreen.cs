@@ -148,9 +148,15 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             if (pageId != null)
             {
                 PageManager.ShowPage(pageId);
-                if (PageManager.CurrentPage != null)
+                var page = PageManager.CurrentPage;
+                if (page != null)
                 {
-                    PageManager.CurrentPage.RestorationSetting(PageUse.Edit);
+                    page.RestorationSetting(PageUse.Edit);
+                    if (page.Parent == null && PageManager.DocumentView != null)
+                    {
+                        // a document view without SetPage: the page goes into its paper area
+                        PageManager.DocumentView.PaperVisibleArea.Child = page;
+                    }
                 }
             }
         }
