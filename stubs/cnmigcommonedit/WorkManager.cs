@@ -120,9 +120,13 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 
         private static int pageSequence;
 
+        /// <summary>
+        /// The folder of the page works of a project folder, or of the folder holding a project file (.vap).
+        /// </summary>
         private static string PageFolder(string folderPath)
         {
-            return Path.Combine(folderPath, AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Page));
+            var folder = File.Exists(folderPath) ? Path.GetDirectoryName(folderPath) : folderPath;
+            return Path.Combine(folder, AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Page));
         }
 
         /// <summary>
