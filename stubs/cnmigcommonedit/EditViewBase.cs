@@ -71,7 +71,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
                 var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), projectName));
                 OpenProject(folder);
             }
-            return new ContentControl { Content = projectName };
+            return new EditScreen(this).Create();
         }
 
         /// <summary>
