@@ -23,7 +23,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Project
         /// <summary>
         /// Makes a new project in the folder as the host does: its empty page folder, its theme (the sub-category,
         /// when the add-on's themes have one, and the paper) and the layout template the host ships for that theme,
-        /// in template/cpx.
+        /// in template/cpx and, as the theme's layout that the layout dialog offers, in work/layout.
         /// </summary>
         public static void CreateNewProject(DirectoryInfo folder, string subCategory, string paperSize)
         {
@@ -35,11 +35,13 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Project
             }
             theme.Save(Path.Combine(folder.FullName, ThemeUtility.ThemeFileName));
             var template = (subCategory ?? "Plain") + ".cpx";
-            var templateFolder = Directory.CreateDirectory(Path.Combine(folder.FullName, "template", "cpx"));
-            using (var source = typeof(ProjectManager).Assembly.GetManifestResourceStream("Templates." + template))
-            using (var file = File.Create(Path.Combine(templateFolder.FullName, template)))
+            foreach (var templateFolder in new[] { Path.Combine("template", "cpx"), AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Layout) })
             {
-                source.CopyTo(file);
+                using (var source = typeof(ProjectManager).Assembly.GetManifestResourceStream("Templates." + template))
+                using (var file = File.Create(Path.Combine(Directory.CreateDirectory(Path.Combine(folder.FullName, templateFolder)).FullName, template)))
+                {
+                    source.CopyTo(file);
+                }
             }
         }
     }
