@@ -17,14 +17,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 {
     internal class EditScreen
     {
-        /// <summary>
-        /// The sub-categories of the themes the host offers an add-on, by the add-on's namespace.
-        /// </summary>
-        private static readonly Dictionary<string, string[]> SubCategories = new Dictionary<string, string[]>
-        {
-            { "Selnevel.VeinApp.FuncUnit.CalendarPrint.Main", new[] { "Cal_1M", "Cal_2M", "Cal_6M", "Cal_12M" } },
-        };
-
         private readonly EditViewBase view;
 
         private readonly ListBox pageList = new ListBox { Width = 160 };
@@ -55,7 +47,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             AddButton(buttons, "Layout", () => DataManager.ShowLayoutDialog());
             AddButton(buttons, "Background", () => DataManager.ShowBackgroundSettingDialog());
             string[] subCategories;
-            SubCategories.TryGetValue(view.GetType().Namespace, out subCategories);
+            EditViewBase.SubCategories.TryGetValue(view.GetType().Namespace, out subCategories);
             var themes = new ComboBox { ItemsSource = subCategories ?? new string[0], SelectedIndex = 0 };
             buttons.Children.Add(themes);
             AddButton(buttons, "Theme", () => DataManager.ChangeThemeTo(themes.SelectedItem as string));

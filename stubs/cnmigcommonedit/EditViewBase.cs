@@ -51,12 +51,13 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         }
 
         /// <summary>
-        /// The first sub-category of each add-on's themes, by the add-on's name; the other add-ons' themes name none.
+        /// The sub-categories of the themes the host offers an add-on, by the add-on's namespace; a new project takes
+        /// the first. The other add-ons' themes name none.
         /// </summary>
-        private static readonly Dictionary<string, string> FirstSubCategories = new Dictionary<string, string>
+        internal static readonly Dictionary<string, string[]> SubCategories = new Dictionary<string, string[]>
         {
-            { "CalendarPrint", "Cal_1M" },
-            { "CardPrint", ThemeUtility.SubCategoryGCFold2Type2 },
+            { "Selnevel.VeinApp.FuncUnit.CalendarPrint.Main", new[] { "Cal_1M", "Cal_2M", "Cal_6M", "Cal_12M" } },
+            { "Selnevel.VeinApp.FuncUnit.CardPrint.Main", new[] { ThemeUtility.SubCategoryGCFold2Type2 } },
         };
 
         /// <summary>
@@ -88,9 +89,9 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             var theme = ThemeUtility.GetTargetThemeInfo(folder.FullName);
             if (theme == null)
             {
-                string subCategory;
-                FirstSubCategories.TryGetValue(GetType().Namespace.Split('.')[3], out subCategory);
-                ProjectManager.CreateNewProject(folder, subCategory, firstPaper);
+                string[] subCategories;
+                SubCategories.TryGetValue(GetType().Namespace, out subCategories);
+                ProjectManager.CreateNewProject(folder, subCategories == null ? null : subCategories[0], firstPaper);
                 theme = ThemeUtility.GetTargetThemeInfo(folder.FullName);
             }
             CreateDataManager();
