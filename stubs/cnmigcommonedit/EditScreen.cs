@@ -144,11 +144,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
                 if (page != null)
                 {
                     page.RestorationSetting(PageUse.Edit);
-                    if (page.Parent == null && PageManager.DocumentView != null)
-                    {
-                        // a document view without SetPage: the page goes into its paper area
-                        PageManager.DocumentView.PaperVisibleArea.Child = page;
-                    }
                 }
             }
         }
