@@ -1,9 +1,9 @@
 // Stand-in for the host application: loads one add-on's start class by name, initializes it,
 // then runs its command line (when options are given) and shows its view in a window (an edit add-on's view
-// shows the project its command line opened). The calendar first imports a folder's pictures into the
-// library, when one is given.
-// Usage: Host <Calendar|CalendarPrint|DiscLabelPrint|CollagePrint|CardPrint> [option -d file]
-//        Host Calendar [folder] [option [-d file]]
+// shows the project its command line opened). Given a folder, the calendar imports its pictures into the
+// library, and an edit add-on's new project takes them as its material pictures. An add-on that asks the host
+// for an edit add-on (the calendar's print button and workshop options) gets it opened in a window of its own.
+// Usage: Host <Calendar|CalendarPrint|DiscLabelPrint|CollagePrint|CardPrint> [folder] [option [-d file]]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,31 +14,24 @@ using System.Windows.Input;
 using Selnevel.VeinApp.Common.AddOn;
 using Selnevel.VeinApp.Common.AddOn.Defines;
 using Selnevel.VeinApp.Common.CommonClasses;
+using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.Helper.DBHelper;
 
 namespace Selnevel.VeinApp.Host
 {
     public static class Program
     {
+        // The edit add-ons of this repository, which the host also opens for another add-on.
+        private static readonly string[] EditAddOns = { "CalendarPrint", "DiscLabelPrint", "CollagePrint", "CardPrint" };
+
         [STAThread]
         public static int Main(string[] args)
         {
             if (args.Length == 0)
             {
-                Console.Error.WriteLine("usage: Host <Calendar|CalendarPrint|DiscLabelPrint|CollagePrint|CardPrint> [option -d file]\n       Host Calendar [folder] [option [-d file]]");
+                Console.Error.WriteLine("usage: Host <Calendar|CalendarPrint|DiscLabelPrint|CollagePrint|CardPrint> [folder] [option [-d file]]");
                 return 2;
             }
-            var isCalendar = args[0] == "Calendar";
-            if (isCalendar && args.Length > 1 && Directory.Exists(args[1]))
-            {
-                // The library the calendar works on: the folder's pictures, imported before Initialize.
-                CasperHelper.ImportFolder(args[1]);
-                args = args.Where((arg, i) => i != 1).ToArray();
-            }
-
-            var assembly = Assembly.Load(isCalendar ? "brabenor" : "Selnevel.VeinApp.FuncUnit." + args[0] + ".Main");
-            var addOnType = assembly.GetType("Selnevel.VeinApp.FuncUnit." + args[0] + ".Main." + (isCalendar ? "CalendarAddOnMain" : "AddOnMain"), true);
-            var addOn = Activator.CreateInstance(addOnType);
 
             // The application exists before Initialize: an add-on merges its resource dictionaries into it.
             var application = new Application();
@@ -46,7 +39,37 @@ namespace Selnevel.VeinApp.Host
             {
                 Source = new Uri("pack://application:,,,/cnmigcommoncustomcontrol;component/HostResources.xaml", UriKind.Absolute),
             });
-            var controller = new BaseUnitController();
+            IList<string> pictures = null;
+            if (args.Length > 1 && Directory.Exists(args[1]))
+            {
+                pictures = CasperHelper.GetPictures(args[1]);
+                args = args.Where((arg, i) => i != 1).ToArray();
+            }
+
+            return application.Run(Open(args, args[0] == "Calendar" ? "Calendar" : "EditView", pictures));
+        }
+
+        /// <summary>
+        /// Starts the add-on (args: its name, then its command line) with the pictures and makes its window, showing
+        /// the start view; the add-on is uninitialized when the window closes.
+        /// </summary>
+        private static Window Open(string[] args, string startView, IList<string> pictures)
+        {
+            var isCalendar = args[0] == "Calendar";
+            var assembly = Assembly.Load(isCalendar ? "brabenor" : "Selnevel.VeinApp.FuncUnit." + args[0] + ".Main");
+            var addOnType = assembly.GetType("Selnevel.VeinApp.FuncUnit." + args[0] + ".Main." + (isCalendar ? "CalendarAddOnMain" : "AddOnMain"), true);
+            var addOn = Activator.CreateInstance(addOnType);
+            var application = Application.Current;
+            var controller = new BaseUnitController
+            {
+                MaterialPictures = isCalendar ? null : pictures,
+                OpenableAddOns = EditAddOns,
+                AddOnOpener = (name, view, handed) =>
+                {
+                    Open(new[] { name }, view, handed).Show();
+                    return VAResultCode.Success(VAResultCode.Module.AddOn);
+                },
+            };
             controller.AddOnCaller = (name, callArgs) => addOnType.GetMethods()
                 .First(m => m.Name == name && m.GetParameters().Length == callArgs.Length).Invoke(addOn, callArgs);
             if (isCalendar)
@@ -140,9 +163,14 @@ namespace Selnevel.VeinApp.Host
             };
             if (isCalendar)
             {
-                // The navigation tree beside the calendar's view; the library's changes are told to the calendar.
+                // The navigation tree beside the calendar's view; the library's changes, the pictures' import first,
+                // are told to the calendar.
                 panel.Children.Insert(1, new NavigationTree(controller, viewName => showView(args[0], viewName), () => shownView));
                 DBManager.DatabaseEventNotifier = (eventType, changes) => controller.AddOnCaller("DatabaseEventNotify", new object[] { eventType, changes });
+                if (pictures != null)
+                {
+                    CasperHelper.ImportPictures(pictures);
+                }
             }
 
             if (args.Length > 1)
@@ -159,11 +187,11 @@ namespace Selnevel.VeinApp.Host
             // saves it on close, as a new project. The calendar's command line may have shown its view already (its tree's current node).
             if (shownView == null)
             {
-                showView(args[0], isCalendar ? "Calendar" : "EditView");
+                showView(args[0], startView);
             }
 
             window.Closed += (s, e) => Console.WriteLine("Uninitialize: 0x{0:X8}", Call(addOn, "Uninitialize"));
-            return application.Run(window);
+            return window;
         }
 
         private static uint Call(object addOn, string name, params object[] args)

@@ -64,6 +64,18 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         private EditViewBase view;
 
         /// <summary>
+        /// The material pictures that the host hands the add-on's project, if any.
+        /// </summary>
+        internal IList<string> MaterialPictures
+        {
+            get
+            {
+                var controller = Controller as BaseUnitController;
+                return controller == null ? null : controller.MaterialPictures;
+            }
+        }
+
+        /// <summary>
         /// The edit screen whose project is open (a proposal project opened by the command line), shown by CreateView.
         /// </summary>
         internal EditViewBase View

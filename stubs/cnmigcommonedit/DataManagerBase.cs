@@ -451,11 +451,31 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         }
 
         /// <summary>
-        /// Takes the saved project's material pictures back into the material list.
+        /// Takes the saved project's material pictures (their names) back into the material list: the pictures of
+        /// those names that the project keeps (see TakeMaterialPictures).
         /// </summary>
         public void SetSaveMaterialImageList(List<string> materialImage)
         {
-            PreviewListAllPicturePath = materialImage == null ? new List<string>() : new List<string>(materialImage);
+            PreviewListAllPicturePath = (materialImage ?? new List<string>()).Select(name => Path.Combine(MaterialFolder, Path.GetFileName(name))).Where(File.Exists).ToList();
+        }
+
+        private string MaterialFolder
+        {
+            get { return Path.Combine(ProjectSavePath, AddOnFolderNameDefine.FolderNameWorkTop, "material"); }
+        }
+
+        /// <summary>
+        /// Takes the pictures that the host hands the project as its material pictures, kept in the project
+        /// (work/material), where their saved names find them again.
+        /// </summary>
+        internal void TakeMaterialPictures(IList<string> paths)
+        {
+            Directory.CreateDirectory(MaterialFolder);
+            foreach (var path in paths)
+            {
+                File.Copy(path, Path.Combine(MaterialFolder, Path.GetFileName(path)), true);
+            }
+            SetSaveMaterialImageList(paths.Select(Path.GetFileName).ToList());
         }
 
         /// <summary>
@@ -568,9 +588,12 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 
         public bool PreviewContentOnly { get; set; }
 
+        /// <summary>
+        /// The pictures of the current page's work.
+        /// </summary>
         public IList<string> GetAutoFlowImagePathLIstFromPictureSlot()
         {
-            return new List<string>();
+            return PageManager.CurrentPage == null ? new List<string>() : PageManager.WorkManager.GetPictures(PageManager.CurrentPage.PageId);
         }
 
         /// <summary>

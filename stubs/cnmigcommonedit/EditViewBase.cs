@@ -38,7 +38,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         /// <remarks>The opened project is the edit screen's: the add-on's view shows it and saves it on close.</remarks>
         public uint CreateProposalProject(string proposalPath)
         {
-            if (!OpenProject(new DirectoryInfo(proposalPath)))
+            if (!OpenProject(new DirectoryInfo(proposalPath), null))
             {
                 return VAResultCode.Error(VAResultCode.Module.AddOn, VAResultCode.Result.AddOnInstanceError);
             }
@@ -69,17 +69,25 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             var projectName = resourceSelector.GetString("NewProjectName") ?? GetType().Namespace;
             if (DataManager == null)
             {
-                var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), projectName));
-                OpenProject(folder);
+                // Pictures that the host hands the add-on start a new project with them as its material pictures.
+                var addOnMain = addOnMainAccessor as AddOnEditMainBase;
+                var pictures = addOnMain == null ? null : addOnMain.MaterialPictures;
+                var path = Path.Combine(Path.GetTempPath(), projectName);
+                if (pictures != null && pictures.Count > 0 && Directory.Exists(path))
+                {
+                    Directory.Delete(path, true);
+                }
+                OpenProject(Directory.CreateDirectory(path), pictures);
             }
             return new EditScreen(this).Create();
         }
 
         /// <summary>
         /// Opens the project of the folder, making a new project there when it holds none, on its paper when the
-        /// add-on takes it, else on the first paper the add-on takes; then makes its page list and shows its page.
+        /// add-on takes it, else on the first paper the add-on takes; takes the pictures, if any, as its material pictures;
+        /// then makes its page list and shows its page.
         /// </summary>
-        private bool OpenProject(DirectoryInfo folder)
+        private bool OpenProject(DirectoryInfo folder, IList<string> pictures)
         {
             if (CreateDataManager == null || !folder.Exists)
             {
@@ -103,6 +111,10 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             if (DataManager == null || !DataManager.Initialize(addOnMainAccessor, manager))
             {
                 return false;
+            }
+            if (pictures != null && pictures.Count > 0)
+            {
+                DataManager.TakeMaterialPictures(pictures);
             }
             DataManager.CreateListBoxItemWorker();
             return true;

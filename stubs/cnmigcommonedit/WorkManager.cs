@@ -37,7 +37,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
                 return;
             }
             var work = XElement.Load(path);
-            var pictures = work.Elements(LayoutInfoName).Elements("image").Select(e => (string)e.Attribute("path")).Where(File.Exists).ToList();
+            var pictures = GetPictures(pageId);
             page.PictureSlotList.Clear();
             var width = page.Width / Math.Max(1, pictures.Count);
             for (var i = 0; i < pictures.Count; i++)
@@ -80,6 +80,16 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         }
 
         private const string LayoutInfoName = "layoutinfo";
+
+        /// <summary>
+        /// The pictures of the page's work (its layout info) that exist.
+        /// </summary>
+        public IList<string> GetPictures(string pageId)
+        {
+            var path = WorkPath(pageId);
+            return path == null || !File.Exists(path) ? new List<string>()
+                : XElement.Load(path).Elements(LayoutInfoName).Elements("image").Select(e => (string)e.Attribute("path")).Where(File.Exists).ToList();
+        }
 
         /// <summary>
         /// The work file of a page: the one read or made, else the one in the folder of the page works.

@@ -18,6 +18,18 @@ namespace Selnevel.VeinApp.Common.AddOn
         /// <summary>What shows (true) or leaves (false) the add-on's detail view for the host; set by stubs/Host.</summary>
         public System.Func<bool, uint> DetailViewDisplayer { get; set; }
 
+        /// <summary>The add-ons that the host opens for another add-on's button action or workshop option; set by stubs/Host.</summary>
+        public System.Collections.Generic.ICollection<string> OpenableAddOns { get; set; } = new string[0];
+
+        /// <summary>What opens an add-on (name, view name, its material pictures) in a window of its own; set by stubs/Host.</summary>
+        public System.Func<string, string, System.Collections.Generic.IList<string>, uint> AddOnOpener { get; set; }
+
+        /// <summary>The material pictures that the host hands this add-on's project (a folder's pictures, or another add-on's SetImages).</summary>
+        public System.Collections.Generic.IList<string> MaterialPictures { get; set; }
+
+        // The pictures that SetImages handed to an add-on, by its name, until the add-on is opened.
+        private readonly System.Collections.Generic.Dictionary<string, System.Collections.Generic.IList<string>> handedImages = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IList<string>>();
+
         /// <summary>The roots of the host's navigation tree, answered to GetTreeRootItems; stubs/Host adds them.</summary>
         public System.Collections.Generic.List<Selnevel.VeinApp.Common.Interface.TreeItemInfo> TreeRootItems { get; private set; }
             = new System.Collections.Generic.List<Selnevel.VeinApp.Common.Interface.TreeItemInfo>();
@@ -90,6 +102,23 @@ namespace Selnevel.VeinApp.Common.AddOn
                     var node = requestParam.InParams[0].Item2;
                     UpdateTreeNode(node as string ?? (string)((System.Collections.Generic.Dictionary<string, object>)node)["ViewId"]);
                     requestParam.OutParam = Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn);
+                    break;
+                case "CanExecuteButtonAction":
+                    requestParam.OutParam = AddOnOpener != null && OpenableAddOns.Contains(requestParam.InParams[0].Item2 as string);
+                    break;
+                case "SetImages":
+                    handedImages[requestParam.TargetName ?? string.Empty] = (System.Collections.Generic.IList<string>)requestParam.InParams[0].Item2;
+                    requestParam.OutParam = Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn);
+                    break;
+                case "ExecuteButtonAction":
+                    // The host opens the named add-on with the pictures handed to it; an add-on it doesn't start only reports success.
+                    var target = requestParam.InParams[0].Item2 as string;
+                    System.Collections.Generic.IList<string> pictures;
+                    handedImages.TryGetValue(target ?? string.Empty, out pictures);
+                    handedImages.Remove(target ?? string.Empty);
+                    requestParam.OutParam = AddOnOpener != null && OpenableAddOns.Contains(target)
+                        ? AddOnOpener(target, requestParam.InParams[1].Item2 as string, pictures)
+                        : Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn);
                     break;
                 case "ShowMessageBox":
                     requestParam.OutParam = ShowMessageBox(requestParam.InParams.ConvertAll(param => param.Item2).ToArray());

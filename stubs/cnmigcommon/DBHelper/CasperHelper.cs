@@ -1,6 +1,6 @@
 // Stand-in for the host application: the host's library database, kept in memory. It holds files, events
 // (masters with their date ranges, files and cover) and answers the queries and changes the parts make.
-// ImportFile does the host's import, which is what fills the library; ImportFolder imports a folder's pictures.
+// ImportFile does the host's import, which is what fills the library; ImportPictures imports pictures (GetPictures: a folder's).
 // A change (import, removed file, rating, an event's files) is recorded and handed on as the host's notice
 // (DBManager).
 using System;
@@ -50,19 +50,24 @@ namespace Selnevel.VeinApp.Helper.DBHelper
         }
 
         /// <summary>
-        /// The host's import of a folder's pictures (taken date: the file's time), inside the register sequence.
+        /// The pictures (JPEG, PNG, BMP) of a folder, by name.
         /// </summary>
-        public static void ImportFolder(string folder)
+        public static IList<string> GetPictures(string folder)
+        {
+            return Directory.GetFiles(folder).OrderBy(path => path, StringComparer.OrdinalIgnoreCase)
+                .Where(path => new[] { FileType.JPEG, FileType.PNG, FileType.BMP }.Contains(TypeOf(Path.GetExtension(path)))).ToList();
+        }
+
+        /// <summary>
+        /// The host's import of pictures (taken date: the file's time), inside the register sequence.
+        /// </summary>
+        public static void ImportPictures(IList<string> paths)
         {
             DBManager.RaiseRegisterDBSequence(RegisterDBSequenceEventType.RegisteringNotInterruptible);
             var changes = new UpdatedCasperObjects();
-            foreach (var path in Directory.GetFiles(folder).OrderBy(path => path, StringComparer.OrdinalIgnoreCase))
+            foreach (var path in paths)
             {
-                var type = TypeOf(Path.GetExtension(path));
-                if (type == FileType.JPEG || type == FileType.PNG || type == FileType.BMP)
-                {
-                    changes.AddUpdatedFile(ImportFile(path, File.GetLastWriteTime(path)), "FileName", "FolderPath", "TakenDateTime", "FileType");
-                }
+                changes.AddUpdatedFile(ImportFile(path, File.GetLastWriteTime(path)), "FileName", "FolderPath", "TakenDateTime", "FileType");
             }
             DBManager.Notify(EventType.FileAdded, changes);
             DBManager.Notify(EventType.FileNumberChanged, changes);
