@@ -87,25 +87,20 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         }
 
         /// <summary>
-        /// Draws the first printed page of the project (its first page, or the pages printed on one sheet)
-        /// into an image of the given size.
+        /// Draws the first printed page of the project, as the print preview makes it (the add-on's print data,
+        /// else the plain one), into an image of the given size.
         /// </summary>
         public VAImage CreateThumbnailForPresentation(string vapPath, Size size)
         {
             var image = new VAImage { Width = size.Width, Height = size.Height };
-            var details = PageManager.ManagedData.DetailData;
-            var sheets = PageManager.CountPrintPage();
-            var pageIds = details.Select(d => d.PageId).Take(sheets > 0 ? details.Count / sheets : 1).ToArray();
-            if (pageIds.Length == 0)
-            {
-                pageIds = CreatePageDataForPresentation(vapPath).Keys.Cast<string>().OrderBy(id => id, StringComparer.Ordinal).Take(1).ToArray();
-            }
-            var page = PageManager.CreatePage(true, (int)Math.Max(size.Width, size.Height), pageIds);
+            var info = new PrintContentInfo { PaperInfo = new PaperInfo { Resolution = 96 } };
+            var printData = CreatePrintData != null ? CreatePrintData(info, PageManager) : new PrintData(info, PageManager);
+            FrameworkElement page;
+            printData.MakePrintPreview(1, (int)Math.Max(size.Width, size.Height), out page);
             if (page == null || !(size.Width >= 1 && size.Height >= 1))
             {
                 return image;
             }
-            page.RestorationSetting(PageUse.System);
             page.Measure(new Size(page.Width, page.Height));
             page.Arrange(new Rect(0, 0, page.Width, page.Height));
             var visual = new DrawingVisual();
@@ -116,6 +111,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             var bitmap = new RenderTargetBitmap((int)size.Width, (int)size.Height, 96, 96, PixelFormats.Pbgra32);
             bitmap.Render(visual);
             image.Source = bitmap;
+            printData.DestroyPage();
             return image;
         }
 

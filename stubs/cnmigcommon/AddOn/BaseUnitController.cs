@@ -156,13 +156,20 @@ namespace Selnevel.VeinApp.Common.AddOn
 
             var wait = dialog as Selnevel.VeinApp.Common.WaitDialogViewModel;
             var window = new System.Windows.Window { Content = wait == null ? (object)dialog : wait.Message, Title = wait == null ? string.Empty : wait.Title, SizeToContent = System.Windows.SizeToContent.WidthAndHeight, WindowStyle = dialog.WindowStyle, AllowsTransparency = dialog.AllowsTransparency };
-            // A wait dialog is closed by the add-on's worker thread, and again when it is disposed.
-            System.EventHandler close = (sender, e) => window.Dispatcher.Invoke(new System.Action(window.Close));
+            // A wait dialog is closed by the add-on's worker thread, and again when it is disposed; its close box
+            // closes it only where the add-on enables it (IsCloseButtonEnabled).
+            var closedByDialog = false;
+            System.EventHandler close = (sender, e) =>
+            {
+                closedByDialog = true;
+                window.Dispatcher.Invoke(new System.Action(window.Close));
+            };
             dialog.Closed += close;
             window.Closed += (sender, e) => dialog.Closed -= close;
             if (wait != null)
             {
                 window.ContentRendered += (sender, e) => wait.OnShown();
+                window.Closing += (sender, e) => e.Cancel = !wait.IsCloseButtonEnabled && !closedByDialog;
             }
 
             window.ShowDialog();

@@ -1,5 +1,7 @@
 // Stand-in for the host application: the project (a folder holding "<name>.vap") an edit screen works on.
+using System;
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 using Selnevel.VeinApp.Common.AddOn.Defines;
 using Selnevel.VeinApp.Helper.Template;
@@ -23,7 +25,8 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Project
         /// <summary>
         /// Makes a new project in the folder as the host does: its empty page folder, its theme (the sub-category,
         /// when the add-on's themes have one, and the paper) and the layout template the host ships for that theme,
-        /// in template/cpx and, as the theme's layout that the layout dialog offers, in work/layout.
+        /// in template/cpx and, as the theme's layout that the layout dialog offers, in work/layout; the template's alignment
+        /// images (one per paper and direction) go into template/cpx/thmb.
         /// </summary>
         public static void CreateNewProject(DirectoryInfo folder, string subCategory, string paperSize)
         {
@@ -39,6 +42,15 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Project
             {
                 using (var source = typeof(ProjectManager).Assembly.GetManifestResourceStream("Templates." + template))
                 using (var file = File.Create(Path.Combine(Directory.CreateDirectory(Path.Combine(folder.FullName, templateFolder)).FullName, template)))
+                {
+                    source.CopyTo(file);
+                }
+            }
+            var assembly = typeof(ProjectManager).Assembly;
+            foreach (var image in assembly.GetManifestResourceNames().Where(name => name.StartsWith("Templates.thmb." + Path.GetFileNameWithoutExtension(template) + "_", StringComparison.Ordinal)))
+            {
+                using (var source = assembly.GetManifestResourceStream(image))
+                using (var file = File.Create(Path.Combine(Directory.CreateDirectory(Path.Combine(folder.FullName, "template", "cpx", "thmb")).FullName, image.Substring("Templates.thmb.".Length))))
                 {
                     source.CopyTo(file);
                 }
