@@ -63,7 +63,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 
         /// <summary>
         /// Makes the page's work again from the layout (a template file, or a name in the project's layout
-        /// folder; else the page's own design) and lays the pictures out on it.
+        /// folder; else the page's present work) and lays the pictures out on it: its layout info is replaced.
         /// </summary>
         public void ChangePageWork(string layout, string pageId, IList<string> imagePathList, string category, Situation situation, FlowType type)
         {

@@ -44,6 +44,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             WorkManager = CreateWorkManager != null ? CreateWorkManager() : new WorkManager();
             WorkManager.Owner = this;
             // The project's layout template (template/cpx) makes its pages; their thumbnails go to work/thumbnail.
+            // The page works the project has are read as it opens.
             var layout = WorkManager.GetUsingCpxFileName(parent.ProjectSavePath);
             if (layout != null)
             {
@@ -52,6 +53,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             if (parent.ProjectSavePath != null)
             {
                 ThumbnailPath = Path.Combine(parent.ProjectSavePath, AddOnFolderNameDefine.FolderNameWorkTop, "thumbnail");
+                WorkManager.CreateAllWorkData(ResultFolderPath);
             }
             return true;
         }
@@ -280,14 +282,14 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         }
 
         /// <summary>
-        /// Lays the pictures out on the current page again (its work from its layout) and shows it.
+        /// Lays the pictures out on the current page again (into its present work) and shows it.
         /// </summary>
         public virtual void ExecAutoFlow(IList<string> imagePathList, FlowType type)
         {
             var detail = CurrentPage == null ? null : ManagedData.GetPageDetailData(CurrentPage.PageId, false);
             if (detail != null && WorkManager != null && imagePathList != null && imagePathList.Count > 0)
             {
-                WorkManager.ChangePageWork(detail.PageLayout, detail.PageId, imagePathList, SelectCategory, Situation.AutoLayout, type);
+                WorkManager.ChangePageWork(null, detail.PageId, imagePathList, SelectCategory, Situation.AutoLayout, type);
                 UpdateThumbnail(detail.PageId, false);
                 ShowPage(detail.PageId);
             }
