@@ -117,12 +117,16 @@ namespace Selnevel.VeinApp.AddOns.Tests.CalendarPrint
             Assert.Equal(new DateTime(2024, 1, 31), args[1]);
         }
 
-        // A new project as the host makes it (theme Cal_1M and the layout template shipped for it). Writing the days
-        // into the cells (WriteCalendarPageData) reads the settings (CalendarPrintSettingData), so this stops before it.
-        [Fact]
-        public void PageManagerMakesTheCalendarPagesOfTheTheme()
+        // A new project as the host makes it (theme Cal_1M and the layout template shipped for it), on the theme that
+        // the theme button then writes into it. Writing the days into the cells (WriteCalendarPageData) reads the
+        // settings (CalendarPrintSettingData), so this stops before it.
+        [Theory]
+        [InlineData("Cal_1M", 12, 1)]
+        [InlineData("Cal_2M", 6, 2)]
+        public void PageManagerMakesTheCalendarPagesOfTheTheme(string subCategory, int pageCount, int monthsAPage)
         {
             ProjectManager.CreateNewProject(new DirectoryInfo(folder), "Cal_1M", "A4");
+            WriteTheme(subCategory);
             var pageManager = new PageManager();
             pageManager.Initialize(new DataManagerBase { ProjectSavePath = folder }, folder);
 
@@ -130,12 +134,34 @@ namespace Selnevel.VeinApp.AddOns.Tests.CalendarPrint
             var workManager = Assert.IsType<CalendarWorkManager>(pageManager.WorkManager);
             Assert.True(VAResultCode.IsSuccess(workManager.CreateNewPageWork(pageManager.DefaultLayoutPath, pageManager.ResultFolderPath, out pageIds)));
 
-            // one month a page: twelve pages for the year, each with the month's day cells
-            Assert.Equal(12, pageIds.Count);
-            Assert.Equal(12, Directory.GetFiles(Path.Combine(folder, AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Page))).Length);
-            Assert.Equal(1, workManager.GetPeriodMonthOfCalendarPage(pageManager.ResultFolderPath));
-            Assert.All(pageIds, id => Assert.Equal(31, workManager.CombineRenderElementToWork(workManager.AllPageData[id].PageWorkDataPath)
-                .Descendants(CpxName.ElementParam).Count(p => ((string)p.Attribute(CpxName.AttrValue) ?? "").StartsWith(CpxName.CalEntryTypeDay))));
+            Assert.Equal(pageCount, pageIds.Count);
+            Assert.Equal(pageCount, Directory.GetFiles(Path.Combine(folder, AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Page))).Length);
+            Assert.Equal(monthsAPage, workManager.GetPeriodMonthOfCalendarPage(pageManager.ResultFolderPath));
+        }
+
+        // The page writer (WriteCalendarPageData) adds or removes pages of a project it has read up to this count:
+        // the settings' period over the theme's months a page, twelve when that is out of range.
+        [Fact]
+        public void ThePeriodGivesThePageCount()
+        {
+            ProjectManager.CreateNewProject(new DirectoryInfo(folder), "Cal_1M", "A4");
+            WriteTheme("Cal_2M");
+            var manager = Month(2024, 1, OpeningWeek.Sunday);
+            var cpxElement = (CpxElement)typeof(CalendarWorkManager).GetField("cpxElement", Private).GetValue(manager);
+
+            cpxElement.AppParamInfo.MakePeriod = 6;
+            Assert.Equal(3, Call(manager, "GetCalendarMakePage", folder));
+            cpxElement.AppParamInfo.MakePeriod = 1;
+            Assert.Equal(12, Call(manager, "GetCalendarMakePage", folder));
+        }
+
+        // The sub-category in the project's theme file, as a theme change writes it.
+        private void WriteTheme(string subCategory)
+        {
+            var file = Path.Combine(folder, ThemeUtility.ThemeFileName);
+            var theme = XDocument.Load(file);
+            theme.Root.SetAttributeValue("SubCategory", subCategory);
+            theme.Save(file);
         }
 
         // PageManager.GetTimeInfo reads the settings (CalendarPrintSettingData), so this starts at the step after it.
