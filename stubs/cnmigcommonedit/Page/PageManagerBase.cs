@@ -44,7 +44,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             WorkManager = CreateWorkManager != null ? CreateWorkManager() : new WorkManager();
             WorkManager.Owner = this;
             // The project's layout template (template/cpx) makes its pages; their thumbnails go to work/thumbnail.
-            // The page works the project has are read as it opens.
             var layout = WorkManager.GetUsingCpxFileName(parent.ProjectSavePath);
             if (layout != null)
             {
@@ -53,6 +52,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
             if (parent.ProjectSavePath != null)
             {
                 ThumbnailPath = Path.Combine(parent.ProjectSavePath, AddOnFolderNameDefine.FolderNameWorkTop, "thumbnail");
+                // The page works the project has are read as it opens.
                 WorkManager.CreateAllWorkData(ResultFolderPath);
             }
             return true;
