@@ -260,7 +260,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
 
         /// <summary>
         /// Keeps the project's theme and pages under the undo number, writes the new theme into the project
-        /// and makes its pages, as on a new project (CreatePageEvent) or else from the layout.
+        /// and makes its pages as on a new project (see TakePages).
         /// </summary>
         public virtual bool ExecChangeTheme(int undoNumber)
         {
@@ -270,20 +270,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             }
             KeepTheme(undoNumber);
             WriteTheme(changeThemeTo);
-            PageManager.ManagedData = (PageDataBase)Activator.CreateInstance(PageManager.ManagedData.GetType());
-            PageManager.CurrentPage = null;
-            if (PageManager.WorkManager != null)
-            {
-                PageManager.WorkManager.CreateAllWorkData(PageManager.ResultFolderPath);
-            }
-            if (CreatePageEvent != null)
-            {
-                CreatePageEvent();
-            }
-            else
-            {
-                PageManager.ChangePageLayout(PageManager.DefaultLayoutPath, 0, GetAutoFlowImagePathList == null ? new List<string>() : GetAutoFlowImagePathList());
-            }
+            TakePages((PageDataBase)Activator.CreateInstance(PageManager.ManagedData.GetType()));
             changeThemeTo = null;
             IsThemeChange = false;
             return true;
@@ -341,13 +328,25 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
                 Directory.Move(kept.Item3, PageFolder);
             }
             Directory.CreateDirectory(PageFolder);
-            PageManager.ManagedData = kept.Item2;
+            TakePages(kept.Item2);
+            return true;
+        }
+
+        /// <summary>
+        /// Takes the pages (reading the page works there are) into a new document view (the add-on's
+        /// CreateDocumentViewForChangeTheme), whose page list and current page CreateListBoxItemWorker makes as on
+        /// opening a project; with no pages it first makes them as for a new project.
+        /// </summary>
+        private void TakePages(PageDataBase pageData)
+        {
+            PageManager.ManagedData = pageData;
             PageManager.CurrentPage = null;
             if (PageManager.WorkManager != null)
             {
                 PageManager.WorkManager.CreateAllWorkData(PageManager.ResultFolderPath);
             }
-            return true;
+            CreateDocumentViewForChangeTheme();
+            CreateListBoxItemWorker();
         }
 
         /// <summary>
@@ -597,8 +596,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             }
             else if (pageIds.Count == 0 && File.Exists(pageManager.DefaultLayoutPath))
             {
-                var imagePathList = GetAutoFlowImagePathList == null ? new List<string>() : GetAutoFlowImagePathList();
-                pageManager.WorkManager.CreateNewPageWork(pageManager.DefaultLayoutPath, pageManager.ResultFolderPath, imagePathList, new Category(), Situation.Capture, FlowType.None, out pageIds);
+                pageManager.WorkManager.CreateNewPageWork(pageManager.DefaultLayoutPath, pageManager.ResultFolderPath, PreviewListAllPicturePath, new Category(), Situation.Capture, FlowType.None, out pageIds);
                 foreach (var pageId in pageManager.CreatePageDetailDataAndThumbnail == null ? pageIds : new List<string>())
                 {
                     pageManager.ManagedData.DetailData.Add(new PageDetailData(pageId, Path.GetFileName(pageManager.DefaultLayoutPath), 0, 0, true, 1));
@@ -612,7 +610,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 foreach (var pageId in pageIds)
                 {
-                    pageManager.DocumentView.AddThumbnail(pageId, pageManager.CreateThumbnail(pageId) ?? new VAImage());
+                    pageManager.DocumentView.AddThumbnail(pageId, pageManager.CreateThumbnail(pageId) ?? PageIdImage(pageId));
                 }
             }
             var currentPageId = pageManager.ManagedData.CurrentPageId;
@@ -624,6 +622,15 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 pageManager.ShowPage(currentPageId);
             }
+        }
+
+        /// <summary>
+        /// The thumbnail of a page that the add-on draws none of: its page id as text.
+        /// </summary>
+        private static VAImage PageIdImage(string pageId)
+        {
+            var text = new FormattedText(pageId, System.Globalization.CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface("Segoe UI"), 12, Brushes.Black);
+            return new VAImage { Source = new DrawingImage(new GeometryDrawing(Brushes.Black, null, text.BuildGeometry(new Point()))) };
         }
     }
 }

@@ -1,14 +1,14 @@
-// Stand-in for the host application: the edit screen, plainly: the page list (the pages' thumbnails), the
-// current page, and one button per host action that an edit add-on overrides or sets, each calling what
-// the host calls.
+// Stand-in for the host application: the edit screen, plainly: the document view's page list (the pages'
+// thumbnails) and paper area (the current page), and one button per host action that an edit add-on overrides
+// or sets, each calling what the host calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using System.Windows.Media.Imaging;
 using Selnevel.VeinApp.Common.Defines;
 using Selnevel.VeinApp.FuncUnit.CommonEdit.Page;
 using Selnevel.VeinApp.Helper.Template;
@@ -19,9 +19,9 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
     {
         private readonly EditViewBase view;
 
-        private readonly ListBox pageList = new ListBox { Width = 160 };
+        private readonly ContentControl pageList = new ContentControl();
 
-        private readonly Border pageArea = new Border();
+        private readonly ContentControl pageArea = new ContentControl();
 
         private readonly TextBlock status = new TextBlock();
 
@@ -68,17 +68,18 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
                 { "monthPerPage", 1 },
             })));
             buttons.Children.Add(status);
-            pageList.SelectionChanged += (sender, e) =>
+            // A chosen thumbnail (its Tag is its page's id) shows its page.
+            pageList.AddHandler(Selector.SelectionChangedEvent, new SelectionChangedEventHandler((sender, e) =>
             {
-                var item = pageList.SelectedItem as ListBoxItem;
+                var item = e.AddedItems.OfType<FrameworkElement>().FirstOrDefault();
                 if (item != null && (PageManager.CurrentPage == null || PageManager.CurrentPage.PageId != (string)item.Tag))
                 {
                     ShowPage((string)item.Tag);
                 }
-            };
+            }));
             var panel = new DockPanel();
             DockPanel.SetDock(buttons, Dock.Top);
-            DockPanel.SetDock(pageList, Dock.Left);
+            DockPanel.SetDock(pageList, Dock.Bottom);
             panel.Children.Add(buttons);
             panel.Children.Add(pageList);
             panel.Children.Add(pageArea);
@@ -88,7 +89,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
                 {
                     DataManager.CreateDocumentViewForChangeTheme();
                 }
-                pageArea.Child = PageManager.DocumentView.PaperVisibleArea;
                 Refresh();
             }
             return panel;
@@ -109,27 +109,13 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         }
 
         /// <summary>
-        /// Lists the pages with their thumbnails and shows the current page (else the first) again, as its work may have changed.
+        /// Shows the page list and paper area of the present document view (an action may have replaced it) and the
+        /// current page (else the first) again, as its work may have changed.
         /// </summary>
         private void Refresh()
         {
-            pageList.Items.Clear();
-            foreach (var detail in PageManager.ManagedData.DetailData)
-            {
-                var path = PageManager.ThumbnailPath == null ? null : Path.Combine(PageManager.ThumbnailPath, detail.PageId + ".png");
-                object content = detail.PageId;
-                if (File.Exists(path))
-                {
-                    var bitmap = new BitmapImage();
-                    bitmap.BeginInit();
-                    bitmap.CacheOption = BitmapCacheOption.OnLoad;
-                    bitmap.CreateOptions = BitmapCreateOptions.IgnoreImageCache;
-                    bitmap.UriSource = new Uri(path);
-                    bitmap.EndInit();
-                    content = new Image { Source = bitmap, Height = 96 };
-                }
-                pageList.Items.Add(new ListBoxItem { Content = content, Tag = detail.PageId });
-            }
+            pageList.Content = PageManager.DocumentView.PageThumbnailList;
+            pageArea.Content = PageManager.DocumentView.PaperVisibleArea;
             var pageId = PageManager.CurrentPage != null ? PageManager.CurrentPage.PageId
                 : PageManager.ManagedData.DetailData.Select(d => d.PageId).FirstOrDefault();
             ShowPage(pageId);

@@ -1,5 +1,6 @@
 // Stand-in for the host application: the area that shows the current page, and the list of page thumbnails.
 using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 using Selnevel.VeinApp.Common.VAImages;
 
@@ -10,8 +11,10 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         public DocumentView()
         {
             PaperVisibleArea = new Border();
-            // The page list is one thumbnail high: the add-ons size their thumbnails to it.
-            PageThumbnailList = new ListBox { Height = CommonEditConstants.PageThumbnailHeight };
+            // The page list is one row of thumbnails, one thumbnail high: the add-ons size their thumbnails to it.
+            var row = new FrameworkElementFactory(typeof(StackPanel));
+            row.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            PageThumbnailList = new ListBox { Height = CommonEditConstants.PageThumbnailHeight, ItemsPanel = new ItemsPanelTemplate(row) };
         }
 
         public Border PaperVisibleArea { get; private set; }

@@ -215,20 +215,16 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
         }
 
         /// <summary>
-        /// Makes the page the current page and puts it into the document view. A page of a two-page spread (the
-        /// fold card) shows with the other page of its spread.
+        /// Makes the page the current page (the add-on's RestorationCurrentPage, which may make a spread of it) and
+        /// puts it into the document view.
         /// </summary>
         public void ShowPage(string pageId)
         {
-            var pageIds = ManagedData.DetailData.Select(d => d.PageId).ToList();
-            var index = pageIds.IndexOf(pageId);
-            var count = DataManager != null && DataManager.ThemeInfo.SubCategory == ThemeUtility.SubCategoryGCFold2Type2 ? CommonEditConstants.FilmPageHaveTwoPage : 1;
-            var shown = index < 0 ? new[] { pageId } : pageIds.Skip(index - index % count).Take(count).ToArray();
-            if (!RestorationCurrentPage(shown))
+            if (!RestorationCurrentPage(pageId))
             {
                 return;
             }
-            ManagedData.CurrentPageId = shown[0];
+            ManagedData.CurrentPageId = CurrentPage.PageId;
             if (DocumentView != null && DocumentView.SetPage != null)
             {
                 DocumentView.SetPage(CurrentPage);
