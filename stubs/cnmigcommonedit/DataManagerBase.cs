@@ -331,7 +331,8 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         /// <summary>
         /// Takes the pages (reading the page works there are) into a new document view (the add-on's
         /// CreateDocumentViewForChangeTheme), whose page list and current page CreateListBoxItemWorker makes as on
-        /// opening a project; with no pages it first makes them as for a new project.
+        /// opening a project; with no pages it first makes them as for a new project. An add-on that makes a theme's
+        /// pages on a layout change (002's calendar, without its new project's CreatePageEvent) makes them there.
         /// </summary>
         private void TakePages(PageDataBase pageData)
         {
@@ -340,6 +341,10 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             if (PageManager.WorkManager != null)
             {
                 PageManager.WorkManager.CreateAllWorkData(PageManager.ResultFolderPath);
+            }
+            if (pageData.DetailData.Count == 0 && CreatePageEvent == null)
+            {
+                PageManager.ChangePageLayout(PageManager.DefaultLayoutPath, 0, PreviewListAllPicturePath);
             }
             CreateDocumentViewForChangeTheme();
             CreateListBoxItemWorker();
