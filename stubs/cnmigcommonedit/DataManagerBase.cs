@@ -94,7 +94,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         {
             var image = new VAImage { Width = size.Width, Height = size.Height };
             var info = new PrintContentInfo { PaperInfo = new PaperInfo { Resolution = 96 } };
-            var printData = CreatePrintData != null ? CreatePrintData(info, PageManager) : new PrintData(info, PageManager);
+            var printData = MakePrintData(info);
             FrameworkElement page;
             printData.MakePrintPreview(1, (int)Math.Max(size.Width, size.Height), out page);
             if (page == null || !(size.Width >= 1 && size.Height >= 1))
@@ -132,6 +132,14 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         {
             get { return (Func<PrintContentInfo, PageManagerBase, PrintData>)createPrintData; }
             set { createPrintData = value; }
+        }
+
+        /// <summary>
+        /// The print data of the project's pages: the add-on's (CreatePrintData), else the plain one.
+        /// </summary>
+        internal PrintData MakePrintData(PrintContentInfo info)
+        {
+            return CreatePrintData != null ? CreatePrintData(info, PageManager) : new PrintData(info, PageManager);
         }
 
         public string SelectPaperSize { get; set; }

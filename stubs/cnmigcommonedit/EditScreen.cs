@@ -191,7 +191,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             }
             var paper = new Rect(0, 0, dialog.PrintableAreaWidth * 25400 / 96, dialog.PrintableAreaHeight * 25400 / 96);
             var info = new PrintContentInfo { PaperInfo = new PaperInfo { Resolution = 96, PaperArea = paper, ImageableArea = paper } };
-            var printData = DataManager.CreatePrintData != null ? DataManager.CreatePrintData(info, PageManager) : new PrintData(info, PageManager);
+            var printData = DataManager.MakePrintData(info);
             for (var pageNumber = 1; pageNumber <= PageManager.CountPrintPage(); pageNumber++)
             {
                 FrameworkElement page;

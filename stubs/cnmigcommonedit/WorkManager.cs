@@ -37,7 +37,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
                 return;
             }
             var work = XElement.Load(path);
-            var pictures = GetPictures(pageId);
+            var pictures = Pictures(work);
             page.PictureSlotList.Clear();
             var width = page.Width / Math.Max(1, pictures.Count);
             for (var i = 0; i < pictures.Count; i++)
@@ -87,8 +87,12 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         public IList<string> GetPictures(string pageId)
         {
             var path = WorkPath(pageId);
-            return path == null || !File.Exists(path) ? new List<string>()
-                : XElement.Load(path).Elements(LayoutInfoName).Elements("image").Select(e => (string)e.Attribute("path")).Where(File.Exists).ToList();
+            return path == null || !File.Exists(path) ? new List<string>() : Pictures(XElement.Load(path));
+        }
+
+        private static IList<string> Pictures(XElement work)
+        {
+            return work.Elements(LayoutInfoName).Elements("image").Select(e => (string)e.Attribute("path")).Where(File.Exists).ToList();
         }
 
         /// <summary>
