@@ -112,10 +112,10 @@ namespace Selnevel.VeinApp.Common.AddOn
                     break;
                 case "ExecuteButtonAction":
                     // The host opens the named add-on with the pictures handed to it; an add-on it doesn't start only reports success.
-                    var target = requestParam.InParams[0].Item2 as string;
+                    var target = requestParam.InParams[0].Item2 as string ?? string.Empty;
                     System.Collections.Generic.IList<string> pictures;
-                    handedImages.TryGetValue(target ?? string.Empty, out pictures);
-                    handedImages.Remove(target ?? string.Empty);
+                    handedImages.TryGetValue(target, out pictures);
+                    handedImages.Remove(target);
                     requestParam.OutParam = AddOnOpener != null && OpenableAddOns.Contains(target)
                         ? AddOnOpener(target, requestParam.InParams[1].Item2 as string, pictures)
                         : Selnevel.VeinApp.Common.Defines.VAResultCode.Success(Selnevel.VeinApp.Common.Defines.VAResultCode.Module.AddOn);

@@ -40,20 +40,23 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Project
             var template = (subCategory ?? "Plain") + ".cpx";
             foreach (var templateFolder in new[] { Path.Combine("template", "cpx"), AddOnFolderNameDefine.GetFolderPath(AddOnFolderType.Layout) })
             {
-                using (var source = typeof(ProjectManager).Assembly.GetManifestResourceStream("Templates." + template))
-                using (var file = File.Create(Path.Combine(Directory.CreateDirectory(Path.Combine(folder.FullName, templateFolder)).FullName, template)))
-                {
-                    source.CopyTo(file);
-                }
+                CopyResource("Templates." + template, Path.Combine(folder.FullName, templateFolder), template);
             }
-            var assembly = typeof(ProjectManager).Assembly;
-            foreach (var image in assembly.GetManifestResourceNames().Where(name => name.StartsWith("Templates.thmb." + Path.GetFileNameWithoutExtension(template) + "_", StringComparison.Ordinal)))
+            foreach (var image in typeof(ProjectManager).Assembly.GetManifestResourceNames().Where(name => name.StartsWith("Templates.thmb." + Path.GetFileNameWithoutExtension(template) + "_", StringComparison.Ordinal)))
             {
-                using (var source = assembly.GetManifestResourceStream(image))
-                using (var file = File.Create(Path.Combine(Directory.CreateDirectory(Path.Combine(folder.FullName, "template", "cpx", "thmb")).FullName, image.Substring("Templates.thmb.".Length))))
-                {
-                    source.CopyTo(file);
-                }
+                CopyResource(image, Path.Combine(folder.FullName, "template", "cpx", "thmb"), image.Substring("Templates.thmb.".Length));
+            }
+        }
+
+        /// <summary>
+        /// Writes the file the host ships (an embedded resource) into the folder under the name.
+        /// </summary>
+        private static void CopyResource(string resourceName, string folder, string fileName)
+        {
+            using (var source = typeof(ProjectManager).Assembly.GetManifestResourceStream(resourceName))
+            using (var file = File.Create(Path.Combine(Directory.CreateDirectory(folder).FullName, fileName)))
+            {
+                source.CopyTo(file);
             }
         }
     }
