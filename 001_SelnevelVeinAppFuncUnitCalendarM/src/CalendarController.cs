@@ -1192,10 +1192,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
                 && nextViewType == ViewType.CalendarGroupView
                 && groupViewModel != null)
             {
-                // This reads .Value on a Nullable, so CalendarDispDate must hold a date whenever
-                // the expanded calendar goes back to the grouped calendar. Without a date,
-                // Nullable throws InvalidOperationException here.
-                groupViewModel.DefaultFocusDay = new Nullable<DateTime>(CalendarAddOnMain.CurrentDataModel.CalendarDispDate.Value);
+                groupViewModel.DefaultFocusDay = CalendarAddOnMain.CurrentDataModel.CalendarDispDate;
             }
 
             if (nextViewSet.Controller.ZoomCommand != null)

@@ -930,6 +930,8 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
             {
                 pageIdList.Add(pageId);
             }
+            // in the pages' order: their ids sort in the order the pages were made
+            pageIdList.Sort(StringComparer.Ordinal);
 
             CalendarWorkManager workManager = this.PageManager.WorkManager as CalendarWorkManager;
             if (workManager != null)

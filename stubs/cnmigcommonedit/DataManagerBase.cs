@@ -305,6 +305,11 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         private void KeepTheme(int number)
         {
             var folder = Path.Combine(ProjectSavePath, AddOnFolderNameDefine.FolderNameWorkTop, "theme" + number);
+            if (Directory.Exists(folder))
+            {
+                // left from an earlier start: its numbers start again at 1
+                Directory.Delete(folder, true);
+            }
             if (Directory.Exists(PageFolder))
             {
                 Directory.Move(PageFolder, folder);
@@ -642,6 +647,8 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 foreach (var pageId in pageIds)
                 {
+                    // listed once, also where AddPageWork listed it while CreatePageEvent made the pages
+                    pageManager.DocumentView.DeleteThumbnail(pageId);
                     pageManager.DocumentView.AddThumbnail(pageId, pageManager.CreateThumbnail(pageId) ?? PageIdImage(pageId));
                 }
             }
@@ -659,7 +666,7 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
         /// <summary>
         /// The thumbnail of a page that the add-on draws none of: its page id as text.
         /// </summary>
-        private static VAImage PageIdImage(string pageId)
+        internal static VAImage PageIdImage(string pageId)
         {
             var text = new FormattedText(pageId, System.Globalization.CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface("Segoe UI"), 12, Brushes.Black);
             return new VAImage { Source = new DrawingImage(new GeometryDrawing(Brushes.Black, null, text.BuildGeometry(new Point()))) };

@@ -225,6 +225,10 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             if (Owner != null)
             {
                 Owner.ManagedData.DetailData.Add(new PageDetailData(id, Path.GetFileName(cpxFilePath), 0, 0, true, 1));
+                if (Owner.DocumentView != null)
+                {
+                    Owner.DocumentView.AddThumbnail(id, Owner.CreateThumbnail(id) ?? DataManagerBase.PageIdImage(id));
+                }
             }
             return VAResultCode.Success(VAResultCode.Module.FormEdit, VAResultCode.Result.Success);
         }
@@ -236,6 +240,10 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 File.Delete(page.PageWorkDataPath);
                 AllPageData.Remove(pageId);
+            }
+            if (Owner != null && Owner.DocumentView != null)
+            {
+                Owner.DocumentView.DeleteThumbnail(pageId);
             }
         }
 
