@@ -647,8 +647,6 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit
             {
                 foreach (var pageId in pageIds)
                 {
-                    // listed once, also where AddPageWork listed it while CreatePageEvent made the pages
-                    pageManager.DocumentView.DeleteThumbnail(pageId);
                     pageManager.DocumentView.AddThumbnail(pageId, pageManager.CreateThumbnail(pageId) ?? PageIdImage(pageId));
                 }
             }

@@ -23,8 +23,13 @@ namespace Selnevel.VeinApp.FuncUnit.CommonEdit.Page
 
         public SetPageDelegate SetPage { get; set; }
 
+        /// <summary>
+        /// Lists the page's thumbnail last; a page is listed once (AddPageWork lists the pages it adds, also while
+        /// CreatePageEvent makes a new project's pages).
+        /// </summary>
         public void AddThumbnail(string pageId, VAImage image)
         {
+            DeleteThumbnail(pageId);
             InsertThumbnail(pageId, image, PageThumbnailList.Items.Count);
         }
 
