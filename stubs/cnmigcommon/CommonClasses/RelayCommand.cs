@@ -1,40 +1,19 @@
-// Stand-in for the host application: a command that runs the delegates it is given; WPF asks it again
-// when it suggests a requery.
+// Stand-in for the host application: a command that runs the delegates it is given (DelegateCommand<object>);
+// WPF asks it again when it suggests a requery.
 using System;
-using System.Windows.Input;
 
 namespace Selnevel.VeinApp.Common.CommonClasses
 {
-    public class RelayCommand : ICommand
+    public class RelayCommand : DelegateCommand<object>
     {
-        private readonly Action<object> execute;
-        private readonly Predicate<object> canExecute;
-
         public RelayCommand(Action<object> execute)
-            : this(execute, null)
+            : base(execute)
         {
         }
 
         public RelayCommand(Action<object> execute, Predicate<object> canExecute)
+            : base(execute, canExecute)
         {
-            this.execute = execute;
-            this.canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add { CommandManager.RequerySuggested += value; }
-            remove { CommandManager.RequerySuggested -= value; }
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return canExecute == null || canExecute(parameter);
-        }
-
-        public void Execute(object parameter)
-        {
-            execute(parameter);
         }
     }
 }
