@@ -104,6 +104,11 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
             {
                 base.OnLoaded(sender, e);
 
+                if (this.draggingDayViewModels == null)
+                {
+                    this.draggingDayViewModels = new List<CalendarExpandDayViewModel>();
+                }
+
                 CalendarExpandViewPanel viewPanel =
                     ControlUtilities.FindChildFrameworkElement<CalendarExpandViewPanel>(this
                                                                     , "ListBoxGroupViewerItemsPanel");
@@ -2175,7 +2180,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
             }
 
             CommonThumbnailListBox listBox = GetThumbnailListBox(targetItem.CalendarExpandDayViewModel);
-            CommonThumbnailListViewItem viewItem = GetThumbnailListViewItem(listBox, targetItem);
+            CommonThumbnailListViewItem viewItem = (listBox == null) ? null : GetThumbnailListViewItem(listBox, targetItem);
             if (viewItem != null)
             {
                 viewItem.BringIntoView();
