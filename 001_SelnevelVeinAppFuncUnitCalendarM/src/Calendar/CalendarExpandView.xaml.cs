@@ -233,6 +233,12 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
                 // DataContext that is in place once the view has loaded.
                 this.SetBinding(JumpDateCommandProperty,
                     new Binding("JumpDateCommand"));
+                this.SetBinding(CalendarExpandView.SpinJumpYearProperty,
+                    new Binding("DisplayValue") { Source = this.YearSpinBox, Mode = BindingMode.TwoWay });
+                this.SetBinding(CalendarExpandView.SpinJumpMonthProperty,
+                    new Binding("DisplayValue") { Source = this.MonthSpinBox, Mode = BindingMode.TwoWay });
+                this.SetBinding(CalendarExpandView.SpinJumpDayProperty,
+                    new Binding("DisplayValue") { Source = this.DaySpinBox, Mode = BindingMode.TwoWay });
                 this.YearSpinBox.PropertyChanged += this.OnSpinBoxPropertyChanged;
                 this.MonthSpinBox.PropertyChanged += this.OnSpinBoxPropertyChanged;
                 this.DaySpinBox.PropertyChanged += this.OnSpinBoxPropertyChanged;
@@ -298,9 +304,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
             this.SetSpinJumpMonthCommand = null;
             this.SetSpinJumpDayCommand = null;
             this.SyncSpinBoxJumpDateCommand = null;
-            // Only the bindings present are cleared; the spin-box bindings from the constructor
-            // are not set again on a later Loaded, so a reloaded view keeps its spin values
-            // unbound.
+            // Only the bindings present are cleared; the spin-box bindings are set again on the
+            // next Loaded.
             var dpYear = SpinJumpYearProperty;
             if (BindingOperations.IsDataBound(this, dpYear)) {
                 BindingOperations.ClearBinding(this, dpYear);
