@@ -563,14 +563,6 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar.ViewModel
                 }
             }
 
-            // 選択されたアイテムのうち左上のアイテムの情報を表示
-            if (draggingSelectedItems.Count > 0)
-            {
-                // Shows file information for the top-left covered item, the same item
-                // GetLastSelectionItem returns.
-                DisplayFileInfoHelper.SetInformationData(draggingSelectedItems[0].FullPath);
-            }
-
             // 最初の操作で４つ選択して２番目の操作の時に２番目の操作でリストから外れたアイテムを消去する処理
             {
                 // 範囲外に出たアイテムはドラッグ中リストから削除する
@@ -594,8 +586,33 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar.ViewModel
                     draggingSelectedItems.Remove(removedItem);
                 }
 
+                if (draggingSelectedItems.Count > 0)
+                {
+                    var topLeftItem = draggingSelectedItems[0];
+                    foreach (var item in draggingSelectedItems)
+                    {
+                        var bounds = childBoundsTable[item].ItemBounds;
+                        var topLeftBounds = childBoundsTable[topLeftItem].ItemBounds;
+                        if (bounds.Y < topLeftBounds.Y || (bounds.Y == topLeftBounds.Y && bounds.X < topLeftBounds.X))
+                        {
+                            topLeftItem = item;
+                        }
+                    }
+
+                    draggingSelectedItems.Remove(topLeftItem);
+                    draggingSelectedItems.Insert(0, topLeftItem);
+                }
+
                 // 今回のドラッグで選択されたアイテムを保存しておく
                 lastDraggingSelectedItems = selectedItemsDraggingTime;
+            }
+
+            // 選択されたアイテムのうち左上のアイテムの情報を表示
+            if (draggingSelectedItems.Count > 0)
+            {
+                // Shows file information for the top-left covered item, the same item
+                // GetLastSelectionItem returns.
+                DisplayFileInfoHelper.SetInformationData(draggingSelectedItems[0].FullPath);
             }
         }
 
