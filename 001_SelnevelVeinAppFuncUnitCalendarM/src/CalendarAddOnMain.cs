@@ -1412,7 +1412,13 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
                                 // サムネイルの事前作成中なら削除して作り直す
                                 if (Directory.Exists(CalendarConstants.ThumbnailFolder))
                                 {
-                                    Directory.Delete(CalendarConstants.ThumbnailFolder, true);
+                                    try
+                                    {
+                                        Directory.Delete(CalendarConstants.ThumbnailFolder, true);
+                                    }
+                                    catch (IOException)
+                                    {
+                                    }
                                 }
                                 break;
                             }
