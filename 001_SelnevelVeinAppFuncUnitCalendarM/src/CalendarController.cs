@@ -923,10 +923,16 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
             CalendarAddOnMain.CurrentDataModel.IsOwnCreateView = true;
             // CombineNodeId builds the node from the type and id. An empty id targets the type
             // node itself.
-            string nodeId = TreeNodeManager.CombineNodeId(nodeType, id);
-            DisplayView(nodeId);
-            TreeNodeManager.ChangeCurrentNode(nodeType, id);
-            CalendarAddOnMain.CurrentDataModel.IsOwnCreateView = false;
+            try
+            {
+                string nodeId = TreeNodeManager.CombineNodeId(nodeType, id);
+                DisplayView(nodeId);
+                TreeNodeManager.ChangeCurrentNode(nodeType, id);
+            }
+            finally
+            {
+                CalendarAddOnMain.CurrentDataModel.IsOwnCreateView = false;
+            }
         }
 
         /// <summary>
