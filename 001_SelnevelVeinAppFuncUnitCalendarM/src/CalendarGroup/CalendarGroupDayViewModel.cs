@@ -59,8 +59,14 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
                     Uninitialize();
                 }
 
+                if (value != null)
+                {
+                    PropertyChanged -= CalendarGroupDayViewPropertyChanged;
+                    PropertyChanged += CalendarGroupDayViewPropertyChanged;
+                }
+
                 // Assigning null uninitializes the old model and raises the signal with a null
-                // model. The handler then reads Model through the border logic.
+                // model, which the own handler, detached by Uninitialize, does not receive.
                 if (model != value)
                 {
                     model = value;
@@ -68,6 +74,10 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
                     // The notification name is not a property of this class. It is the signal the
                     // own PropertyChanged handler listens for to recompute borders and subscribe
                     // to the new model.
+                    OnPropertyChanged("CalendarGroupDayModel");
+                }
+                else if (model != null)
+                {
                     OnPropertyChanged("CalendarGroupDayModel");
                 }
 
@@ -206,8 +216,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
         {
             base.OnUninitialize();
 
-            // Unsubscribing here means a later Model assignment after uninitialization no longer
-            // recomputes borders or resubscribes to the model.
+            // The Model setter subscribes again before it raises the model signal, so a later
+            // Model assignment still recomputes borders and resubscribes to the model.
             PropertyChanged -= CalendarGroupDayViewPropertyChanged;
 
             if (Model != null)
