@@ -286,6 +286,11 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
                     }
                 }
 
+                if (CommandBindings.Count == 0)
+                {
+                    CommandBindings.Add(new CommandBinding(Main.CommandManager.RelayCommand));
+                }
+
                 // CommandBindingに追加するコマンドの定義
                 // 全て選択
                 SelectAllItemsCommand = new DelegateCommand(ExecuteSelectAllItemsCommand);
@@ -1745,7 +1750,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.CalendarGroup
         private void UpdateDaySelection(MouseEventArgs mouse)
         {
             // 最終位置を設定できなくてエラーなら
-            if (!SetDraggingEndInfo(mouse))
+            if (this.draggingStartMonth == null || !SetDraggingEndInfo(mouse))
             {
                 return;
             }
