@@ -43,6 +43,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common
                     WorkerParam = data
                 };
 
+                Exception workError = null;
                 using (var backgrounder = new BackgroundWorker())
                 {
                     // The handler runs on a thread-pool thread, so it cannot touch WPF objects
@@ -51,12 +52,24 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common
                     // RunWorkerCompleted is raised on the thread that started the worker, here the
                     // UI thread, which is why the callback can set DialogResult on the window.
                     backgrounder.RunWorkerCompleted += ShowProgressDialog_RunWorkerCompleted; //終了処理 コールバック
+                    backgrounder.RunWorkerCompleted += (s, ev) =>
+                    {
+                        if (ev != null && ev.Error != null)
+                        {
+                            workError = ev.Error;
+                            arg.MessageWindow.DialogResult = true;
+                        }
+                    };
 
                     //非同期処理実行開始
                     backgrounder.RunWorkerAsync(arg);
                 }
                 //メッセージウィンドウを表示する
                 arg.MessageWindow.ShowDialog();
+                if (workError != null)
+                {
+                    throw workError;
+                }
                 // ShowDialog returns only after the completion callback sets DialogResult, so by
                 // then SetResult has written the outcome on the worker thread.
                 var result = arg.Result as bool?;
@@ -135,7 +148,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common
         /// <param name="e"></param>
         private static void ShowProgressDialog_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e == null)
+            if (e == null || e.Error != null)
             {
                 return;
             }
