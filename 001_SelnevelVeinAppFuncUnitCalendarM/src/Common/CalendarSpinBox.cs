@@ -212,7 +212,18 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common
 
                 // The text is parsed as an integer and then clamped against the base limits; for
                 // example, "15" with MaxValue 12 becomes "12", and _previousValue becomes 12.
-                var val = int.Parse(tb.Text, CultureInfo.InvariantCulture);
+                int parsed;
+                double val;
+                if (int.TryParse(tb.Text, NumberStyles.Integer, CultureInfo.InvariantCulture, out parsed))
+                {
+                    val = parsed;
+                }
+                else
+                {
+                    // 数値でない場合は直前の値に戻す
+                    val = _previousValue;
+                    tb.Text = _previousValue.ToString(CultureInfo.InvariantCulture);
+                }
                 if (val < MinValue)
                 {
                     // 最小値に補正をかけます
