@@ -97,9 +97,9 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common
             var oneDay = target as Main.Calendar.ViewModel.CalendarExpandDayViewModel;
             var onMonth = target as CalendarGroup.CalendarGroupMonthViewModel;
             var items = ItemsControl.GetItemsOwner(panel);
-            // Starts at 0, so a day or month that is not found also scrolls to the first item; the
-            // negative check further down can never trigger.
-            var exeIndex = 0;
+            // Starts at -1 for a day or month, so one that is not found leaves the view where it
+            // is through the negative check further down.
+            var exeIndex = (oneDay != null || onMonth != null) ? -1 : 0;
 
             if (oneDay != null)
             {
