@@ -90,13 +90,22 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.CommonClasses
             this._mouseWithinScope = false;
 
             // Unloaded runs Dispose, which detaches every handler hooked in OnApplyTemplate. A
-            // control that is loaded again gets those handlers back only when its template is
-            // applied again.
+            // control that is loaded again gets those handlers back from OnReloaded.
             this.Unloaded += new RoutedEventHandler(OnUnloaded);
+            this.Loaded += new RoutedEventHandler(OnReloaded);
 
         }
 
         #endregion
+
+        // attaches the template elements again when the control is loaded after Unloaded
+        private void OnReloaded(object sender, RoutedEventArgs e)
+        {
+            if (this.textViewElement == null)
+            {
+                this.OnApplyTemplate();
+            }
+        }
 
         #region IDisposable Members
         // <summary>
@@ -132,7 +141,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.CommonClasses
 
                 if (this.DataContext != null)
                 {
-                    this.DataContext = null;
+                    this.ClearValue(FrameworkElement.DataContextProperty);
                 }
 
                 if (this.textViewElement != null)
@@ -143,7 +152,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.CommonClasses
                     this.textViewElement.MouseUp -= new MouseButtonEventHandler(OnTextViewElementMouseUp);
                     this.textViewElement.MouseEnter -= new MouseEventHandler(OnTextViewElementMouseEnter);
                     this.textViewElement.MouseLeave -= new MouseEventHandler(OnTextViewElementMouseLeave);
-                    this.textViewElement.DataContext = null;
+                    this.textViewElement.ClearValue(FrameworkElement.DataContextProperty);
                     this.textViewElement = null;
                 }
 
@@ -305,6 +314,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.CommonClasses
                 this.SetTextViewElementValue(this.GetFormattedText());
 
                 this.textEditElement = new CustomTextBox();
+                this.textEditElement.MaxLength = this.MaxLength;
                 this.textEditElement.VerticalContentAlignment = VerticalAlignment.Center;
                 this.textEditElement.TextAlignment = TextAlignment.Center;
                 this.textEditElement.Style = ResourceUtilities.TryFindResource<Style>("TextBoxStyle");
@@ -1136,7 +1146,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.CommonClasses
             // it is changed to the actual width of regulation.
             newWidth += 10;
 
-            if (this.ActualWidth < textWidth)
+            if (this.ActualWidth < newWidth)
             {
                 newWidth = this.ActualWidth;
             }
@@ -1368,8 +1378,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.CommonClasses
         {
             int newValue = (int)e.NewValue;
 
-            // The limit reaches only an edit element that already exists when the value changes.
-            // The box is created in OnApplyTemplate.
+            // The box is created in OnApplyTemplate, which copies the current limit. Later
+            // changes reach an existing edit element here.
             if (this.textEditElement != null)
             {
                 this.textEditElement.MaxLength = newValue;
