@@ -151,10 +151,10 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.CommonClasses
                             // 削除文字+1
                             cntLen++;
                         }
-                        // Counts removed characters at or before the caret. Example: in "a/b" with
+                        // Counts removed characters before the caret. Example: in "a/b" with
                         // the caret at 3, the '/' at index 1 is counted, so the caret becomes 2 in
                         // "ab".
-                        if (index <= idx)
+                        if (index < idx)
                         {
                             // 削除文字+1
                             cntIdx++;
