@@ -39,11 +39,11 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.CommonClasses
         {
             TValue value;
             // The value is read before removal so the event can carry it. For a missing key it is
-            // default(TValue), and the event still fires while Remove returns false.
+            // default(TValue), and no event is raised because Remove returns false.
             this.TryGetValue(key, out value);
 
             bool result = base.Remove(key);
-            if (CollectionChanged != null)
+            if (result && CollectionChanged != null)
             {
                 CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, value));
             }
