@@ -324,16 +324,16 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
                 }
             }
 
-            // An all-PDF list is cut down to its first entry, so only one PDF reaches the print
-            // dialog. Example: ["a.pdf", "b.pdf"] with focusedIndex 1 becomes ["a.pdf"] with
+            // An all-PDF list is cut down to its focused entry, so only one PDF reaches the print
+            // dialog. Example: ["a.pdf", "b.pdf"] with focusedIndex 1 becomes ["b.pdf"] with
             // focusedIndex 0, while ["a.pdf", "b.jpg"] stays as it is. An empty list sets neither
             // flag and is passed on unchanged.
             if (isPdfFile && (!isImageFile))
             {
-                // The first path is saved before Clear so it survives. The caller's own list
-                // object is changed in place, and this happens even when no controller is set
-                // further down.
-                string path = pathList[0];
+                // The focused path (or the first one when the index is out of range) is saved
+                // before Clear so it survives. The caller's own list object is changed in place,
+                // and this happens even when no controller is set further down.
+                string path = (focusedIndex >= 0 && focusedIndex < pathList.Count) ? pathList[focusedIndex] : pathList[0];
                 pathList.Clear();
                 pathList.Add(path);
                 // The index is reset because the trimmed list has only index 0; keeping the old
@@ -1390,11 +1390,10 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
             {
                 throw;
             }
-            catch (OutOfMemoryException)
+            catch (OutOfMemoryException exception)
             {
-                // Out-of-memory is rethrown as the raw OutOfMemoryException here, not wrapped in
-                // VAOutOfMemoryException as in the other methods.
-                throw;
+                // Out-of-memory is wrapped in VAOutOfMemoryException as in the other methods.
+                throw new VAOutOfMemoryException(exception.Message, exception);
             }
             catch (Exception)
             {
@@ -1549,10 +1548,9 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
             // Check the AO param 
             if (!(aORequestPara.OutParam is MessageBoxResult))
             {
-                // This passes the successful resultCode from RequestProcess rather than an
-                // InvalidParam code, so the message's Result part and the IsShutdown test are
-                // computed from that code.
-                ThrowRequestProcessException(CalendarAddOnHelper.RequestProcessErrorType.OutParam, TargetNames.BaseUnit.ToString(), ActionNames.ShowMessageBox.ToString(), resultCode);
+                // An OutParam that isn't a MessageBoxResult is reported with a Common InvalidParam
+                // code, like the other methods.
+                ThrowRequestProcessException(CalendarAddOnHelper.RequestProcessErrorType.OutParam, TargetNames.BaseUnit.ToString(), ActionNames.ShowMessageBox.ToString(), VAResultCode.Error(VAResultCode.Module.Common, VAResultCode.Result.InvalidParam));
                 return false;
             }
 
