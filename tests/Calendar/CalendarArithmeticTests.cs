@@ -33,7 +33,7 @@ namespace Selnevel.VeinApp.AddOns.Tests.Calendar
             Assert.Equal(0, CalendarLayoutUtil.GetColumnSpan(new DateTime(2024, 6, 1), new DateTime(2024, 5, 30)));
         }
 
-        // An event bar is cut into weeks that stay inside the month.
+        // An event bar is cut into weeks that stay inside the month, and is shown in each month it spans.
         [Fact]
         public void WeeksAreClippedAtTheMonthEdges()
         {
@@ -45,6 +45,8 @@ namespace Selnevel.VeinApp.AddOns.Tests.Calendar
             Assert.Equal(new DateTime(2024, 5, 13), DateUtil.GetNextWeekStartDayInMonth(new DateTime(2024, 5, 6)));
             Assert.Equal(new DateTime(2024, 2, 29), DateUtil.GetMonthEndDay(new DateTime(2024, 2, 10)));
             Assert.Equal(new DateTime(2023, 2, 28), DateUtil.GetMonthEndDay(new DateTime(2023, 2, 10)));
+            Assert.True(DateUtil.InMonth(new DateTime(2023, 12, 1), new DateTime(2023, 11, 20), new DateTime(2024, 2, 3)));
+            Assert.False(DateUtil.InMonth(new DateTime(2024, 3, 1), new DateTime(2023, 11, 20), new DateTime(2024, 2, 3)));
         }
 
         // Equal keys go before the items already there; the order holds for any input order.

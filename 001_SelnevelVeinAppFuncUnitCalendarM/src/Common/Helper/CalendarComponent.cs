@@ -321,10 +321,9 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
         /// <returns></returns>
         public static bool InMonth(DateTime target, DateTime start, DateTime end)
         {
-            // Years and months are compared separately, not as one year-month value, so for a
-            // range from Nov 2023 to Feb 2024 a target in Dec 2023 fails because 12 is not at most
-            // 2.
-            return InYear(target, start, end) && start.Month <= target.Month && target.Month <= end.Month;
+            // Years and months are compared as one year-month value, so for a range from Nov 2023
+            // to Feb 2024 a target in Dec 2023 is inside.
+            return InYear(target, start, end) && start.Year * 12 + start.Month <= target.Year * 12 + target.Month && target.Year * 12 + target.Month <= end.Year * 12 + end.Month;
         }
 
         /// <summary>
