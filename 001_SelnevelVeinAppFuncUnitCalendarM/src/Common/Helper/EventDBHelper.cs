@@ -94,14 +94,14 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
                 }
 
                 success = true;
-                // The callback can only keep success true, because it ORs into a value that is
-                // already true. A null from the register call does not cause the exception below.
+                // The callback clears success when the register call returns null, which causes
+                // the exception below.
                 eventMasterData.Events.ForEach(eventData =>
                     {
                         EventObject eventObject =
                             CasperHelper.RegisterEventObjectFromDate(eventMasterObject,
                                 eventData.StartDate, eventData.EndDate);
-                        success |= (eventObject != null);
+                        success &= (eventObject != null);
                     });
                 if (!success)
                 {
@@ -126,7 +126,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
 
                 string imageName = string.Format(CultureInfo.InvariantCulture, "{0}_C.png", result.Id);
                 result.IconImagePath_Selected = Path.Combine(CalendarConstants.ThumbnailFolder, imageName);
-                result.IconImagePath_MouseOver = Path.Combine(CalendarConstants.ThumbnailFolder, imageName);
+                result.IconImagePath_MouseOver = Path.Combine(CalendarConstants.ThumbnailFolder,
+                    string.Format(CultureInfo.InvariantCulture, "{0}_R.png", result.Id));
             }
             catch (VAException)
             {
@@ -262,11 +263,12 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
             {
                 result.IconImagePath = primaryInfo.PrimaryImageThumbnailPath;
 
-                // The selected and mouse-over paths both point to the "_C" icon, so those two
-                // states share one image file.
+                // The selected path points to the "_C" icon and the mouse-over path to the "_R"
+                // icon.
                 string imageName = string.Format(CultureInfo.InvariantCulture, "{0}_C.png", result.Id);
                 result.IconImagePath_Selected = Path.Combine(CalendarConstants.ThumbnailFolder, imageName);
-                result.IconImagePath_MouseOver = Path.Combine(CalendarConstants.ThumbnailFolder, imageName);
+                result.IconImagePath_MouseOver = Path.Combine(CalendarConstants.ThumbnailFolder,
+                    string.Format(CultureInfo.InvariantCulture, "{0}_R.png", result.Id));
             }
 
             return result;
@@ -1158,9 +1160,12 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Common.Helper
             }
 
             // All stored events are unregistered first, and the merged list is registered
-            // afterwards. The result of the unregister step is overwritten, so only the register
-            // result reaches the caller.
+            // afterwards. A failed unregister step returns false before anything is registered.
             bool result = CasperHelper.UnregisterEventObjects(eventMasterObject, eventObjects);
+            if (!result)
+            {
+                return false;
+            }
             EventObject[] updateEventObjects = CreateEventObjects(eventDataList, eventObjects, eventMasterObject);
             result = CasperHelper.RegisterEventObjects(eventMasterObject, updateEventObjects);
 
