@@ -57,9 +57,9 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.DataModel
                     return;
                 }
                 currentSelectedThumbnailsRate = value;
-                // The name raised here lacks the "s" in the property name, so bindings to
-                // CurrentSelectedThumbnailsRate by name do not receive this notification.
-                OnPropertyChanged("CurrentSelectedThumbnailRate");
+                // The name raised here matches the property name, so bindings to
+                // CurrentSelectedThumbnailsRate by name receive this notification.
+                OnPropertyChanged("CurrentSelectedThumbnailsRate");
             }
         }
 
