@@ -370,6 +370,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event
                 // Reset before deciding whether this press defers its selection; a value left over
                 // from an earlier press must not leak into the mouse-up or drag paths.
                 this.CurrentMouseSelectionType = MouseSelectionType.None;
+                MouseDownedItem = null;
 
                 // Selection is deferred to mouse-up (or to the start of a drag) only for
                 // Ctrl-click without Shift, or for a plain click on an item already in
@@ -392,8 +393,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event
                     }
                 }
 
-                // When nothing was deferred the selection changes immediately on press. A stale
-                // MouseDownedItem from a press that never got its mouse-up would also suppress
+                // When nothing was deferred the selection changes immediately on press. Since
+                // MouseDownedItem was cleared above, only this press can suppress
                 // this immediate update.
                 if (MouseDownedItem == null)
                 {
@@ -442,7 +443,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event
                 {
                     if (IsControlKeyPressed)
                     {
-                        result = MouseSelectionType.SequentialSelect;
+                        result = MouseSelectionType.SequentialSelectKeep;
                     }
                     else
                     {
