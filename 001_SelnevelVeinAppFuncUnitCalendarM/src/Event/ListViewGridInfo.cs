@@ -601,6 +601,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event
                     fe = _hitItems[highlightIndex];
                     break;
                 case Corners.LeftBottom:
+                    row = RowsCount - 1;
                     highlightIndex = ToIndex(row, column);
                     if (highlightIndex < 0 || highlightIndex >= iChildCount)
                     {
@@ -609,6 +610,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event
                     fe = _hitItems[highlightIndex];
                     break;
                 case Corners.RightTop:
+                    column = ColumnsCount - 1;
                     highlightIndex = ToIndex(row, column);
                     if (highlightIndex < 0 || highlightIndex >= iChildCount)
                     {
@@ -618,7 +620,9 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event
                     break;
                 case Corners.RightBottom:
                 default:
-                    highlightIndex = ToIndex(row, column);
+                    row = RowsCount - 1;
+                    column = ColumnsCount - 1;
+                    highlightIndex = Math.Min(ToIndex(row, column), iChildCount - 1);
                     if (highlightIndex < 0 || highlightIndex >= iChildCount)
                     {
                         return null;
