@@ -201,6 +201,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel
                 // the parent's selection became null, this cleared collection stays as Items and
                 // ItemsChanged is not raised.
                 Items.Clear();
+                Default = null;
 
                 CategoryViewModel vm = (sender as CategoryViewModel);
                 if (vm != null)
