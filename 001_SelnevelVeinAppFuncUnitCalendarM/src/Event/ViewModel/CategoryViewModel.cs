@@ -41,6 +41,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel
             foreach (Category subCategory in category.SubCategories)
             {
                 var vm = new CategoryViewModel(subCategory);
+                vm._parent = category;
                 subCategoryViewModels.Add(vm);
             }
             SubCategories = subCategoryViewModels.ToArray();
@@ -123,7 +124,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel
             private set;
         }
 
-        public string ToString()
+        public override string ToString()
         {
             return Name;
         }
