@@ -237,6 +237,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel
                 if (_categories.Default != null)
                 {
                     EventMasterData.Category = _categories.Default.Id;
+                    // Selecting the category here fills _subCategories so its default is known.
+                    _categories.Select(EventMasterData.Category);
                 }
                 if (_subCategories.Default != null)
                 {
