@@ -105,7 +105,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel
                 if (originalFileName != value)
                 {
                     string extension = Path.GetExtension(ImageData.FileName);
-                    string newFileName = Path.ChangeExtension(originalFileName, extension);
+                    string newFileName = value + extension;
                     this.FileName = newFileName;
                 }
             }
@@ -326,7 +326,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel
         private void SetFileIconImageMargin()
         {
             //　actual size of the item.
-            double actual_width = ThumbnailImageSize + ThumbnailBorder.Top + ThumbnailBorder.Bottom + 
+            double actual_width = ThumbnailImageSize + ThumbnailBorder.Left + ThumbnailBorder.Right + 
                                     ThumbnailSelectInnerBorder.Left + ThumbnailSelectInnerBorder.Right +
                                     ThumbnailSelectBorder.Left + ThumbnailSelectBorder.Right;
 
