@@ -356,10 +356,10 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventGroup
                 double XDistane = Math.Abs(nowPos.X - lastMouseLeftButtonDownPosition.Value.X);
                 double YDistane = Math.Abs(nowPos.Y - lastMouseLeftButtonDownPosition.Value.Y);
 
-                // This passes when either axis moved less than the system drag distance. A
-                // diagonal move of 3 by 10 pixels still counts as a click when the threshold is 4.
+                // This passes only when both axes moved less than the system drag distance. A
+                // diagonal move of 3 by 10 pixels does not count as a click when the threshold is 4.
                 if ((XDistane < SystemParameters.MinimumHorizontalDragDistance)
-                        || (YDistane < SystemParameters.MinimumVerticalDragDistance))
+                        && (YDistane < SystemParameters.MinimumVerticalDragDistance))
                 {
 
                 }
