@@ -344,8 +344,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventGroup.ViewModel
 
             if (data == null)
             {
-                // When the event no longer exists the method returns without clearing IsEditing,
-                // so the box stays in edit mode.
+                // When the event no longer exists the edit ends without saving.
+                this.IsEditing = false;
                 return;
             }
 
@@ -369,9 +369,11 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventGroup.ViewModel
                 TreeNodeManager.UpdateEventTree();
             }
 
-            // Runs even when the database update failed, so the shown name can differ from the
-            // stored one.
-            this.FileName = newName;
+            // The shown name changes only when the database update succeeded.
+            if (result)
+            {
+                this.FileName = newName;
+            }
             EventGroupDisplayInfoViewHelper.DisplayInfoView(this);
             
             this.IsEditing = false;
