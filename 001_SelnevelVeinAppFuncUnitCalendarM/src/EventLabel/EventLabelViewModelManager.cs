@@ -945,6 +945,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventLabel
                 viewModel.LeftDragging = leftDragging;
                 viewModel.RightDragging = rightDragging;
                 viewModel.IsSelected = selected;
+                viewModel.RenameEditCompleteCommand = RenameCompleteCommand;
 
                 // Add refuses a key that is already present, so a week that still has a segment,
                 // such as the one the dragged segment occupies, keeps its existing segment.
