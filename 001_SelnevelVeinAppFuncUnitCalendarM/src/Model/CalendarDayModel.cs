@@ -141,6 +141,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Model
             {
                 // サムネイル更新時にイベント.
                 ((DataModelBase)this.DayImageDataList[0]).
+                        PropertyChanged -= CalendarDayModel_PropertyChanged;
+                ((DataModelBase)this.DayImageDataList[0]).
                         PropertyChanged += CalendarDayModel_PropertyChanged;
             }
         }
@@ -192,6 +194,14 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Model
             if (index != -1)
             {
                 this.DayImageDataList.Remove(imageData);
+
+                if (index == 0 && this.DayImageDataList.Count > 0)
+                {
+                    ((DataModelBase)this.DayImageDataList[0]).
+                            PropertyChanged -= CalendarDayModel_PropertyChanged;
+                    ((DataModelBase)this.DayImageDataList[0]).
+                            PropertyChanged += CalendarDayModel_PropertyChanged;
+                }
             }
         }
         #endregion
