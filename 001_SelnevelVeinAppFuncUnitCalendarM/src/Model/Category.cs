@@ -133,21 +133,21 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Model
             // The format is "R,G,B" or "R,G,B,A" with decimal byte values. "255,128,0" yields an
             // opaque color with alpha 255, and "255,128,0,64" sets alpha to 64; parts after the
             // fourth are ignored.
-            string[] cn = str.Split(',');
+            string[] cn = (str ?? string.Empty).Split(',');
             if (cn.Length >= 3)
             {
                 bool result = true;
                 byte r = 0;
                 result = Byte.TryParse(cn[0], out r);
                 byte g = 0;
-                result = Byte.TryParse(cn[1], out g);
+                result &= Byte.TryParse(cn[1], out g);
                 byte b = 0;
-                result = Byte.TryParse(cn[2], out b);
+                result &= Byte.TryParse(cn[2], out b);
                 // Alpha defaults to fully opaque when only three parts are given.
                 byte a = 0xff;
                 if (cn.Length > 3)
                 {
-                    result = Byte.TryParse(cn[3], out a);
+                    result &= Byte.TryParse(cn[3], out a);
                 }
                 color = System.Windows.Media.Color.FromArgb(a, r, g, b);
                 return result;
