@@ -248,12 +248,12 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
             uint resultCode = CalendarAddOnMain.IBaseUnitController.RequestProcess(request);
             if (!VAResultCode.IsSuccess(resultCode))
             {
-                // Errors are reported under the UpdateTreeNode action name, although the request
-                // sent was CreateTreeNode.
+                // Errors are reported under the CreateTreeNode action name, matching the request
+                // sent.
                 CalendarAddOnHelper.ThrowRequestProcessException(
                     CalendarAddOnHelper.RequestProcessErrorType.ResultCode,
                     CalendarAddOnHelper.TargetNames.BaseUnit.ToString(),
-                    CalendarAddOnHelper.ActionNames.UpdateTreeNode.ToString(),
+                    CalendarAddOnHelper.ActionNames.CreateTreeNode.ToString(),
                     resultCode);
                 return;
             }
@@ -264,7 +264,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
                 CalendarAddOnHelper.ThrowRequestProcessException(
                     CalendarAddOnHelper.RequestProcessErrorType.OutParam,
                     CalendarAddOnHelper.TargetNames.BaseUnit.ToString(),
-                    CalendarAddOnHelper.ActionNames.UpdateTreeNode.ToString(),
+                    CalendarAddOnHelper.ActionNames.CreateTreeNode.ToString(),
                     VAResultCode.Error(
                         VAResultCode.Module.CALENDAR_MAIN,
                         VAResultCode.Result.CLND_MAIN_RESULT_OUTPARAM_MISSING));
@@ -277,7 +277,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
                 CalendarAddOnHelper.ThrowRequestProcessException(
                     CalendarAddOnHelper.RequestProcessErrorType.OutParam,
                     CalendarAddOnHelper.TargetNames.BaseUnit.ToString(),
-                    CalendarAddOnHelper.ActionNames.UpdateTreeNode.ToString(),
+                    CalendarAddOnHelper.ActionNames.CreateTreeNode.ToString(),
                     retValue);
             }
         }
