@@ -106,8 +106,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
             ContextMenuItemHeaderType = headerType;
             MaxRateValue = maxRate;
 
-            // Subscribed in the constructor, not in OnInitialize, so the handler is attached even
-            // if Initialize is never called; it is removed only through OnUninitialize.
+            // Subscribed in the constructor so the handler is attached even if Initialize is never
+            // called; it is removed through OnUninitialize and re-attached by OnInitialize.
             CurrentDataModel.PropertyChanged += new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
 
             // 値に初期値を設定
@@ -170,6 +170,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
             }
 
             this.isInitialized = true;
+            CurrentDataModel.PropertyChanged -= new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
+            CurrentDataModel.PropertyChanged += new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
             base.OnInitialize();
         }
 
@@ -179,8 +181,10 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
         /// </summary>
         protected override void OnUninitialize()
         {
-            // Returns before unsubscribing when the item was never initialized, so in that case
-            // the handler stays attached to the data model.
+            // The handler is detached before the guard, so it is removed even when the item was
+            // never initialized.
+            CurrentDataModel.PropertyChanged -= new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
+
             if (!this.isInitialized)
             {
                 // 未初期化の場合は何もしない
@@ -190,8 +194,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
             // 値にイベントが設定されている場合は削除
             if (Value != null)
             {
-                // The handler is detached only when Value is non-null; an item built with a null
-                // Value keeps receiving change events after uninitialize.
+                // Detaching an already removed handler has no effect.
                 CurrentDataModel.PropertyChanged -= new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
             }
 
@@ -242,7 +245,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
                 {
                     // The property name string must match exactly what the data model raises; a
                     // mismatch means rating items never update after construction.
-                    case "CurrentSelectedThumbnailRate":
+                    case "CurrentSelectedThumbnailsRate":
                         if (Value is int)
                         {
                             // The HasValue test is needed because GetValueOrDefault returns 0 for
