@@ -107,7 +107,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
             MaxRateValue = maxRate;
 
             // Attached at construction; every item built for the file menu stays subscribed to the
-            // shared data model until OnUninitialize runs with a non-null Value.
+            // shared data model until OnUninitialize runs, and OnInitialize attaches it again.
             CurrentDataModel.PropertyChanged += new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
 
             // 値に初期値を設定
@@ -169,6 +169,8 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
             }
 
             this.isInitialized = true;
+            CurrentDataModel.PropertyChanged -= new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
+            CurrentDataModel.PropertyChanged += new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
             base.OnInitialize();
         }
 
@@ -178,8 +180,10 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
         /// </summary>
         protected override void OnUninitialize()
         {
-            // Without a prior initialize, the handler added in the constructor is not removed
-            // here.
+            // The handler is detached before the guard, so it is removed even when the item was
+            // never initialized.
+            CurrentDataModel.PropertyChanged -= new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
+
             if (!this.isInitialized)
             {
                 // 未初期化の場合は何もしない
@@ -189,8 +193,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
             // 値にイベントが設定されている場合は削除
             if (Value != null)
             {
-                // A new delegate over the same target and method compares equal, so this removes
-                // the one added in the constructor.
+                // Detaching an already removed handler has no effect.
                 CurrentDataModel.PropertyChanged -= new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
             }
 
@@ -237,7 +240,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
 
                 switch (e.PropertyName)
                 {
-                    case "CurrentSelectedThumbnailRate":
+                    case "CurrentSelectedThumbnailsRate":
                         if (Value is int)
                         {
                             // GetValueOrDefault yields 0 for null, so the null check keeps the
