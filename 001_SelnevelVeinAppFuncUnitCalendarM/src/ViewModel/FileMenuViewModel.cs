@@ -328,8 +328,9 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
             get { return this.navigateWindowMenuItemViewModel; }
             set
             {
-                // Setting the same instance again is ignored, so it is never added twice.
-                if (navigateWindowMenuItemViewModel == value)
+                // Setting the same instance again is ignored while the list holds it, so it is never
+                // added twice.
+                if (navigateWindowMenuItemViewModel == value && (value == null || FileMenuItemViewModels == null || FileMenuItemViewModels.Contains(value)))
                 {
                     return;
                 }
@@ -362,7 +363,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
             {
                 // Same replace pattern: remove the old item if it is in the list, then append the
                 // new one unless it is null.
-                if (toolMenuItemViewModel == value)
+                if (toolMenuItemViewModel == value && (value == null || FileMenuItemViewModels == null || FileMenuItemViewModels.Contains(value)))
                 {
                     return;
                 }
@@ -391,7 +392,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
             {
                 // Assigning null removes the help menu from the bar without adding anything in its
                 // place.
-                if (helpMenuItemViewModel == value)
+                if (helpMenuItemViewModel == value && (value == null || FileMenuItemViewModels == null || FileMenuItemViewModels.Contains(value)))
                 {
                     return;
                 }
