@@ -276,7 +276,10 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
             cmbCreatePeriod.SelectedValue = ManagedData.MakePeriod;
 
             var sysDate = DateTime.Now;
-            sysDate = new DateTime(2012, sysDate.Month, 1);
+            if (sysDate.Year < 2012)
+            {
+                sysDate = new DateTime(2012, sysDate.Month, 1);
+            }
 
             if (cmbCreateYear.SelectedValue == null)
             {
