@@ -1110,6 +1110,9 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
                         case 4:
                             era = Properties.Resources.PrintSettingYearEraHeisei;
                             break;
+                        case 5:
+                            era = "令和";
+                            break;
                     }
 
                     yearStr = era + string.Format(Properties.Resources.PrintSettingYear, nEraCo);

@@ -293,7 +293,7 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
                     }
 
                     // (NotifyPropertyChanged)実行前(現在保存されている設定)と異なる場合は詳細設定をUndoスタックに入れる処理
-                    bool isDifference = this.CompareCalendarPrintSettingData(this.detailSettings, dialog.ManagedData);
+                    bool isDifference = this.detailSettings == null || this.CompareCalendarPrintSettingData(this.detailSettings, dialog.ManagedData);
                     if (isDifference)
                     {
                         int number = this.GetUndoNumber;
@@ -730,6 +730,9 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
                     case 4:
                         result = Resources.PrintSettingYearEraHeisei;
                         break;
+                    case 5:
+                        result = "令和";
+                        break;
                     default:
                         break;
                 }
@@ -1003,7 +1006,7 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
                 redoDetailSettings.Add(redoNumber, now);
 
                 // Undo実行前に設定を一旦保存
-                this.SaveDetailSettings(data.Clone());
+                this.SaveDetailSettings(data == null ? null : data.Clone());
                 ret = base.ExecUndoThemeChange(number, redoNumber);
                 if (!ret)
                 {
@@ -1035,7 +1038,7 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
                 undoDetailSettings.Add(undoNumber, now);
 
                 // Redo実行前に設定を一旦保存
-                this.SaveDetailSettings(data.Clone());
+                this.SaveDetailSettings(data == null ? null : data.Clone());
                 ret = base.ExecRedoThemeChange(number, undoNumber);
                 if (!ret)
                 {
