@@ -43,11 +43,11 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
                         return VAResultCode.Error(VAResultCode.Module.FlowManager, VAResultCode.Result.InvalidConditon);
                     }
                     DestroyPage();
-                    if (pageNumber > PageManager.ManagedData.DetailData.Count 
+                    if (pageNumber >= PageManager.ManagedData.DetailData.Count 
                         || pageNumber <= 0)
                     {
                         // ページ数が0以下
-                        // またはページ数がページ管理クラスのデータの数より大きい
+                        // またはページ数がページ管理クラスのデータの数以上
                         return VAResultCode.Error(VAResultCode.Module.FlowManager, VAResultCode.Result.InvalidArgument);
                     }
                     int maxPageCount = PageManager.ManagedData.DetailData.Count;
