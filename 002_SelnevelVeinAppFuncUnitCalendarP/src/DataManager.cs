@@ -973,7 +973,7 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
         /// <returns>実行結果</returns>
         public override bool ExecChangeTheme(int undoNumber)
         {
-            // 詳細設定もUndo対象とする(CreateId:1237)
+            // 詳細設定もUndo対象とする
             this.undoDetailSettings.Add(undoNumber, detailSettings == null ? null : detailSettings.Clone());
 
             // テーマチェンジ実行
@@ -1001,7 +1001,7 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
 
             if (undoDetailSettings.TryGetValue(number, out data))
             {
-                // 詳細設定もUndo対象とする(CreateId:1237)
+                // 詳細設定もUndo対象とする
                 CalendarPrintSettingData now = detailSettings == null ? null : detailSettings.Clone();
                 redoDetailSettings.Add(redoNumber, now);
 
@@ -1033,7 +1033,7 @@ namespace Selnevel.VeinApp.FuncUnit.CalendarPrint.Main
             CalendarPrintSettingData data = null;
             if (redoDetailSettings.TryGetValue(number, out data))
             {
-                // 詳細設定もUndo対象とする(CreateId:1237)
+                // 詳細設定もUndo対象とする
                 CalendarPrintSettingData now = detailSettings == null ? null : detailSettings.Clone();
                 undoDetailSettings.Add(undoNumber, now);
 
