@@ -63,7 +63,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main
         }
 
         /// <summary>
-        /// #1214, #1227 表示切替ボタンの表示を取得する
+        /// 表示切替ボタンの表示を取得する
         /// </summary>
         public Visibility ViewModeButtonVisibility
         {

@@ -219,7 +219,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel
                 }
             );
 
-            // #526ファイルの最初の1枚をカレントNoとしてビューにセットする
+            // ファイルの最初の1枚をカレントNoとしてビューにセットする
             if (_images.Count > 0)
             {
                 // Selecting the first image here also decodes it. An empty array leaves CurrentNo
@@ -232,7 +232,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Event.ViewModel
         #region 関数
 
         /// <summary>
-        /// #526 遷移時にファイルパスをカレントNoとしてビューにセットする
+        /// 遷移時にファイルパスをカレントNoとしてビューにセットする
         /// </summary>
         /// <param name="imageFilePath"></param>
         /// <returns>返却値としてセットした imageFilePath に対応するカレントNo(1～"単数"） 成功しなかった時は riterner.(-1).</returns>
