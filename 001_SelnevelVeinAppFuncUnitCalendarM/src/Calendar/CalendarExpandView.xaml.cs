@@ -189,12 +189,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
                 this.InitializeComponent();
 
                 // Set bindings for DependencyProperty.
-                this.SetBinding(CalendarExpandView.SpinJumpYearProperty,
-                    new Binding("DisplayValue") { Source = this.YearSpinBox, Mode = BindingMode.TwoWay });
-                this.SetBinding(CalendarExpandView.SpinJumpMonthProperty,
-                    new Binding("DisplayValue") { Source = this.MonthSpinBox, Mode = BindingMode.TwoWay });
-                this.SetBinding(CalendarExpandView.SpinJumpDayProperty,
-                    new Binding("DisplayValue") { Source = this.DaySpinBox, Mode = BindingMode.TwoWay });
+                this.SetSpinBoxBindings();
 
                 // Regist event handler for events.
                 this.Loaded += this.OnLoaded;
@@ -217,6 +212,19 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
             #endregion
         }
 
+        /// <summary>
+        /// Binds the year, month and day properties to their spin boxes' values, both ways.
+        /// </summary>
+        private void SetSpinBoxBindings()
+        {
+            this.SetBinding(CalendarExpandView.SpinJumpYearProperty,
+                new Binding("DisplayValue") { Source = this.YearSpinBox, Mode = BindingMode.TwoWay });
+            this.SetBinding(CalendarExpandView.SpinJumpMonthProperty,
+                new Binding("DisplayValue") { Source = this.MonthSpinBox, Mode = BindingMode.TwoWay });
+            this.SetBinding(CalendarExpandView.SpinJumpDayProperty,
+                new Binding("DisplayValue") { Source = this.DaySpinBox, Mode = BindingMode.TwoWay });
+        }
+
         #endregion
 
         #region Event handler
@@ -233,12 +241,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.Calendar
                 // DataContext that is in place once the view has loaded.
                 this.SetBinding(JumpDateCommandProperty,
                     new Binding("JumpDateCommand"));
-                this.SetBinding(CalendarExpandView.SpinJumpYearProperty,
-                    new Binding("DisplayValue") { Source = this.YearSpinBox, Mode = BindingMode.TwoWay });
-                this.SetBinding(CalendarExpandView.SpinJumpMonthProperty,
-                    new Binding("DisplayValue") { Source = this.MonthSpinBox, Mode = BindingMode.TwoWay });
-                this.SetBinding(CalendarExpandView.SpinJumpDayProperty,
-                    new Binding("DisplayValue") { Source = this.DaySpinBox, Mode = BindingMode.TwoWay });
+                this.SetSpinBoxBindings();
                 this.YearSpinBox.PropertyChanged += this.OnSpinBoxPropertyChanged;
                 this.MonthSpinBox.PropertyChanged += this.OnSpinBoxPropertyChanged;
                 this.DaySpinBox.PropertyChanged += this.OnSpinBoxPropertyChanged;
