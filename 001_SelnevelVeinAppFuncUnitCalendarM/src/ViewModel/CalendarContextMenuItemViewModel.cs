@@ -191,13 +191,6 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
                 return;
             }
 
-            // 値にイベントが設定されている場合は削除
-            if (Value != null)
-            {
-                // Detaching an already removed handler has no effect.
-                CurrentDataModel.PropertyChanged -= new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
-            }
-
             base.OnUninitialize();
 
             // Cleared last, so a second OnUninitialize call returns early instead of unsubscribing

@@ -190,13 +190,6 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.ViewModel
                 return;
             }
 
-            // 値にイベントが設定されている場合は削除
-            if (Value != null)
-            {
-                // Detaching an already removed handler has no effect.
-                CurrentDataModel.PropertyChanged -= new PropertyChangedEventHandler(CurrentDataModelPropertyChanged);
-            }
-
             base.OnUninitialize();
 
             this.isInitialized = false;
