@@ -369,7 +369,6 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventLabel
 					EventLabelRootModel rootModel = new EventLabelRootModel(eventDataobject, eventMasterObject);
 					EventLabelViewModelManager manager = new EventLabelViewModelManager(rootModel, _renameCompleteCommand, false);
 
-					// Labels created through the update path get no visibility call here.
 					manager.SetVisibility(_visibility);
 
 					if (!AddEventLabel(eventMasterObject.Id, manager))
@@ -433,6 +432,7 @@ namespace Selnevel.VeinApp.FuncUnit.Calendar.Main.EventLabel
 					}
 
 					EventLabelViewModelManager manager = new EventLabelViewModelManager(rootModel, _renameCompleteCommand, isSelected);
+					manager.SetVisibility(_visibility);
 
 					if (!AddEventLabel(eventMasterObject.Id, manager))
 					{
