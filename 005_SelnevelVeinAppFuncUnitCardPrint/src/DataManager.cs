@@ -213,8 +213,8 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
                 this.PageManager.UndoPageLayout(number, redoNumber);
 
                 // 枠情報を元に戻す
-                string[] pageArray = new string[] { this.PageManager.ManagedData.DetailData[0].PageId, 
-                    this.PageManager.ManagedData.DetailData[1].PageId };
+                CardPageView currentPage = this.PageManager.CurrentPage as CardPageView;
+                string[] pageArray = new string[] { currentPage.FirstPage.PageId, currentPage.SecondPage.PageId };
                 this.PictureSlotManager.UndoPageLayout(number, redoNumber, pageArray);
 
                 // 文字情報を元に戻す
@@ -267,8 +267,8 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
                 this.PageManager.RedoPageLayout(undoNumber, number);
 
                 // 枠情報を適応
-                string[] pageArray = new string[] { this.PageManager.ManagedData.DetailData[0].PageId, 
-                    this.PageManager.ManagedData.DetailData[1].PageId };
+                CardPageView currentPage = this.PageManager.CurrentPage as CardPageView;
+                string[] pageArray = new string[] { currentPage.FirstPage.PageId, currentPage.SecondPage.PageId };
                 this.PictureSlotManager.RedoPageLayout(undoNumber, number, pageArray);
 
                 // 文字情報も適応

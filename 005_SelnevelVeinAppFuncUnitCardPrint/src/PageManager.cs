@@ -132,7 +132,7 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
 
                     Common.VAImages.VAImage image = this.CreateThumbnail( this.ManagedData.DetailData[index].PageId, this.ManagedData.DetailData[index + 1].PageId );
 
-                    this.DocumentView.InsertThumbnail( savePageId, image, index );
+                    this.DocumentView.InsertThumbnail( savePageId, image, index / 2 );
 
                     string path = System.IO.Path.Combine( this.ThumbnailPath, savePageId + ".png" );
                     this.SavePageThumbnail( image, path );
@@ -500,9 +500,16 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
 
                 Selnevel.VeinApp.FuncUnit.CommonEdit.Page.PageView page = null;
 
+                int index = this.ManagedData.GetPageDetailDataIndex( pageId[0] );
+
+                if ( index % 2 == 1 )
+                {
+                    index -= 1;
+                }
+
                 if ( File.Exists( this.DefaultLayoutPath ) )
                 {
-                    page = this.CreatePage( false, CommonEdit.Page.PageManagerBase.SVGPageThumbnailLongSize, this.ManagedData.DetailData[0].PageId, this.ManagedData.DetailData[1].PageId );
+                    page = this.CreatePage( false, CommonEdit.Page.PageManagerBase.SVGPageThumbnailLongSize, this.ManagedData.DetailData[index].PageId, this.ManagedData.DetailData[index + 1].PageId );
                 }
 
                 if ( page == null )
@@ -664,7 +671,7 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
                     PageData tmpPageData = new PageData();
                     tmpPageData.CurrentPageId = this.CurrentPage.PageId;
 
-                    for ( int i = index; i < tmpManagedData.DetailData.Count; i++ )
+                    for ( int i = 0; i < tmpManagedData.DetailData.Count; i++ )
                     {
                         tmpPageData.DetailData.Add( this.ManagedData.GetPageDetailData( tmpManagedData.DetailData[i].PageId, true ) );
                     }
@@ -675,15 +682,15 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
 
                     this.CurrentPage = null;
 
-                    this.CurrentPage = this.CreatePage( false, CommonEdit.Page.PageManagerBase.SVGQualityLowLongSize, tmpManagedData.DetailData[index].PageId, tmpManagedData.DetailData[index + 1].PageId );
+                    this.CurrentPage = this.CreatePage( false, CommonEdit.Page.PageManagerBase.SVGQualityLowLongSize, tmpManagedData.DetailData[0].PageId, tmpManagedData.DetailData[1].PageId );
 
 
-                    for ( int i = index; i < tmpManagedData.DetailData.Count; i++ )
+                    for ( int i = 0; i < tmpManagedData.DetailData.Count; i++ )
                     {
-                        this.ManagedData.DetailData[i].PageId = string.Copy( tmpManagedData.DetailData[i].PageId );
-                        this.ManagedData.DetailData[i].PageLayout = string.Copy( tmpManagedData.DetailData[i].PageLayout );
-                        this.ManagedData.DetailData[i].PageScrollBarH = tmpManagedData.DetailData[i].PageScrollBarH;
-                        this.ManagedData.DetailData[i].PageScrollBarV = tmpManagedData.DetailData[i].PageScrollBarV;
+                        this.ManagedData.DetailData[index + i].PageId = string.Copy( tmpManagedData.DetailData[i].PageId );
+                        this.ManagedData.DetailData[index + i].PageLayout = string.Copy( tmpManagedData.DetailData[i].PageLayout );
+                        this.ManagedData.DetailData[index + i].PageScrollBarH = tmpManagedData.DetailData[i].PageScrollBarH;
+                        this.ManagedData.DetailData[index + i].PageScrollBarV = tmpManagedData.DetailData[i].PageScrollBarV;
                     }
                 }
 
@@ -728,7 +735,7 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
                     PageData tmpPageData = new PageData();
                     tmpPageData.CurrentPageId = this.CurrentPage.PageId;
 
-                    for ( int i = index; i < tmpManagedData.DetailData.Count; i++ )
+                    for ( int i = 0; i < tmpManagedData.DetailData.Count; i++ )
                     {
                         tmpPageData.DetailData.Add( this.ManagedData.GetPageDetailData( tmpManagedData.DetailData[i].PageId, true ) );
                     }
@@ -739,15 +746,15 @@ namespace Selnevel.VeinApp.FuncUnit.CardPrint.Main
 
                     this.CurrentPage = null;
 
-                    this.CurrentPage = this.CreatePage( false, CommonEdit.Page.PageManagerBase.SVGQualityLowLongSize, tmpManagedData.DetailData[index].PageId, tmpManagedData.DetailData[index + 1].PageId );
+                    this.CurrentPage = this.CreatePage( false, CommonEdit.Page.PageManagerBase.SVGQualityLowLongSize, tmpManagedData.DetailData[0].PageId, tmpManagedData.DetailData[1].PageId );
 
 
-                    for ( int i = index; i < tmpManagedData.DetailData.Count; i++ )
+                    for ( int i = 0; i < tmpManagedData.DetailData.Count; i++ )
                     {
-                        this.ManagedData.DetailData[i].PageId = string.Copy( tmpManagedData.DetailData[i].PageId );
-                        this.ManagedData.DetailData[i].PageLayout = string.Copy( tmpManagedData.DetailData[i].PageLayout );
-                        this.ManagedData.DetailData[i].PageScrollBarH = tmpManagedData.DetailData[i].PageScrollBarH;
-                        this.ManagedData.DetailData[i].PageScrollBarV = tmpManagedData.DetailData[i].PageScrollBarV;
+                        this.ManagedData.DetailData[index + i].PageId = string.Copy( tmpManagedData.DetailData[i].PageId );
+                        this.ManagedData.DetailData[index + i].PageLayout = string.Copy( tmpManagedData.DetailData[i].PageLayout );
+                        this.ManagedData.DetailData[index + i].PageScrollBarH = tmpManagedData.DetailData[i].PageScrollBarH;
+                        this.ManagedData.DetailData[index + i].PageScrollBarV = tmpManagedData.DetailData[i].PageScrollBarV;
                     }
                 }
 
